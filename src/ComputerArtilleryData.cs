@@ -1,0 +1,13 @@
+using System.Drawing;
+
+namespace CampaignGenerator
+{
+    public class ComputerArtilleryData
+    {
+        public int computerArtilleryWaypoint;
+        public PointF computerArtilleryWaypointPosition;
+        public int spotterMIDs;
+        public int spotterWaypoint;
+        public PointF spotterWaypointPosition;
+    }
+}

@@ -1,0 +1,48 @@
+using System;
+using System.IO;
+using System.Drawing;
+using Microsoft.Xna.Framework.Graphics;
+using System.Windows.Forms;
+using System.Drawing.Imaging;
+
+namespace CampaignGenerator
+{
+    public class ImageHandler
+    {
+        public static Bitmap LoadBitmap(string filename)
+        {
+            // The cast throws if LoadImage ever returns a non-Bitmap image; a null result passes
+            // through as null.
+            return (Bitmap)LoadImage(filename);
+        }
+
+        /// <summary>
+        /// Returns null when the file is missing; otherwise returns a bitmap loaded from a .bmp
+        /// file next to it.
+        /// </summary>
+        public static Image LoadImage(string filename)
+        {
+            Image image = null;
+            if (File.Exists(filename))
+            {
+                // A converted .bmp is cached beside the source, so later calls skip creating a
+                // graphics device.
+                string bitmapname = filename.Replace(".dds", ".bmp");
+                bitmapname = bitmapname.Replace(".tga", ".bmp");
+
+                if (!File.Exists(bitmapname))
+                {
+                    PresentationParameters pp = new PresentationParameters();
+                    pp.EnableAutoDepthStencil = false;
+                    GraphicsDevice gd = new GraphicsDevice(GraphicsAdapter.DefaultAdapter, DeviceType.Hardware, new System.Windows.Forms.Panel().Handle, pp);
+                    Texture2D tex = Texture2D.FromFile(gd, filename);
+                    tex.Save(bitmapname, ImageFileFormat.Bmp);
+                    gd.Dispose();
+                }
+                Bitmap bitmap = new Bitmap(bitmapname);
+                return bitmap;
+            }
+            return image;
+        }
+    }
+}
