@@ -39,4 +39,41 @@ namespace CampaignGenerator
         public int vehicleShot;
         public int vehicleBlast;
     }
+
+    /// <summary>
+    /// Player numbers as the mission file writes them in {player "N"}.
+    /// </summary>
+    public static class PlayerType
+    {
+        public const int FriendlyPlayer = Constants.IDPlayer;
+        public const int EnemyPlayers = Constants.IDComputer;
+        public const int FriendlyAIPlayer = Constants.IDPlayerAlly;
+        public const int EnemyAIPlayer = Constants.IDComputerAlly;
+    }
+
+    /// <summary>
+    /// Entity type categories beside the 0-5 force scale.
+    /// </summary>
+    public static class Categories
+    {
+        public const int IndirectFire = 7;
+        public const int Air = 8;
+    }
+
+    public static class ZoneType
+    {
+        public const int Invasion = Map.Invasion;
+        public const int Entrenched = Map.Entrenchment;
+    }
+
+    public enum Season
+    {
+        Winter = MapManager.Winter,
+        Summer = MapManager.Summer
+    }
+
+    public enum Region
+    {
+        Africa = MapManager.NorthAfrica
+    }
 }
