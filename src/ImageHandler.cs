@@ -39,7 +39,8 @@ namespace CampaignGenerator
                     tex.Save(bitmapname, ImageFileFormat.Bmp);
                     gd.Dispose();
                 }
-                Bitmap bitmap = new Bitmap(bitmapname);
+                // Read through a stream: System.Drawing under Mono can't open a path with a backslash.
+                Bitmap bitmap = new Bitmap(new MemoryStream(File.ReadAllBytes(bitmapname)));
                 return bitmap;
             }
             return image;
