@@ -798,7 +798,7 @@ namespace CampaignGenerator
                 Nation nation = Operation.getNationById(_nations, _template.PlayerNations[0]);
                 foreach (string item in lstPlayerNation.Items)
                 {
-                    if (item.Equals(nation.Name))
+                    if (nation == null || item.Equals(nation.Name))
                     {
                         lstPlayerNation.SelectedItem = item;
                         break;
@@ -811,7 +811,7 @@ namespace CampaignGenerator
                     Nation nation2 = Operation.getNationById(_nations, _template.PlayerNations[1]);
                     foreach (string item in lstComputerNation.Items)
                     {
-                        if (item.Equals(nation2.Name))
+                        if (nation2 == null || item.Equals(nation2.Name))
                         {
                             lstComputerNation.SelectedItem = item;
                             break;
@@ -1107,23 +1107,23 @@ namespace CampaignGenerator
             {
                 _template.EndDate = dtpEndDate.Value;
             }
-            // Slot 0 is the player and slot 1 the computer. The list position is stored, where 0
-            // is "Any" and -1 is no selection.
+            // Slot 0 is the player and slot 1 the computer. The nation id is stored, where 0 is
+            // "Any" and -1 is no selection.
             if (_template.PlayerNations.Count > 0)
             {
-                _template.PlayerNations[0] = lstPlayerNation.SelectedIndex;
+                _template.PlayerNations[0] = getNationIdAt(lstPlayerNation.SelectedIndex);
             }
             else
             {
-                _template.PlayerNations.Add(lstPlayerNation.SelectedIndex);
+                _template.PlayerNations.Add(getNationIdAt(lstPlayerNation.SelectedIndex));
             }
             if (_template.PlayerNations.Count > 1)
             {
-                _template.PlayerNations[1] = lstComputerNation.SelectedIndex;
+                _template.PlayerNations[1] = getNationIdAt(lstComputerNation.SelectedIndex);
             }
             else
             {
-                _template.PlayerNations.Add(lstComputerNation.SelectedIndex);
+                _template.PlayerNations.Add(getNationIdAt(lstComputerNation.SelectedIndex));
             }
             // Same two-slot layout for unit counts: [0] player, [1] computer.
             if (_template.Playerunits.Count > 0)
@@ -1415,6 +1415,14 @@ namespace CampaignGenerator
         /// Index 0 ("Any") or -1 uses the default player flag. Otherwise the flag comes from
         /// _nations[index - 1].
         /// </summary>
+        /// <summary>
+        /// The nation lists hold "Any" at position 0 and then the nations in order.
+        /// </summary>
+        private int getNationIdAt(int index)
+        {
+            return index > 0 ? _nations[index - 1].Id : index;
+        }
+
         private void lstPlayerNation_SelectedIndexChanged(object sender, EventArgs e)
         {
             if (lstPlayerNation.SelectedIndex > 0)
