@@ -50,9 +50,7 @@ namespace CampaignGenerator
         }
 
         /// <summary>
-        /// Renumbers every carried-over entity, then drops entities with no children. The loop
-        /// index is not stepped back after RemoveEntity, so removing an entry skips the one that
-        /// moves into its slot.
+        /// Renumbers every carried-over entity, then drops entities with no children.
         /// </summary>
         public void Cleanup()
         {
@@ -69,6 +67,7 @@ namespace CampaignGenerator
                         Entity entity1 = _missiondata.getEntityManager().getEntity(i);
                         Logger.WriteToLog("Removed abandoned entity: " + entity1.Type + " hex: " + Entity.getHex(entity1.Hex) + " MID: " + entity1.MID);
                         _missiondata.getEntityManager().RemoveEntity(i);
+                        i--;
                     }
                 }
             }
@@ -396,8 +395,7 @@ namespace CampaignGenerator
                             Entity member = _missiondata.getEntityManager().findEntity(mid);
 
                             // Only human entities that survived and carried over become members.
-                            // The commander index j counts positions in the Actors list, including
-                            // skipped actors.
+                            // The commander is the member's position in Members.
                             if (member != null && member.Human)
                             {
                                 squad.AddMember(member);
@@ -405,7 +403,7 @@ namespace CampaignGenerator
 
                                 if (member.MID == commander)
                                 {
-                                    squad.Commander = j;
+                                    squad.Commander = squad.Members.Count - 1;
                                     message += " (commander)";
                                 }
                                 members++;
