@@ -2119,7 +2119,7 @@ namespace CampaignGenerator
 
                             {
 
-                                System.Drawing.Bitmap im_pic = new System.Drawing.Bitmap(picture_filename);
+                                System.Drawing.Bitmap im_pic = ImageHandler.LoadBitmap(picture_filename);
 
                                 picturebox.Image = im_pic;
 
@@ -2151,7 +2151,7 @@ namespace CampaignGenerator
 
                         {
 
-                            System.Drawing.Bitmap im = new System.Drawing.Bitmap(filename);
+                            System.Drawing.Bitmap im = ImageHandler.LoadBitmap(filename);
 
                             picturebox.Image = im;
 
@@ -2177,7 +2177,7 @@ namespace CampaignGenerator
 
                         {
 
-                            System.Drawing.Bitmap im = new System.Drawing.Bitmap(filename);
+                            System.Drawing.Bitmap im = ImageHandler.LoadBitmap(filename);
 
                             picturebox.Image = im;
 
@@ -2228,7 +2228,7 @@ namespace CampaignGenerator
 
                             {
 
-                                System.Drawing.Bitmap im_pic = new System.Drawing.Bitmap(picture_filename);
+                                System.Drawing.Bitmap im_pic = ImageHandler.LoadBitmap(picture_filename);
 
                                 picturebox.Image = im_pic;
 
@@ -2690,7 +2690,7 @@ namespace CampaignGenerator
 
                 {
 
-                    System.Drawing.Bitmap im_pic = new System.Drawing.Bitmap(picture_filename);
+                    System.Drawing.Bitmap im_pic = ImageHandler.LoadBitmap(picture_filename);
 
                     picPool.Image = im_pic;
 
@@ -2736,7 +2736,7 @@ namespace CampaignGenerator
 
                 {
 
-                    System.Drawing.Bitmap im = new System.Drawing.Bitmap(filename);
+                    System.Drawing.Bitmap im = ImageHandler.LoadBitmap(filename);
 
                     picPool.Image = im;
 
@@ -2756,7 +2756,7 @@ namespace CampaignGenerator
 
                 {
 
-                    System.Drawing.Bitmap im = new System.Drawing.Bitmap(filename);
+                    System.Drawing.Bitmap im = ImageHandler.LoadBitmap(filename);
 
                     picPool.Image = im;
 

@@ -1,0 +1,80 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using CampaignGenerator;
+using Xunit;
+
+namespace CampaignGenerator.Tests
+{
+    public class CampaignTests
+    {
+        internal static T Field<T>(object owner, string name)
+        {
+            Type type = owner.GetType();
+            while (type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public) == null)
+                type = type.BaseType;
+            return (T)type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
+        }
+
+        internal static T Current<T>(Form form) where T : Control
+        {
+            Application.DoEvents();
+            return Assert.IsType<T>(Assert.Single(form.Controls));
+        }
+
+        /// <summary>
+        /// From Start a New Campaign through PanelCampaign to PanelOperation, as the user does it.
+        /// </summary>
+        internal static PanelOperation StartNewCampaign(TestMain form, int nation)
+        {
+            form.panelStart.btnStartCampaign.PerformClick();
+            PanelCampaign campaign = Current<PanelCampaign>(form);
+            campaign.cboPlayer.SelectedIndex = nation;
+            campaign.cboTheatre.SelectedIndex = 0;
+            Field<ComboBox>(campaign, "cboComputer").SelectedIndex = 0;
+            campaign.cboOperation.SelectedIndex = 1;
+            campaign.btnStartCampaign.PerformClick();
+            return Current<PanelOperation>(form);
+        }
+
+        /// <summary>
+        /// PanelOperation's and PanelPurchase's Done, buying the first thing the pool offers;
+        /// returns the bought entity type.
+        /// </summary>
+        internal static string WriteMission(TestMain form)
+        {
+            Current<PanelOperation>(form).btnDone.PerformClick();
+            PanelPurchase purchase = Current<PanelPurchase>(form);
+            ListView pool = Field<ListView>(purchase, "listViewPool");
+            ListViewItem item = pool.Items[0];
+            item.Selected = true;
+            Field<Button>(purchase, "btnProcure").PerformClick();
+            MissionData data = Field<Campaign>(form, "_campaign").MissionData;
+            EntityType bought = data.getEntityManager().getEntityTypeFromName(item.Text, data.getFirstPlayer().Nation.Id);
+            purchase.btnDone.PerformClick();
+            Assert.Same(form.panelStart, Current<PanelStart>(form));
+            return bought.type;
+        }
+
+        [Fact]
+        public void NewCampaignWritesTheMissionWithTheBoughtUnitsAndSavesTheCampaign()
+        {
+            TestGame.Prepare();
+            using (DialogCloser closer = new DialogCloser())
+            using (TestMain form = new TestMain())
+            {
+                form.Show();
+                StartNewCampaign(form, 1);
+                string bought = WriteMission(form);
+
+                string mission = File.ReadAllText(TestGame.MissionFolder + "/0.mi");
+                Assert.Contains("{Entity \"" + bought + "\"", mission);
+                Assert.True(File.Exists(TestGame.MissionFolder + "/map"));
+                Campaign saved = Assert.IsType<Campaign>(Serialization.Deserialize(frmMain.CampaignFile));
+                Assert.Equal(2, saved.Playernation);
+                Assert.Empty(closer.Captions);
+            }
+        }
+    }
+}
