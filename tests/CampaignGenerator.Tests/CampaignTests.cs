@@ -29,8 +29,16 @@ namespace CampaignGenerator.Tests
         internal static PanelOperation StartNewCampaign(TestMain form, int nation)
         {
             form.panelStart.btnStartCampaign.PerformClick();
+            Current<PanelCampaign>(form).cboPlayer.SelectedIndex = nation;
+            return ChooseOperation(form);
+        }
+
+        /// <summary>
+        /// Theatre, opponent and operation in PanelCampaign, then its start button.
+        /// </summary>
+        internal static PanelOperation ChooseOperation(TestMain form)
+        {
             PanelCampaign campaign = Current<PanelCampaign>(form);
-            campaign.cboPlayer.SelectedIndex = nation;
             campaign.cboTheatre.SelectedIndex = 0;
             Field<ComboBox>(campaign, "cboComputer").SelectedIndex = 0;
             campaign.cboOperation.SelectedIndex = 1;
@@ -39,7 +47,7 @@ namespace CampaignGenerator.Tests
         }
 
         /// <summary>
-        /// PanelOperation's and PanelPurchase's Done, buying the first thing the pool offers;
+        /// PanelOperation's and PanelPurchase's Done, buying the cheapest unit the pool offers;
         /// returns the bought entity type.
         /// </summary>
         internal static string WriteMission(TestMain form)
@@ -47,10 +55,14 @@ namespace CampaignGenerator.Tests
             Current<PanelOperation>(form).btnDone.PerformClick();
             PanelPurchase purchase = Current<PanelPurchase>(form);
             ListView pool = Field<ListView>(purchase, "listViewPool");
-            ListViewItem item = pool.Items[0];
+            MissionData data = Field<Campaign>(form, "_campaign").MissionData;
+            ListViewItem item = null;
+            foreach (ListViewItem candidate in pool.Items)
+                if (data.getEntityManager().getEntityTypeFromName(candidate.Text, data.getFirstPlayer().Nation.Id) != null && candidate.SubItems[1].Text != "0"
+                    && (item == null || int.Parse(candidate.SubItems[2].Text) < int.Parse(item.SubItems[2].Text)))
+                    item = candidate;
             item.Selected = true;
             Field<Button>(purchase, "btnProcure").PerformClick();
-            MissionData data = Field<Campaign>(form, "_campaign").MissionData;
             EntityType bought = data.getEntityManager().getEntityTypeFromName(item.Text, data.getFirstPlayer().Nation.Id);
             purchase.btnDone.PerformClick();
             Assert.Same(form.panelStart, Current<PanelStart>(form));

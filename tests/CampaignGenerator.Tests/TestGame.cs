@@ -17,8 +17,20 @@ namespace CampaignGenerator.Tests
         public static readonly string SaveFolder = Path.Combine(frmMain.startupPath, "testsave");
         public static readonly string MissionFolder = Path.Combine(frmMain.startupPath, "resource/map");
 
+        /// <summary>
+        /// The stand-in's play command on the mission the program wrote.
+        /// </summary>
+        public static void Play(bool win)
+        {
+            string exe = Path.Combine(frmMain.startupPath, "GameStandIn.exe");
+            int exitCode = AppDomain.CurrentDomain.ExecuteAssembly(exe, new[] { "play", MissionFolder, SaveFolder, win ? "win" : "lose" });
+            if (exitCode != 0)
+                throw new InvalidOperationException("play failed: " + exitCode);
+        }
+
         public static void Prepare()
         {
+            Campaign.random = new Random(1);
             if (!File.Exists(frmMain.startupPath + "/map/sample/m1/map"))
             {
                 FileHandlerPak.ExtractAllMaps(GameFolder + "/resource/maps.pak", frmMain.startupPath + "/");
