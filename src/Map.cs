@@ -55,9 +55,10 @@ namespace CampaignGenerator
         public Map(String mapfile, List<string> pakfiles)
             : base(mapfile)
         {
-            // The output folder is the directory part of mapfile, up to the last backslash.
-            // Substring throws if the path contains no backslash.
-            _outputfolder = mapfile.Substring(0, mapfile.LastIndexOf("\\"));
+            // The output folder is the directory part of mapfile, up to the last backslash (or
+            // slash, in a path that a file dialog gave under Mono).
+            // Substring throws if the path contains neither.
+            _outputfolder = mapfile.Substring(0, Math.Max(mapfile.LastIndexOf("\\"), mapfile.LastIndexOf("/")));
         }
 
         public void CopyMap()

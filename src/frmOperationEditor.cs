@@ -1412,10 +1412,6 @@ namespace CampaignGenerator
         }
 
         /// <summary>
-        /// Index 0 ("Any") or -1 uses the default player flag. Otherwise the flag comes from
-        /// _nations[index - 1].
-        /// </summary>
-        /// <summary>
         /// The nation lists hold "Any" at position 0 and then the nations in order.
         /// </summary>
         private int getNationIdAt(int index)
@@ -1423,6 +1419,10 @@ namespace CampaignGenerator
             return index > 0 ? _nations[index - 1].Id : index;
         }
 
+        /// <summary>
+        /// Index 0 ("Any") or -1 uses the default player flag. Otherwise the flag comes from
+        /// _nations[index - 1].
+        /// </summary>
         private void lstPlayerNation_SelectedIndexChanged(object sender, EventArgs e)
         {
             if (lstPlayerNation.SelectedIndex > 0)

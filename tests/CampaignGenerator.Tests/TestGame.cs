@@ -71,14 +71,15 @@ namespace CampaignGenerator.Tests
     }
 
     /// <summary>
-    /// Closes the message boxes that the program's own code opens, recording their captions.
+    /// Closes the message boxes that the program's own code opens, recording their captions, and
+    /// answers its other dialogs with the given action.
     /// </summary>
     public sealed class DialogCloser : IDisposable
     {
         public readonly List<string> Captions = new List<string>();
         private readonly Timer _timer = new Timer();
 
-        public DialogCloser()
+        public DialogCloser(Action<Form> answer = null)
         {
             _timer.Interval = 50;
             _timer.Tick += delegate
@@ -89,6 +90,10 @@ namespace CampaignGenerator.Tests
                     {
                         Captions.Add(form.Text);
                         form.Close();
+                    }
+                    else if (answer != null && form.Modal)
+                    {
+                        answer(form);
                     }
                 }
             };

@@ -1,0 +1,104 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Windows.Forms;
+using CampaignGenerator;
+using Xunit;
+
+namespace CampaignGenerator.Tests
+{
+    public class EditorTests
+    {
+        private static MapManager LoadMaps()
+        {
+            MapManager maps = new MapManager(TestGame.MissionFolder + "\\map", TestGame.GameFolder, null);
+            maps.LoadMaps(frmMain.xmlPath + "\\Maps.xml");
+            return maps;
+        }
+
+        private static List<Nation> LoadNations()
+        {
+            List<Nation> nations = new List<Nation>();
+            FileHandlerXML reader = new FileHandlerXML(frmMain.xmlPath + "\\Nations.xml");
+            reader.ReadXML();
+            reader.GetNations(nations);
+            return nations;
+        }
+
+        [Fact]
+        public void MapEditorSavesAMapsCategory()
+        {
+            TestGame.Prepare();
+            MapManager maps = LoadMaps();
+            int category = maps.Maps[0].Category % 6 + 1;
+            using (DialogCloser closer = new DialogCloser())
+            using (frmMapEditor editor = new frmMapEditor(maps, TestGame.GameFolder))
+            {
+                editor.Show();
+                CampaignTests.Field<ComboBox>(editor, "cboSelectMap").SelectedIndex = 0;
+                CampaignTests.Field<ComboBox>(editor, "cboCategory").SelectedIndex = category - 1;
+                CampaignTests.Field<Button>(editor, "btnSave").PerformClick();
+                Application.DoEvents();
+                Assert.Equal(new[] { "Save Successful" }, closer.Captions);
+            }
+            Assert.Equal(category, LoadMaps().Maps[0].Category);
+        }
+
+        [Fact]
+        public void OperationEditorSavesANewOperationThatLoadsBackAndReopens()
+        {
+            TestGame.Prepare();
+            MapManager maps = LoadMaps();
+            List<Nation> nations = LoadNations();
+            string file = frmMain.startupPath + "/operations/editor_test.xml";
+            File.Delete(file);
+            try
+            {
+                using (DialogCloser closer = new DialogCloser(Answer))
+                using (frmOperationEditor editor = new frmOperationEditor(maps, nations))
+                {
+                    editor.Show();
+                    CampaignTests.Field<Button>(editor, "btnNewOperation").PerformClick();
+                    CampaignTests.Field<TextBox>(editor, "txtName").Text = "Editor Test";
+                    CampaignTests.Field<ListBox>(editor, "lstPlayerNation").SelectedIndex = 0;
+                    CampaignTests.Field<ListBox>(editor, "lstComputerNation").SelectedIndex = 2;
+                    CampaignTests.Field<Button>(editor, "btnSave").PerformClick();
+                }
+
+                FileHandlerXML reader = new FileHandlerXML(file);
+                Assert.True(reader.ReadXML());
+                OperationTemplate template = reader.ReadOperations(maps);
+                Assert.Equal("Editor Test", template.Name);
+                Assert.Equal(6, template.Mapthumbnails.Count);
+                Assert.Equal(new List<int> { 0, nations[1].Id }, template.PlayerNations);
+
+                using (frmOperationEditor editor = new frmOperationEditor(maps, nations))
+                {
+                    editor.Show();
+                    ComboBox operations = CampaignTests.Field<ComboBox>(editor, "cboSelectOperation");
+                    operations.SelectedIndex = operations.Items.IndexOf(Path.GetFullPath(file));
+                    Assert.Equal("Editor Test", CampaignTests.Field<TextBox>(editor, "txtName").Text);
+                    Assert.Equal(0, CampaignTests.Field<ListBox>(editor, "lstPlayerNation").SelectedIndex);
+                    Assert.Equal(2, CampaignTests.Field<ListBox>(editor, "lstComputerNation").SelectedIndex);
+                }
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        private static void Answer(Form dialog)
+        {
+            frmNewOperation size = dialog as frmNewOperation;
+            if (size != null)
+            {
+                size.numRows.Value = 2;
+                size.numCols.Value = 3;
+            }
+            frmTextBox name = dialog as frmTextBox;
+            if (name != null)
+                name.textBox1.Text = "editor_test";
+            dialog.DialogResult = DialogResult.OK;
+        }
+    }
+}
