@@ -38,6 +38,7 @@ namespace CampaignGenerator
             this.ClientSize = new Size(700, 560);
             this.StartPosition = FormStartPosition.CenterScreen;
 
+            Logger.ClearLog();
             _settings = new Settings(xmlPath + "\\Settings.xml");
             LoadMapManager();
             LoadData();
@@ -148,7 +149,6 @@ namespace CampaignGenerator
 
         private void btnStartCampaign_Click(object sender, EventArgs e)
         {
-            Logger.ClearLog();
             int oldMaxUnits = 0;
             int oldTrend = 0;
             if (File.Exists(CampaignFile))

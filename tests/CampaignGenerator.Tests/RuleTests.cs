@@ -1,0 +1,122 @@
+using System.Collections.Generic;
+using System.IO;
+using CampaignGenerator;
+using Xunit;
+
+namespace CampaignGenerator.Tests
+{
+    /// <summary>
+    /// The rules that carrying a finished battle's save into the next mission rests on.
+    /// </summary>
+    public class RuleTests
+    {
+        private static MissionData NewMissionData(out Campaign campaign)
+        {
+            Settings settings = new Settings(frmMain.xmlPath + "\\Settings.xml");
+            List<EntityType> none = new List<EntityType>();
+            campaign = new Campaign(settings, null, new List<Nation>(), none, none, none, new List<WeatherType>(), 0, 0);
+            campaign.PlayerTheatre = new Theatre();
+            campaign.CurrentOperationTemplate = new OperationTemplate();
+            MissionData data = new MissionData(settings, null, new List<Nation>(), none, none, none, campaign);
+            data.AddPlayer(1, 1);
+            return data;
+        }
+
+        /// <summary>
+        /// Writes the lines (braces after the first line never in column 0) as a save file.
+        /// </summary>
+        private static string WriteSave(string name, params string[] lines)
+        {
+            string folder = Path.Combine(frmMain.startupPath, "ruletest");
+            Directory.CreateDirectory(folder);
+            string file = Path.Combine(folder, name);
+            File.WriteAllLines(file, lines);
+            return file;
+        }
+
+        [Fact]
+        public void SquadCommanderIsItsPositionInMembersWhenAnEarlierActorDidNotSurvive()
+        {
+            Campaign campaign;
+            MissionData data = NewMissionData(out campaign);
+            string file = WriteSave("squad.sav",
+                "{Save",
+                "\t{Human \"rifleman\" 0x8002",
+                "\t\t{Player 1}",
+                "\t\t{MID 2}",
+                "\t}",
+                "\t{Human \"rifleman\" 0x8004",
+                "\t\t{Player 1}",
+                "\t\t{MID 4}",
+                "\t\t{Dead}",
+                "\t}",
+                "\t{Human \"officer\" 0x8006",
+                "\t\t{Player 1}",
+                "\t\t{MID 3}",
+                "\t}",
+                "\t{Squad",
+                "\t\t{Name \"squad0\"}",
+                "\t\t{Id 0}",
+                "\t\t{Actors 2 4 3}",
+                "\t\t{Commander 3}",
+                "\t}",
+                "}");
+
+            new Save(file, campaign, data).readSave();
+
+            // The dead actor 4 is left out, so the officer is member 1 although actor 2 in the list.
+            Squad squad = data.getSquadManager().getSquad(0);
+            Assert.Equal(2, squad.Members.Count);
+            Assert.Equal(1, squad.Commander);
+            Assert.Equal("officer", squad.Members[squad.Commander].Type);
+            Assert.Equal(3, squad.getCommander());
+        }
+
+        [Fact]
+        public void CleanupRemovesEveryEntityWithoutChildrenEvenTwoInARow()
+        {
+            Campaign campaign;
+            MissionData data = NewMissionData(out campaign);
+            Player player = data.getFirstPlayer();
+            EntityManager entities = data.getEntityManager();
+            Entity tank = new Entity(false, "tank", 0x9004, player, 13);
+            entities.AddEntity(new Entity(false, "truck", 0x9000, player, 11), player);
+            entities.AddEntity(new Entity(false, "jeep", 0x9002, player, 12), player);
+            entities.AddEntity(tank, player);
+            entities.AddEntity(new Entity("driver", 0x9006, player, 14, tank, "driver"), player);
+            entities.AddEntity(new Entity(false, "halftrack", 0x9008, player, 15), player);
+
+            new Save(WriteSave("empty.sav", "{Save", "}"), campaign, data).Cleanup();
+
+            List<string> left = new List<string>();
+            for (int i = 0; i < entities.getCount(); i++)
+                left.Add(entities.getEntity(i).Type);
+            Assert.Equal(new[] { "tank", "driver" }, left);
+        }
+
+        /// <summary>
+        /// The trigger that is {on} decides the battle: a win restarts a losing streak at 1 and a
+        /// loss restarts a winning streak at -1.
+        /// </summary>
+        [Theory]
+        [InlineData("on", "off", -2, 1)]
+        [InlineData("off", "on", 2, -1)]
+        public void TheTaskTriggerThatIsOnDecidesTheTrend(string success, string failure, int trend, int expected)
+        {
+            Campaign campaign;
+            MissionData data = NewMissionData(out campaign);
+            data.Trend = trend;
+            data.Currency = 50;
+            string file = WriteSave("triggers.sav",
+                "{Triggers",
+                "\t{\"tasks/success\" {" + success + "}}",
+                "\t{\"tasks/failure\" {" + failure + "}}",
+                "}");
+
+            new Save(file, campaign, data).ReadTriggers(campaign, false);
+
+            Assert.Equal(expected, data.Trend);
+            Assert.True(expected > 0 ? data.Currency > 50 : data.Currency <= 50, data.SaveResultMessage);
+        }
+    }
+}
