@@ -38,5 +38,19 @@ namespace CampaignGenerator.Tests
                 Assert.Empty(closer.Captions);
             }
         }
+
+        [Fact]
+        public void ContinuingWithNoSaveInTheSaveFolderCountsTheBattleAsLost()
+        {
+            TestGame.Prepare();
+            using (DialogCloser closer = new DialogCloser())
+            using (TestMain form = new TestMain())
+            {
+                form.Show();
+                CampaignTests.StartNewCampaign(form, 0);
+                CampaignTests.WriteMission(form);
+                Assert.Contains("You failed to accomplish your previous mission goals.", Continue(form));
+            }
+        }
     }
 }
