@@ -252,7 +252,6 @@ namespace CampaignGenerator
             _campaign.MissionData.PositionEntities();
             _campaign.WriteMission(_campaign.CurrentOperation.IsInfiltrationMission);
             _campaign.Currency = _campaign.MissionData.Currency;
-            Directory.CreateDirectory(startupPath + "\\Save");
             Serialization.Serialize(CampaignFile, _campaign);
             ShowMessage(_campaign.getMissionBriefing(), "Mission Briefing", MessageBoxButtons.OK);
             ShowPanel(panelStart);
