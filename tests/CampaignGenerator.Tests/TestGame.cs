@@ -41,11 +41,14 @@ namespace CampaignGenerator.Tests
             settings.Modfolder = frmMain.startupPath;
             settings.Savefolder = SaveFolder;
             settings.Save(frmMain.xmlPath + "\\Settings.xml");
-            foreach (string folder in new[] { frmMain.startupPath + "/Save", SaveFolder, MissionFolder })
+            foreach (string folder in new[] { frmMain.startupPath + "/Save", SaveFolder })
                 if (Directory.Exists(folder))
                     Directory.Delete(folder, true);
             Directory.CreateDirectory(SaveFolder);
-            Directory.CreateDirectory(MissionFolder);
+            // The mission folder ships with the program data; only the last test's mission goes.
+            if (Directory.Exists(MissionFolder))
+                foreach (string file in Directory.GetFiles(MissionFolder))
+                    File.Delete(file);
         }
     }
 
