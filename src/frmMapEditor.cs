@@ -561,7 +561,7 @@ namespace CampaignGenerator
         
                 if (_map.Region != null && _map.Region != string.Empty)
 				{
-					foreach (int i in lstRegion.CheckedIndices)
+					foreach (int i in new System.Collections.ArrayList(lstRegion.CheckedIndices))
 					{
 						lstRegion.SetItemCheckState(i, CheckState.Unchecked);
 					}
@@ -580,7 +580,7 @@ namespace CampaignGenerator
 				}
 				else
 				{
-					foreach (int i in lstRegion.CheckedIndices)
+					foreach (int i in new System.Collections.ArrayList(lstRegion.CheckedIndices))
 					{
 						lstRegion.SetItemCheckState(i, CheckState.Unchecked);
 					}

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using CampaignGenerator;
 using Xunit;
@@ -25,22 +26,43 @@ namespace CampaignGenerator.Tests
         }
 
         [Fact]
-        public void MapEditorSavesAMapsCategory()
+        public void MapEditorKeepsARegionAcrossEdgesAndMapsAndSavesTheEdits()
         {
             TestGame.Prepare();
+            string xml = File.ReadAllText(frmMain.xmlPath + "/Maps.xml");
             MapManager maps = LoadMaps();
             int category = maps.Maps[0].Category % 6 + 1;
-            using (DialogCloser closer = new DialogCloser())
-            using (frmMapEditor editor = new frmMapEditor(maps, TestGame.GameFolder))
+            try
             {
-                editor.Show();
-                CampaignTests.Field<ComboBox>(editor, "cboSelectMap").SelectedIndex = 0;
-                CampaignTests.Field<ComboBox>(editor, "cboCategory").SelectedIndex = category - 1;
-                CampaignTests.Field<Button>(editor, "btnSave").PerformClick();
-                Application.DoEvents();
-                Assert.Equal(new[] { "Save Successful" }, closer.Captions);
+                using (DialogCloser closer = new DialogCloser())
+                using (frmMapEditor editor = new frmMapEditor(maps, TestGame.GameFolder))
+                {
+                    editor.Show();
+                    ComboBox map = CampaignTests.Field<ComboBox>(editor, "cboSelectMap");
+                    CheckedListBox regions = CampaignTests.Field<CheckedListBox>(editor, "lstRegion");
+                    map.SelectedIndex = 0;
+                    CampaignTests.Field<ListBox>(editor, "lstEdge").SelectedIndex = 1;
+                    map.SelectedIndex = 1;
+                    map.SelectedIndex = 0;
+                    Assert.Equal(new object[] { "Western Europe" }, regions.CheckedItems.Cast<object>());
+
+                    CampaignTests.Field<ComboBox>(editor, "cboCategory").SelectedIndex = category - 1;
+                    regions.SetItemChecked(1, true);
+                    regions.SelectedIndex = 1;
+                    CampaignTests.Field<ComboBox>(editor, "cboSeason").SelectedIndex = 0;
+                    CampaignTests.Field<Button>(editor, "btnSave").PerformClick();
+                    Application.DoEvents();
+                    Assert.Equal(new[] { "Save Successful" }, closer.Captions);
+                }
+                Map saved = LoadMaps().Maps[0];
+                Assert.Equal(category, saved.Category);
+                Assert.Equal("1,2", saved.Region);
+                Assert.Equal(1, saved.Season);
             }
-            Assert.Equal(category, LoadMaps().Maps[0].Category);
+            finally
+            {
+                File.WriteAllText(frmMain.xmlPath + "/Maps.xml", xml);
+            }
         }
 
         [Fact]
