@@ -34,25 +34,30 @@ namespace CampaignGenerator
             // Only the first archive is scanned for maps; the whole list is still handed to each
             // map.
             ZipFile zipfile = new ZipFile(pakfiles[0]);
-            java.util.Enumeration entries = zipfile.entries();
-            while (entries.hasMoreElements())
+            try
             {
-                ZipEntry ze = (ZipEntry)entries.nextElement();
-                string name = ze.getName();
-
-                if (name.EndsWith("/map"))
+                java.util.Enumeration entries = zipfile.entries();
+                while (entries.hasMoreElements())
                 {
-                    // Every map overwrites the same file in the output folder, so it must be fully
-                    // loaded before the next entry is extracted.
-                    ExtractFile(zipfile, name, outputfolder + "\\" + @"map");
-                    Map map = new Map(outputfolder + "\\" + @"map", pakfiles);
-                    map.MapFilename = name;
-                    map.LoadMap();
-                    mapmanager.AddMap(map);
+                    ZipEntry ze = (ZipEntry)entries.nextElement();
+                    string name = ze.getName();
+
+                    if (name.EndsWith("/map"))
+                    {
+                        // Every map overwrites the same file in the output folder, so it must be fully
+                        // loaded before the next entry is extracted.
+                        ExtractFile(zipfile, name, outputfolder + "\\" + @"map");
+                        Map map = new Map(outputfolder + "\\" + @"map", pakfiles);
+                        map.MapFilename = name;
+                        map.LoadMap();
+                        mapmanager.AddMap(map);
+                    }
                 }
             }
-
-            zipfile.close();
+            finally
+            {
+                zipfile.close();
+            }
         }
 
         public static void ExtractAllMaps(string pakfilename, string outputfolder)
@@ -170,6 +175,13 @@ namespace CampaignGenerator
                 {
                     mapsfound.Add(name);
                 }
+            }
+
+            // A pak without maps has nothing to pick from.
+            if (mapsfound.Count == 0)
+            {
+                zipfile.close();
+                return null;
             }
 
             // Extract a random map: 

@@ -488,7 +488,7 @@ namespace CampaignGenerator
 				}
 				_message += _briefingAddendum;
 				//draw graphic on the new map from the results of the previous mission from this mission's perspective
-				if(resultGraphics!=null)
+				if(resultGraphics!=null && _currentoperation.getPlayerUnit()!=null)
 				{
 					// The icon means the attack succeeded when a halted player unit lost (it was
 					// defending) or an advancing player unit won. In every other case it means the
@@ -501,6 +501,10 @@ namespace CampaignGenerator
 					{
 						DrawBattleIconCentered(resultGraphics,playerThumb,false);
 					}
+				}
+				if(resultGraphics!=null)
+				{
+					resultGraphics.Dispose();
 				}
 				//handle battles in sqs adjacent to the players (after the player has won or lost the previous battle) - attempts to draw to img
 				_message += _currentoperation.ResolveBattles(_nations, _playernation, _computernation, resultImage);
@@ -743,12 +747,14 @@ namespace CampaignGenerator
 			if(battleImg!=null)
 			{
 				graphics.DrawImageUnscaled(battleImg,centerX-(battleImg.Width/2),centerY-(battleImg.Height/2)-thumb.Gridspacing);
+				battleImg.Dispose();
 			}
 			Font font = new Font("Arial",8.0f);
           	SizeF sizeF = graphics.MeasureString(imgText,font);
           	int x = centerX-(Convert.ToInt32(sizeF.Width))/2;
           	int y = centerY-(Convert.ToInt32(sizeF.Height))/2-(thumb.Gridspacing/2);
           	Drawing.DrawStringOutlined(imgText,graphics,font,x,y);
+          	font.Dispose();
 		}
 		
 		public static void DrawTextCentered(Graphics graphics, MapThumbnail thumb, string text)
@@ -764,6 +770,7 @@ namespace CampaignGenerator
 	          	// battle icon.
 	          	int y = centerY-(Convert.ToInt32(sizeF.Height))/2+thumb.Gridspacing;
 	          	Drawing.DrawStringOutlined(text,graphics,font,x,y);
+	          	font.Dispose();
 			}
 			else
 			{

@@ -197,7 +197,7 @@ namespace CampaignGenerator
                 {
                     Entity entity = missionData.getEntityManager().getEntity(i);
 
-                    if (entity.Human == true)
+                    if (entity != null && entity.Human == true)
                     {
                         if (entity.player.Number == 1)
                         {

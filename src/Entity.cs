@@ -355,10 +355,10 @@ namespace CampaignGenerator
 
         private string replaceHex(string data, int hex)
         {
-            // Replaces the first "0x" plus four characters found; this requires that "0x" is
-            // present and followed by at least four characters, or Substring throws. Every
-            // occurrence of that exact text is replaced.
+            // Replaces the first "0x" plus four characters found; plain box contents without an
+            // id are returned as they are. Every occurrence of that exact text is replaced.
             int pos = data.IndexOf("0x");
+            if (pos == -1) return data;
             string hextoreplace = data.Substring(pos, 6);
             string newhex = "0x" + String.Format("{0:x4}", hex);
             return data.Replace(hextoreplace, newhex);

@@ -289,9 +289,9 @@ namespace CampaignGenerator
                         return tmp;
                     }
                 }
-                // When a line holds no further brace, the scan moves to the next line and pos goes
-                // back to 0.
-                tmp.pos = 0;
+                // When a line holds no further brace, the scan moves to the next line and starts
+                // again at its first column.
+                tmp.pos = -1;
                 tmp.line = tmp.line + 1;
             }
             tmp.line = -1;

@@ -34,10 +34,12 @@ namespace CampaignGenerator
                 {
                     PresentationParameters pp = new PresentationParameters();
                     pp.EnableAutoDepthStencil = false;
-                    GraphicsDevice gd = new GraphicsDevice(GraphicsAdapter.DefaultAdapter, DeviceType.Hardware, new System.Windows.Forms.Panel().Handle, pp);
-                    Texture2D tex = Texture2D.FromFile(gd, filename);
-                    tex.Save(bitmapname, ImageFileFormat.Bmp);
-                    gd.Dispose();
+                    using (System.Windows.Forms.Panel panel = new System.Windows.Forms.Panel())
+                    using (GraphicsDevice gd = new GraphicsDevice(GraphicsAdapter.DefaultAdapter, DeviceType.Hardware, panel.Handle, pp))
+                    using (Texture2D tex = Texture2D.FromFile(gd, filename))
+                    {
+                        tex.Save(bitmapname, ImageFileFormat.Bmp);
+                    }
                 }
                 // Read through a stream: System.Drawing under Mono can't open a path with a backslash.
                 Bitmap bitmap = new Bitmap(new MemoryStream(File.ReadAllBytes(bitmapname)));

@@ -59,6 +59,8 @@ namespace CampaignGenerator
             // slash, in a path that a file dialog gave under Mono).
             // Substring throws if the path contains neither.
             _outputfolder = mapfile.Substring(0, Math.Max(mapfile.LastIndexOf("\\"), mapfile.LastIndexOf("/")));
+            // Each map keeps its own copy, so a map's sourcefilename entries replace only its own.
+            if (pakfiles != null) _pakfiles = new List<string>(pakfiles);
         }
 
         public void CopyMap()
@@ -108,14 +110,7 @@ namespace CampaignGenerator
                 }
 
                 //copy in genericMap
-                if (!File.Exists(defaultFolder))
-                {
-                    if (File.Exists(outputfolder))
-                    {
-                        File.Delete(outputfolder);
-                    }
-                }
-                else if (!File.Exists(outputfolder))
+                if (File.Exists(defaultFolder) && !File.Exists(outputfolder))
                 {
                     File.Copy(defaultFolder, outputfolder, true);
                 }

@@ -1114,7 +1114,7 @@ namespace CampaignGenerator
 
                         string type = entity.Type;
                         EntityType vt = _missiondata.getEntityManager().getVehicleEntityTypeFromType(type);
-                        FileArray.Add("\t\t\t\t{image \"" + vt.type + "\"}");
+                        FileArray.Add("\t\t\t\t{image \"" + (vt != null ? vt.type : "icon") + "\"}");
 
                         FileArray.Add("\t\t\t\t{hint \"Click here and then click on the target area to request allied troop redeployment\"}");
                         // 99 uses makes the redeploy and halt buttons effectively unlimited. They
@@ -1842,7 +1842,7 @@ namespace CampaignGenerator
 
             if(usePosition)
             {
-                s = s + "\t\t\t\t{position " + position.X + " " + position.Y + " 0}" + System.Environment.NewLine;
+                s = s + "\t\t\t\t{position " + Local.FloatToString(position.X) + " " + Local.FloatToString(position.Y) + " 0}" + System.Environment.NewLine;
             }
 
             if (radius > 0)

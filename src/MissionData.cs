@@ -506,7 +506,8 @@ namespace CampaignGenerator
                                     }
                                 }
                             }
-                            numvehicles -= pevs.Count;
+                            // The loop's own step counts the platoon's first vehicle.
+                            i += pevs.Count - 1;
                             if (pevs.Count > 0)
                             {
                                 Squad pv = _squadmanager.AddPlatoon(pevs, player, reserve, tag);
@@ -945,6 +946,7 @@ namespace CampaignGenerator
                     {
                         Logger.WriteToLog("Remove disbanded entity transferred to player ally during infiltration mission: - entity mid: " + e.MID);
                         _entitymanager.RemoveEntity(i);
+                        i--;
                     }
                 }
             }

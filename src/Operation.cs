@@ -493,6 +493,11 @@ namespace CampaignGenerator
                 }
             }
 
+            if (graphics != null)
+            {
+                graphics.Dispose();
+            }
+
             return tickerupdate;
         }
 
@@ -774,6 +779,11 @@ namespace CampaignGenerator
                 }
             }
 
+            if (graphics != null)
+            {
+                graphics.Dispose();
+            }
+
             return tickerupdate;
         }
 
@@ -990,9 +1000,9 @@ namespace CampaignGenerator
 
                     if (chance == 1)
                     {
-                        // This starts at 0, so candidates of category 0 never set a name or
-                        // nation. If all candidates have category 0, defendernation stays null.
-                        int defenderforcemultiplier = 0;
+                        // This starts below every category, so the first candidate always sets a
+                        // name and nation, even one of category 0.
+                        int defenderforcemultiplier = -1;
                         String defendername = string.Empty;
                         Nation defendernation = null;
 

@@ -7,20 +7,22 @@ namespace CampaignGenerator
     {
         public static void Serialize(string filename, object toSerialize)
         {
-            System.IO.Stream stream = System.IO.File.Open(filename, System.IO.FileMode.Create);
-            System.Runtime.Serialization.Formatters.Binary.BinaryFormatter formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-            formatter.Serialize(stream, toSerialize);
-            stream.Close();
+            using (System.IO.Stream stream = System.IO.File.Open(filename, System.IO.FileMode.Create))
+            {
+                System.Runtime.Serialization.Formatters.Binary.BinaryFormatter formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+                formatter.Serialize(stream, toSerialize);
+            }
         }
         public static object Deserialize(string filename)
         {
             try
             {
                 object objectToReturn = null;
-                System.IO.Stream stream = System.IO.File.Open(filename, System.IO.FileMode.Open);
-                System.Runtime.Serialization.Formatters.Binary.BinaryFormatter formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-                objectToReturn = formatter.Deserialize(stream);
-                stream.Close();
+                using (System.IO.Stream stream = System.IO.File.Open(filename, System.IO.FileMode.Open))
+                {
+                    System.Runtime.Serialization.Formatters.Binary.BinaryFormatter formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+                    objectToReturn = formatter.Deserialize(stream);
+                }
                 return objectToReturn;
             }
             catch (Exception exp)

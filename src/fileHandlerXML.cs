@@ -1753,15 +1753,15 @@ namespace CampaignGenerator
         {
             bool playerdefend = false;
             bool playerattack = false;
-            // Tactics values 3 and 0 set defend or attack. Any other value, such as -1, sets
-            // neither.
-            if (playerTacticsRestriction == 3) //AllDefend
-            {
-                playerdefend = true;
-            }
-            else if (playerTacticsRestriction == 0) //AllAttack
+            // Tactics values 3 and 0 set attack or defend, as Operation sets them for a moving or
+            // halted player unit. Any other value, such as -1, sets neither.
+            if (playerTacticsRestriction == 3) //AllAttack
             {
                 playerattack = true;
+            }
+            else if (playerTacticsRestriction == 0) //AllDefend
+            {
+                playerdefend = true;
             }
 
             List<MissionTemplate> availableTemplates = new List<MissionTemplate>();
@@ -1773,8 +1773,8 @@ namespace CampaignGenerator
                     && (template.MapRestriction == null || template.MapRestriction.Equals(string.Empty) || template.MapRestriction.Equals(mapRestriction))
                     && (template.RegionRestriction < 0 || template.RegionRestriction == regionRestriction)
                     && (template.PlayerEdgeRestriction < 0 || template.PlayerEdgeRestriction == playerEdgeRestriction)
-                    && (!template.PlayerAttackOnlyRestriction || template.PlayerAttackOnlyRestriction == playerdefend)
-                    && (!template.PlayerDefendOnlyRestriction || template.PlayerDefendOnlyRestriction == playerattack) 
+                    && (!template.PlayerAttackOnlyRestriction || template.PlayerAttackOnlyRestriction == playerattack)
+                    && (!template.PlayerDefendOnlyRestriction || template.PlayerDefendOnlyRestriction == playerdefend) 
                     && (template.StartDate.Year == 1 || template.StartDate <= date) 
                     && (template.EndDate.Year == 1 || template.EndDate >= date) )
                 {
