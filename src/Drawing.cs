@@ -33,6 +33,9 @@ namespace CampaignGenerator
             rectangle.X = rectangle.X - 2;
             rectangle.Y = rectangle.Y - 2;
             gfx.DrawRectangle(coloredpen, rectangle);
+            coloredpen.Dispose();
+            bigoutline.Dispose();
+            gfx.Dispose();
         }
 
         /// <summary>
@@ -52,6 +55,9 @@ namespace CampaignGenerator
             // The colored ring is moved 2 pixels down and right, so the black ring shows on the
             // upper-left side.
             gfx.DrawEllipse(coloredpen, point.X + 2, point.Y + 2, size, size);
+            coloredpen.Dispose();
+            bigoutline.Dispose();
+            gfx.Dispose();
         }
 
         /// <summary>
@@ -100,6 +106,9 @@ namespace CampaignGenerator
             coloredpen.StartCap = System.Drawing.Drawing2D.LineCap.RoundAnchor;
             coloredpen.DashPattern = GenerateDashPattern(pips);
             gfx.DrawLine(coloredpen, start.X, start.Y, finish.X, finish.Y);
+            coloredpen.Dispose();
+            bigoutline.Dispose();
+            gfx.Dispose();
         }
 
 
@@ -118,6 +127,9 @@ namespace CampaignGenerator
             coloredpen.EndCap = System.Drawing.Drawing2D.LineCap.ArrowAnchor;
             coloredpen.DashPattern = GenerateDashPattern(pips);
             gfx.DrawLine(coloredpen, start.X, start.Y, finish.X, finish.Y);
+            coloredpen.Dispose();
+            bigoutline.Dispose();
+            gfx.Dispose();
         }
 
 
@@ -130,8 +142,11 @@ namespace CampaignGenerator
             // Both ellipses share one top-left corner, so the black rim, 2 pixels larger, shows
             // only along the right and bottom edges.
             gfx.FillEllipse(bigoutline, point.X, point.Y, size + 2, size + 2);
+            bigoutline.Dispose();
             bigoutline = new SolidBrush(color);
             gfx.FillEllipse(bigoutline, point.X, point.Y, size, size);
+            bigoutline.Dispose();
+            gfx.Dispose();
         }
 
 
@@ -170,6 +185,8 @@ namespace CampaignGenerator
 
             point = new PointF(stringX, stringY);
             graphics.DrawString(text, font, whiteBrush, point);
+            whiteBrush.Dispose();
+            blackBrush.Dispose();
         }
 
         /// <summary>

@@ -213,12 +213,10 @@ namespace CampaignGenerator {
             if (_availableTemplates.Count > 0) {
                 cboOperation.Items.Clear();
                 // Index 0 always means "random". The start button relies on this, reading
-                // SelectedIndex - 1 as the position in _availableTemplates.
+                // SelectedIndex - 1 as the position among the named templates.
                 cboOperation.Items.Add("Allow Operation to be Selected Randomly");
                 foreach (OperationTemplate ot in _availableTemplates) {
-                    // Templates with no name are skipped, so combo positions can drift out of step
-                    // with _availableTemplates. The start button's bounds check guards only
-                    // against running past the end.
+                    // Templates with no name are not listed, but may still be picked at random.
                     if (ot.Name != null && ot.Name != string.Empty) {
                         cboOperation.Items.Add(ot.Name);
                     }
@@ -333,8 +331,10 @@ namespace CampaignGenerator {
             DateTime cDate = _campaign.Date;
             _campaign.Date = this.calendar.SelectionRange.Start;
             string xmlFilename;
-            if ((cboOperation.SelectedIndex != 0) && (cboOperation.SelectedIndex - 1 < _availableTemplates.Count)) {
-                xmlFilename = _availableTemplates[cboOperation.SelectedIndex - 1].XmlFilename;
+            // The combo lists only the named templates, so its positions count those alone.
+            List<OperationTemplate> namedTemplates = _availableTemplates.FindAll(ot => !string.IsNullOrEmpty(ot.Name));
+            if ((cboOperation.SelectedIndex != 0) && (cboOperation.SelectedIndex - 1 < namedTemplates.Count)) {
+                xmlFilename = namedTemplates[cboOperation.SelectedIndex - 1].XmlFilename;
                 _campaign.CurrentOperationTemplate = _campaign.getOperationTemplate(xmlFilename);
             } else {
                 xmlFilename = _campaign.getRandomOperationTemplate(_availableTemplates).XmlFilename;

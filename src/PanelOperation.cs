@@ -524,6 +524,8 @@ namespace CampaignGenerator
 
                 g.DrawLine(output, outputStart, outputEnd);
                 g.DrawLine(input, inputStart, inputEnd);
+                output.Dispose();
+                input.Dispose();
 
             }
 
@@ -722,6 +724,7 @@ namespace CampaignGenerator
             {
                 Graphics unitGraphics = Graphics.FromImage(unit.Unitimage);
                 DrawHealthBar(unit, unitGraphics);
+                unitGraphics.Dispose();
             }
 
         }
@@ -745,6 +748,9 @@ namespace CampaignGenerator
 
             //add it on
             unitGraphics.DrawImage(health, heathLoc);
+            g.Dispose();
+            currenthealth.Dispose();
+            health.Dispose();
         }
 
 
@@ -861,6 +867,8 @@ namespace CampaignGenerator
                             Graphics g = Graphics.FromImage(this.picOperation.Image);
                             g.DrawImage(this._canvas, 0, 0);
                             DrawUnits();
+                            if (_unitcanvas != null)
+                                _unitcanvas.Dispose();
                             _unitcanvas = (Image)this.picOperation.Image.Clone();
                         
                     }
@@ -921,6 +929,7 @@ namespace CampaignGenerator
                 int y = e.Y-_selectedUnit.Unitimage.Height / 2;
 
                 g.DrawImage(_selectedUnit.Unitimage, new Point(x, y));
+                g.Dispose();
                 this.picOperation.Refresh();
 
             }

@@ -546,7 +546,8 @@ namespace CampaignGenerator
 
             ToolStripMenuItem item = (ToolStripMenuItem)sender;
 
-            if (this.treeUnits.SelectedNode != null && item != null)
+            // Out of supply, procurement is turned off for recruits too.
+            if (this.btnProcure.Enabled && this.treeUnits.SelectedNode != null && item != null)
 
             {
 
@@ -1733,7 +1734,35 @@ namespace CampaignGenerator
 
                     int index = getUnitIndex(node);
 
-                    if (node.Name.StartsWith("e"))
+                    // A soldier inside a squad or a vehicle's crew is released alone.
+
+                    if (node.Name.IndexOf("h") > 0)
+
+                    {
+
+                        EntityManager entitymanager = this._missiondata.getEntityManager();
+
+                        Squad squad = node.Name.StartsWith("e") ? entitymanager.getEntity(index).Crew : this._missiondata.getSquadManager().getSquad(index);
+
+                        Entity human = squad.Members[getMemberIndex(node)];
+
+                        DialogResult result = MessageBox.Show("You do not receive any procurement points for releasing a soldier.\nAre you sure you want to release this soldier for 0 points?", "Release Soldier?", MessageBoxButtons.YesNo);
+
+                        if (result == DialogResult.Yes)
+
+                        {
+
+                            squad.RemoveMember(human);
+
+                            entitymanager.RemoveEntityOnly(human);
+
+                            displayUnitInfo(this._missiondata, null, this.picUnit, this.txtUnit);
+
+                        }
+
+                    }
+
+                    else if (node.Name.StartsWith("e"))
 
                     {
 
@@ -1916,7 +1945,8 @@ namespace CampaignGenerator
 
         {
 
-            if (this.treeUnits.SelectedNode != null)
+            // A double-click in the tree comes here too, so the disabled button is checked.
+            if (this.btnDetails.Enabled && this.treeUnits.SelectedNode != null)
 
             {
 
@@ -2045,6 +2075,12 @@ namespace CampaignGenerator
         public static void displayUnitInfo(MissionData missiondata, TreeNode treenode, PictureBox picturebox, TextBox textbox)
 
         {
+
+            // Every picture shown here was loaded for it alone.
+
+            if (picturebox.Image != null)
+
+                picturebox.Image.Dispose();
 
             picturebox.Image = null;
 
@@ -2638,6 +2674,10 @@ namespace CampaignGenerator
 
         {
 
+            if (picPool.Image != null)
+
+                picPool.Image.Dispose();
+
             picPool.Image = null;
 
             txtPool.Text = null;
@@ -2990,6 +3030,16 @@ namespace CampaignGenerator
                                e.Inventory = null;
 
                             }
+
+                        }
+
+                        // Seated soldiers without a Crew squad hang under the vehicle's node too.
+
+                        foreach (TreeNode child in tn.Nodes)
+
+                        {
+
+                            message += ResetInventory(child);
 
                         }
 

@@ -97,6 +97,7 @@ namespace CampaignGenerator
 
             //Remove it.
             this.Controls.Remove(dummy);
+            dummy.Dispose();
             dummy = null;
             // Layout is suspended so that adding and removing the label does not trigger a layout
             // pass each time.
@@ -155,6 +156,7 @@ namespace CampaignGenerator
             // at image origin (0, 0) and scrolling is done by the transform alone.
             Matrix m = new Matrix(1, 0, 0, 1, this.AutoScrollPosition.X, this.AutoScrollPosition.Y);
             e.Graphics.Transform = m;
+            m.Dispose();
             e.Graphics.DrawImage(_image,
                 new Rectangle(0, 0, _image.Width, _image.Height),
                 0, 0, _image.Width, _image.Height, GraphicsUnit.Pixel);

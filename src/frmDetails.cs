@@ -252,6 +252,9 @@ namespace CampaignGenerator
             txtFuel.Text = _entity.FuelBag.ToString();
 
             btnRefuel.Enabled = false;
+
+            // Less currency may be left than the "add more" cost.
+            MoreRefuel();
         }
 
         private void btnRefuelMore_Click(object sender, EventArgs e)
@@ -263,6 +266,9 @@ namespace CampaignGenerator
             _entity.FuelBag += _moreRefuelIncrement;
 
             txtFuel.Text = _entity.FuelBag.ToString();
+
+            // The top-up was priced from the fuel at opening, so it is no longer offered.
+            btnRefuel.Enabled = false;
 
             MoreRefuel();
         }
