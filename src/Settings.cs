@@ -130,7 +130,7 @@ namespace CampaignGenerator
 			}
 			else
 			{
-				frmSettings.txtFolderMod.Text = Path.Combine(_gameFolder, _modfolder.TrimStart(new char[] { '\\' }));
+				frmSettings.txtFolderMod.Text = Path.Combine(_gameFolder, (_modfolder ?? string.Empty).TrimStart(new char[] { '\\' }));
 			}
 			frmSettings.txtFolderSave.Text = _savefolder;
 			frmSettings.chkConsumption.Checked = _ammofuel;
@@ -141,18 +141,20 @@ namespace CampaignGenerator
 			frmSettings.chkNoNightBattles.Checked = _nonightbattles;
 
 
-			// Blocks until the dialog closes; the read-back below relies on that.
-			frmSettings.ShowDialog(form);
-
-			_gameFolder = frmSettings.txtFolderGame.Text;
-			_modfolder = frmSettings.txtFolderMod.Text;
-			_savefolder = frmSettings.txtFolderSave.Text;
-			_ammofuel = frmSettings.chkConsumption.Checked;
-			_playerorders = frmSettings.chkPlayerOrders.Checked;
-			_playerHold = frmSettings.chkPlayerHold.Checked;
-			_easy = frmSettings.chkEasy.Checked;
-			_useUnitsRandomComputerBonus = frmSettings.chkUseUnitsRandomComputerBonus.Checked;
-			_nonightbattles = frmSettings.chkNoNightBattles.Checked;
+			// Blocks until the dialog closes; the read-back below relies on that. Only Done keeps
+			// the edits, but maps once extracted stay extracted.
+			if (frmSettings.ShowDialog(form) == DialogResult.OK)
+			{
+				_gameFolder = frmSettings.txtFolderGame.Text;
+				_modfolder = frmSettings.txtFolderMod.Text;
+				_savefolder = frmSettings.txtFolderSave.Text;
+				_ammofuel = frmSettings.chkConsumption.Checked;
+				_playerorders = frmSettings.chkPlayerOrders.Checked;
+				_playerHold = frmSettings.chkPlayerHold.Checked;
+				_easy = frmSettings.chkEasy.Checked;
+				_useUnitsRandomComputerBonus = frmSettings.chkUseUnitsRandomComputerBonus.Checked;
+				_nonightbattles = frmSettings.chkNoNightBattles.Checked;
+			}
 			_mapsExtracted = frmSettings.MapsExtracted;
 		}
 
@@ -218,25 +220,27 @@ namespace CampaignGenerator
 					// Entries without a DisplayName make ToString throw on null; the empty catch
 					// skips them and any unreadable entry so the scan carries on. The first match
 					// ends the search.
-					Microsoft.Win32.RegistryKey hklm = parent.OpenSubKey(sub);
-					try
+					using (Microsoft.Win32.RegistryKey hklm = parent.OpenSubKey(sub))
 					{
-						displayName = hklm.GetValue("DisplayName").ToString();
-						if (displayName != null && displayName.Equals(name))
+						try
 						{
-							// A matching entry with no InstallLocation stops the search rather
-							// than looking for another entry with the same name.
-							if (hklm.GetValue("InstallLocation") == null)
+							displayName = hklm.GetValue("DisplayName").ToString();
+							if (displayName != null && displayName.Equals(name))
 							{
-								return name + " install location unknown";
-							}
-							value = hklm.GetValue("InstallLocation").ToString();
+								// A matching entry with no InstallLocation stops the search rather
+								// than looking for another entry with the same name.
+								if (hklm.GetValue("InstallLocation") == null)
+								{
+									return name + " install location unknown";
+								}
+								value = hklm.GetValue("InstallLocation").ToString();
 
-							return value;
+								return value;
+							}
 						}
-					}
-					catch (Exception)
-					{
+						catch (Exception)
+						{
+						}
 					}
 				}
 			}

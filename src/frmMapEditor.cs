@@ -464,7 +464,7 @@ namespace CampaignGenerator
 
 		private void cboCategory_SelectedIndexChanged(object sender, EventArgs e)
 		{
-			if (cboCategory.SelectedIndex > -1)
+			if (cboCategory.SelectedIndex > -1 && _map != null)
 			{
 				_map.Category = findIndex(cboCategory, _mapmanager.Categories);
 			}
@@ -483,7 +483,7 @@ namespace CampaignGenerator
 					regionMap += i.ToString() + ",";
 				}
 			}
-			if (regionMap != null)
+			if (regionMap != null && _map != null)
 			{
 				regionMap = regionMap.TrimEnd(new char[]{','});
 				_map.Region = regionMap;
@@ -493,7 +493,7 @@ namespace CampaignGenerator
 		
 		private void cboSeason_SelectedIndexChanged(object sender, EventArgs e)
 		{
-			if (cboSeason.SelectedIndex > -1)
+			if (cboSeason.SelectedIndex > -1 && _map != null)
 			{
 				_map.Season = findIndex(cboSeason, _mapmanager.Seasons);
 			}
@@ -616,6 +616,7 @@ namespace CampaignGenerator
 
 		private void displayCurrentMap()
 		{
+			Image shown = picMission.Image;
 			Bitmap bmpMiniMap = null;
 			//select the first map
 			if (_bmp == null)
@@ -647,7 +648,12 @@ namespace CampaignGenerator
 				bmpMiniMap = ImageHandler.LoadBitmap(frmMain.startupPath + @"\map\_nominimap.dds");
 				picMission.Image = bmpMiniMap;
 			}
-			picMission.Enabled = true;
+			if (shown != null)
+			{
+				shown.Dispose();
+			}
+			// Zones are dragged only on a loaded minimap, never on the placeholder.
+			picMission.Enabled = _bmp != null;
 		}
 		private void drawOnBitmap(Bitmap bmp)
 		{
@@ -834,7 +840,12 @@ namespace CampaignGenerator
 
 		private void btnSave_Click(object sender, EventArgs e)
 		{
-			// UpdateMap returning false leaves the XML file unwritten.
+			// Nothing is saved before a map is selected. UpdateMap returning false leaves the XML
+			// file unwritten.
+			if (_map == null)
+			{
+				return;
+			}
 			FileHandlerXML xmlMap = new FileHandlerXML(_map.XmlFilename);
 			xmlMap.ReadXML();
 
@@ -869,6 +880,8 @@ namespace CampaignGenerator
 				Drawing.drawRectangle(temp, rect, Color.White);
 
 				g.DrawImage(temp, 0, 0);
+				g.Dispose();
+				temp.Dispose();
 				Refresh();
 			}
 		}

@@ -881,7 +881,12 @@ namespace CampaignGenerator
                 // 220 + 20 = 680 px.
                 int width = (_template.Cols * 220) + SPACING;
                 int height = (_template.Rows * 220) + SPACING;
+                Image shown = picOperation.Image;
                 picOperation.Image = new Bitmap(width, height);
+                if (shown != null)
+                {
+                    shown.Dispose();
+                }
                 try
                 {
                     Graphics picgraphics = Graphics.FromImage(picOperation.Image);
@@ -931,6 +936,8 @@ namespace CampaignGenerator
                                 Size size = new Size(220, 220);
                                 picgraphics.DrawRectangle(red, new Rectangle(topleft, size));
                                 picgraphics.DrawRectangle(blue, new Rectangle(topleft, size));
+                                red.Dispose();
+                                blue.Dispose();
                             }
                         }
 
@@ -987,8 +994,11 @@ namespace CampaignGenerator
                             Drawing.DrawStringOutlined(map.MapFilename, picgraphics, font, thumb.Gridtopleft.X - 10, thumb.Gridtopleft.Y + 50);
                             Drawing.DrawStringOutlined("Suggested region(s): " + map.Region, picgraphics, font, thumb.Gridtopleft.X - 10, thumb.Gridtopleft.Y + 60);
                         }
+                        font.Dispose();
 
                     }
+
+                    picgraphics.Dispose();
 
                     // The picture is enabled only after a full draw. If an exception is thrown
                     // part way, an error is shown and it stays in its earlier state.
@@ -1220,7 +1230,7 @@ namespace CampaignGenerator
 
         /// <summary>
         /// "No Map" takes the thumbnail out of the template but keeps it selected. Picking a real
-        /// map afterwards adds it back.
+        /// or random map afterwards adds it back.
         /// </summary>
         private void cboSelectMap_SelectedIndexChanged(object sender, EventArgs e)
         {
@@ -1235,6 +1245,10 @@ namespace CampaignGenerator
                 {
                     // "Random Map" is stored as an empty filename.
                     mapfilename = string.Empty;
+                    if (!_template.Mapthumbnails.Contains(_selectedThumbnail))
+                    {
+                        _template.Mapthumbnails.Add(_selectedThumbnail);
+                    }
                 }
 
                 else if (!_template.Mapthumbnails.Contains(_selectedThumbnail))
@@ -1403,9 +1417,10 @@ namespace CampaignGenerator
                         thumbs.Add(thumb);
                     }
                 }
-                // Replaces the current template. Any unsaved edits are dropped, and
-                // _selectedThumbnail is not reset here.
+                // Replaces the current template. Any unsaved edits are dropped, and no tile of the
+                // old template stays selected.
                 _template = new OperationTemplate();
+                _selectedThumbnail = null;
                 _template.Mapthumbnails = thumbs;
                 displayMaps();
             }
@@ -1425,6 +1440,7 @@ namespace CampaignGenerator
         /// </summary>
         private void lstPlayerNation_SelectedIndexChanged(object sender, EventArgs e)
         {
+            _playerflagimage.Dispose();
             if (lstPlayerNation.SelectedIndex > 0)
             {
                 _playerflagimage = Image.FromFile(frmMain.startupPath + _nations[lstPlayerNation.SelectedIndex - 1].Icon);
@@ -1438,6 +1454,7 @@ namespace CampaignGenerator
 
         private void lstComputerNation_SelectedIndexChanged(object sender, EventArgs e)
         {
+            _computerflagimage.Dispose();
             if (lstComputerNation.SelectedIndex > 0)
             {
                 _computerflagimage = Image.FromFile(frmMain.startupPath + _nations[lstComputerNation.SelectedIndex - 1].Icon);

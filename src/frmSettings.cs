@@ -198,14 +198,17 @@ namespace CampaignGenerator
             lblExtractMaps.Text = "Done";
 
             if(_mapsExtracted)
-
+            {
                 btnExtractAllMaps.Enabled = false;
 
-            MessageBox.Show("All Original Maps Extracted", "Operation Complete");
+                MessageBox.Show("All Original Maps Extracted", "Operation Complete");
+            }
         }
 
         private void btnDone_Click(object sender, System.EventArgs e)
         {
+            // Done keeps the edits; closing the window any other way drops them.
+            DialogResult = DialogResult.OK;
             Close();
         }
 
