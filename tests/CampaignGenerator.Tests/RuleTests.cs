@@ -1,5 +1,9 @@
 using System.Collections.Generic;
+using System.Drawing;
+using System.Globalization;
 using System.IO;
+using System.Reflection;
+using System.Threading;
 using CampaignGenerator;
 using Xunit;
 
@@ -92,6 +96,83 @@ namespace CampaignGenerator.Tests
             for (int i = 0; i < entities.getCount(); i++)
                 left.Add(entities.getEntity(i).Type);
             Assert.Equal(new[] { "tank", "driver" }, left);
+        }
+
+        [Fact]
+        public void AllyEntitiesLeftLooseBeforeAnInfiltrationAreAllRemovedEvenTwoInARow()
+        {
+            Campaign campaign;
+            MissionData data = NewMissionData(out campaign);
+            Player ally = data.AddPlayer(3, 1);
+            EntityManager entities = data.getEntityManager();
+            entities.AddEntity(new Entity(false, "truck", 0x9000, ally, 11), ally);
+            entities.AddEntity(new Entity(false, "jeep", 0x9002, ally, 12), ally);
+
+            typeof(MissionData).GetMethod("removePlayerAllyUnits", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(data, null);
+
+            Assert.Equal(0, entities.getCount());
+        }
+
+        [Fact]
+        public void LevellingUpSkipsAnEmptySlotInTheEntityList()
+        {
+            Campaign campaign;
+            MissionData data = NewMissionData(out campaign);
+            Player player = data.getFirstPlayer();
+            data.getEntityManager().AddEntity(new Entity(false, "tank", 0x9000, player, 11), player);
+            data.getEntityManager().AddEntity(null, player);
+            DescFileHandler desc = new DescFileHandler(WriteSave("desc.set", "{\"human\"", "}"));
+            desc.ReadHumanTypes();
+
+            Assert.Equal(string.Empty, desc.levelUpSoldiers(data));
+        }
+
+        /// <summary>
+        /// A brace in a later line's first column opens or closes a section like any other.
+        /// </summary>
+        [Fact]
+        public void SectionsCloseOnABraceInTheFirstColumn()
+        {
+            string[] lines = { "{map", "\t{camera -100 -100 100 100}", "\t{pather -100 -100 100 100}", "}" };
+            FileHandler file = new FileHandler();
+            file.FileArray.AddRange(lines);
+
+            Assert.Equal(string.Join(System.Environment.NewLine, lines), file.findSection("map"));
+        }
+
+        [Fact]
+        public void AnInventoryWithoutAnIdKeepsItsTextWhenTheEntityIsRenumbered()
+        {
+            Entity entity = new Entity(true, "rifleman", 0x9000, null, 11);
+            entity.Inventory = "{item \"ammo\" 10}";
+            entity.Hex = 0x9002;
+
+            entity.UpdateId();
+
+            Assert.Equal("{item \"ammo\" 10}", entity.Inventory);
+        }
+
+        [Fact]
+        public void SupportWaypointPositionsUseADecimalPointInAnyCulture()
+        {
+            Campaign campaign;
+            Mission mission = new Mission(null, NewMissionData(out campaign));
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.Contains("{position 1.5 -2.5 0}", mission.getSupportWaypoint(7, 0, true, new PointF(1.5f, -2.5f)));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
+        public void PickingARandomMapFromAPakWithoutMapsPicksNone()
+        {
+            Assert.Null(FileHandlerPak.ExtractFolder(null, TestGame.GameFolder + "/resource/interface.pak", frmMain.startupPath + "/ruletest"));
         }
 
         /// <summary>
