@@ -75,11 +75,13 @@ namespace CampaignGenerator.Tests
 
     /// <summary>
     /// Closes the message boxes that the program's own code opens, recording their captions, and
-    /// answers its other dialogs with the given action.
+    /// answers its other dialogs with the given action. With Yes set, a box that asks is answered
+    /// Yes.
     /// </summary>
     public sealed class DialogCloser : IDisposable
     {
         public readonly List<string> Captions = new List<string>();
+        public bool Yes;
         private readonly Timer _timer = new Timer();
 
         public DialogCloser(Action<Form> answer = null)
@@ -92,6 +94,8 @@ namespace CampaignGenerator.Tests
                     if (form.GetType().Name.Contains("MessageBox"))
                     {
                         Captions.Add(form.Text);
+                        if (Yes)
+                            form.DialogResult = DialogResult.Yes;
                         form.Close();
                     }
                     else if (answer != null && form.Modal)
