@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
@@ -86,6 +87,43 @@ namespace CampaignGenerator.Tests
                 Campaign saved = Assert.IsType<Campaign>(Serialization.Deserialize(frmMain.CampaignFile));
                 Assert.Equal(2, saved.Playernation);
                 Assert.Empty(closer.Captions);
+            }
+        }
+        /// <summary>
+        /// An operation without a name is not listed, so the list's entries after it stand one
+        /// place earlier than the operation itself.
+        /// </summary>
+        [Fact]
+        public void TheListedOperationThatIsChosenIsTheOneStartedWhenAnUnnamedOneComesFirst()
+        {
+            TestGame.Prepare();
+            string unnamed = frmMain.startupPath + "/operations/unnamed_test.xml";
+            File.WriteAllText(unnamed, File.ReadAllText(frmMain.startupPath + "/operations/sample_defence.xml").Replace("<name>Sample Defence</name>", "<name></name>"));
+            try
+            {
+                using (DialogCloser closer = new DialogCloser())
+                using (TestMain form = new TestMain())
+                {
+                    form.Show();
+                    form.panelStart.btnStartCampaign.PerformClick();
+                    PanelCampaign panel = Current<PanelCampaign>(form);
+                    panel.cboPlayer.SelectedIndex = 1;
+                    panel.cboTheatre.SelectedIndex = 0;
+                    Field<ComboBox>(panel, "cboComputer").SelectedIndex = 0;
+                    List<OperationTemplate> templates = Field<List<OperationTemplate>>(panel, "_availableTemplates");
+                    OperationTemplate first = templates.Find(template => string.IsNullOrEmpty(template.Name));
+                    templates.Remove(first);
+                    templates.Insert(0, first);
+                    panel.cboOperation.SelectedIndex = 1;
+                    string chosen = panel.cboOperation.Text;
+                    panel.btnStartCampaign.PerformClick();
+
+                    Assert.Equal(chosen, Field<Campaign>(form, "_campaign").CurrentOperationTemplate.Name);
+                }
+            }
+            finally
+            {
+                File.Delete(unnamed);
             }
         }
     }
