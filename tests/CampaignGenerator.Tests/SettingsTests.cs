@@ -1,5 +1,7 @@
 using System.IO;
 using System.Reflection;
+using System.Text.RegularExpressions;
+using System.Windows.Forms;
 using CampaignGenerator;
 using Xunit;
 
@@ -38,6 +40,29 @@ namespace CampaignGenerator.Tests
             foreach (Map map in maps.Maps)
                 Assert.True(File.Exists(frmMain.startupPath + "/" + map.MapFilename), map.MapFilename);
             Assert.NotNull(ImageHandler.LoadImage(frmMain.startupPath + "\\icon\\sample_tank_01.dds"));
+        }
+
+        /// <summary>
+        /// Done keeps what was typed and closing the window drops it; a settings file without a
+        /// mod folder still opens the dialog.
+        /// </summary>
+        [Fact]
+        public void TheSettingsDialogKeepsEditsOnlyOnDone()
+        {
+            TestGame.Prepare();
+            string file = Path.Combine(frmMain.startupPath, "nomodfolder.xml");
+            File.WriteAllText(file, Regex.Replace(File.ReadAllText(frmMain.xmlPath + "/Settings.xml"), "<modfolder>.*</modfolder>", ""));
+            Settings settings = new Settings(file);
+            using (Form owner = new Form())
+            {
+                using (new DialogCloser(dialog => { ((frmSettings)dialog).txtFolderSave.Text = "closed"; dialog.Close(); }))
+                    settings.settingsDialog(owner, "test");
+                Assert.Equal(TestGame.SaveFolder, settings.Savefolder);
+
+                using (new DialogCloser(dialog => { ((frmSettings)dialog).txtFolderSave.Text = "done"; CampaignTests.Field<Button>(dialog, "btnDone").PerformClick(); }))
+                    settings.settingsDialog(owner, "test");
+                Assert.Equal("done", settings.Savefolder);
+            }
         }
 
         [Fact]
