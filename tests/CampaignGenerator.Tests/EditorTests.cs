@@ -65,6 +65,35 @@ namespace CampaignGenerator.Tests
             }
         }
 
+        /// <summary>
+        /// Category, season, regions and Save do nothing before a map is chosen, and a map whose
+        /// minimap is missing shows the placeholder, where no zone can be dragged.
+        /// </summary>
+        [Fact]
+        public void MapEditorWaitsForAMapAndDragsOnlyOnItsMinimap()
+        {
+            TestGame.Prepare();
+            MapManager maps = LoadMaps();
+            Map missing = maps.Maps[2];
+            missing.MapFilename = "map/sample/none/map";
+            using (DialogCloser closer = new DialogCloser())
+            using (frmMapEditor editor = new frmMapEditor(maps, TestGame.GameFolder))
+            {
+                editor.Show();
+                CheckedListBox regions = CampaignTests.Field<CheckedListBox>(editor, "lstRegion");
+                CampaignTests.Field<ComboBox>(editor, "cboCategory").SelectedIndex = 0;
+                CampaignTests.Field<ComboBox>(editor, "cboSeason").SelectedIndex = 0;
+                regions.SetItemChecked(1, true);
+                regions.SelectedIndex = 1;
+                CampaignTests.Field<Button>(editor, "btnSave").PerformClick();
+                Application.DoEvents();
+                Assert.Empty(closer.Captions);
+
+                CampaignTests.Field<ComboBox>(editor, "cboSelectMap").SelectedItem = missing.MapFilename;
+                Assert.False(CampaignTests.Field<Control>(editor, "picMission").Enabled);
+            }
+        }
+
         [Fact]
         public void OperationEditorSavesANewOperationThatLoadsBackAndReopens()
         {
