@@ -22,9 +22,8 @@
 //       the outcome and the unit counts in 0.mi: a win counts all enemy (player 2 and 4) men and
 //       vehicles as lost (at least one man), a loss counts no losses on either side.
 //
-// Files follow the rules of the program's brace reader (FileHandler.findNextBrace): after a
-// block's first line no '{' or '}' stands in column 0, and hex ids are written lowercase with at
-// least four digits (0x00a1), the form EntityManager.findEntity compares against.
+// Blocks are written indented, and hex ids lowercase with at least four digits (0x00a1), the form
+// EntityManager.findEntity compares against.
 
 using System;
 using System.Collections.Generic;
@@ -520,7 +519,7 @@ namespace GameStandIn
         /// <summary>
         /// Appends a block copied from 0.mi at one tab of indent. The first line gets the indent;
         /// later lines keep theirs, except that a line starting with a brace gets a tab so that
-        /// no brace stands in column 0. Hex ids on the first line are normalised.
+        /// the block stays indented. Hex ids on the first line are normalised.
         /// </summary>
         private static void AppendBlock(StringBuilder sb, string blockText, bool normaliseFirstLine)
         {

@@ -18,9 +18,8 @@ MAPS = ["m1", "m2", "m3"]
 ICON_TYPES = ["sample_tank", "sample_truck", "sample_howitzer", "sample_plane",
               "sample_rifleman", "sample_officer", "sample_civilian"]
 
-# What Map.LoadMap parses: {camera L T R B} (bounds) and {pather L T R B} (edges). Each inner line
-# is indented, because the program's brace reader never sees a brace in column 0 after a block's
-# first line.
+# What Map.LoadMap parses: {camera L T R B} (bounds) and {pather L T R B} (edges), each inner line
+# indented.
 MAP_TEXT = "{map\r\n\t{camera -100 -100 100 100}\r\n\t{pather -100 -100 100 100}\r\n}\r\n"
 
 FIXED_DATE = (2000, 1, 1, 0, 0, 0)
@@ -59,6 +58,9 @@ def main():
                         (base + "map.net", b""),
                         (base + "map.ply", b""),
                         (base + "minimap.dds", blank_dds(32, 0xFFC0C0C0))]
+        # One map brings its own ground file (optional in a game's pak).
+        if m == "m2":
+            map_entries.append((base + "map.grs", b""))
     write_zip(os.path.join(RESOURCE, "maps.pak"), map_entries)
 
     icon_entries = [("interface/scene/unit_icon/%s_01.dds" % t, blank_dds(32, 0xFF808080))

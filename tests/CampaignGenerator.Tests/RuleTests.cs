@@ -169,6 +169,23 @@ namespace CampaignGenerator.Tests
             }
         }
 
+        /// <summary>
+        /// The shipped program data has no default ground file, so only the map's own one is there
+        /// to copy.
+        /// </summary>
+        [Fact]
+        public void AMapsOwnGroundFileIsCopiedIntoTheMissionFolder()
+        {
+            TestGame.Prepare();
+            FileHandlerPak.ExtractAllMaps(TestGame.GameFolder + "/resource/maps.pak", frmMain.startupPath + "/");
+            MapManager maps = new MapManager(TestGame.MissionFolder + "\\map", TestGame.GameFolder, null);
+            maps.LoadMaps(frmMain.xmlPath + "\\Maps.xml");
+
+            maps.getMap("map/sample/m2/map").CopyMap();
+
+            Assert.True(File.Exists(TestGame.MissionFolder + "/map.grs"));
+        }
+
         [Fact]
         public void PickingARandomMapFromAPakWithoutMapsPicksNone()
         {
