@@ -60,7 +60,8 @@ namespace CampaignGenerator
 			_saveWaitInterval = Convert.ToInt32(xmlSettings.GetInnerText("settings/savewaitinterval"));
 			_gameRegistryKey = xmlSettings.GetInnerText("settings/gameregistrykey");
 			_gameFolder = xmlSettings.GetInnerText("settings/gamefolder");
-			_modfolder = xmlSettings.GetInnerText("settings/modfolder");
+			// A missing mod folder reads as an empty one, as the dialog and Missionfolder need text.
+			_modfolder = xmlSettings.GetInnerText("settings/modfolder") ?? string.Empty;
 			_missionfolder = xmlSettings.GetInnerText("settings/missionfolder");
 			_savefolder = xmlSettings.GetInnerText("settings/savefolder");
 			// An empty or missing save folder falls back to the user's Documents folder, so the
@@ -130,7 +131,7 @@ namespace CampaignGenerator
 			}
 			else
 			{
-				frmSettings.txtFolderMod.Text = Path.Combine(_gameFolder, (_modfolder ?? string.Empty).TrimStart(new char[] { '\\' }));
+				frmSettings.txtFolderMod.Text = Path.Combine(_gameFolder, _modfolder.TrimStart(new char[] { '\\' }));
 			}
 			frmSettings.txtFolderSave.Text = _savefolder;
 			frmSettings.chkConsumption.Checked = _ammofuel;

@@ -44,7 +44,7 @@ namespace CampaignGenerator.Tests
 
         /// <summary>
         /// Done keeps what was typed and closing the window drops it; a settings file without a
-        /// mod folder still opens the dialog.
+        /// mod folder still gives a mission folder and opens the dialog.
         /// </summary>
         [Fact]
         public void TheSettingsDialogKeepsEditsOnlyOnDone()
@@ -53,6 +53,7 @@ namespace CampaignGenerator.Tests
             string file = Path.Combine(frmMain.startupPath, "nomodfolder.xml");
             File.WriteAllText(file, Regex.Replace(File.ReadAllText(frmMain.xmlPath + "/Settings.xml"), "<modfolder>.*</modfolder>", ""));
             Settings settings = new Settings(file);
+            Assert.Equal("resource\\map", settings.Missionfolder);
             using (Form owner = new Form())
             {
                 using (new DialogCloser(dialog => { ((frmSettings)dialog).txtFolderSave.Text = "closed"; dialog.Close(); }))
