@@ -1245,13 +1245,10 @@ namespace CampaignGenerator
                 {
                     // "Random Map" is stored as an empty filename.
                     mapfilename = string.Empty;
-                    if (!_template.Mapthumbnails.Contains(_selectedThumbnail))
-                    {
-                        _template.Mapthumbnails.Add(_selectedThumbnail);
-                    }
                 }
 
-                else if (!_template.Mapthumbnails.Contains(_selectedThumbnail))
+                // A random or a real map puts a removed tile back.
+                if (!mapfilename.Equals(_nomapstring) && !_template.Mapthumbnails.Contains(_selectedThumbnail))
                 {
                     _template.Mapthumbnails.Add(_selectedThumbnail);
                 }
