@@ -10,7 +10,7 @@ namespace CampaignGenerator
         private string _name;
         private Color _color;
         private string _icon = null;
-        private int _refuelCostDivisor;
+        private int _refuelCostMultiplier;
         private string _overlays = null;
         private string _spotterBreed;
         private List<Theatre> _theatres;
@@ -101,14 +101,10 @@ namespace CampaignGenerator
             set { _icon = value; }
         }
 
-        /// <summary>
-        /// The property name and the backing field disagree; the value is stored unchanged either
-        /// way.
-        /// </summary>
         public int RefuelCostMultiplier
         {
-            get { return _refuelCostDivisor; }
-            set { _refuelCostDivisor = value; }
+            get { return _refuelCostMultiplier; }
+            set { _refuelCostMultiplier = value; }
         }
 
         public string Overlays
