@@ -101,7 +101,7 @@ namespace CampaignGenerator
                 {
                     if ((vehicletype.season <= 0) || (vehicletype.season == mapmanager.Season))
                     {
-                        if ((vehicletype.nation == _nation.Id) && (vehicletype.category != 8))
+                        if ((vehicletype.nation == _nation.Id) && (vehicletype.category != Categories.Air))
                         {
                             if ((vehicletype.startdate > compareDate) && (vehicletype.enddate > compareDate)) // do not apply unless BOTH dates have been entered
                             {
@@ -125,7 +125,7 @@ namespace CampaignGenerator
                 {
                     if ((vehicletype.season <= 0) || (vehicletype.season == mapmanager.Season))
                     {
-                        if ((vehicletype.nation == _nation.Id) && (vehicletype.category == 8))
+                        if ((vehicletype.nation == _nation.Id) && (vehicletype.category == Categories.Air))
                         {
                             if ((vehicletype.startdate > compareDate) && (vehicletype.enddate > compareDate)) // do not apply unless BOTH dates have been entered
                             {

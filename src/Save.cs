@@ -612,7 +612,7 @@ namespace CampaignGenerator
             }
 
             /* add points for destroyed enemy vehicles */
-            List<string> enemyunits = ReadDestroyedEntities(2);
+            List<string> enemyunits = ReadDestroyedEntities(Constants.IDComputer);
             List<string> enemyentnames = new List<string>();
 
             if (enemyunits.Count > 0)
@@ -635,7 +635,7 @@ namespace CampaignGenerator
             _missiondata.DestroyedEnemyEntityNames = enemyentnames;
 
             /* deduct points for destoyed friendly vehicles */
-            List<string> friendlyunits = ReadDestroyedEntities(3);
+            List<string> friendlyunits = ReadDestroyedEntities(Constants.IDPlayerAlly);
             List<string> friendlyentnames = new List<string>();
 
             if (friendlyunits.Count > 0)

@@ -83,7 +83,7 @@ namespace CampaignGenerator
                 Entity entity = _members[i];
                 // Each member gets its own random spot within 100 of the new position, so members
                 // do not stack on one point.
-                PointF memberpos = map.getRandomLocationNear(newposition, 100);
+                PointF memberpos = map.getRandomLocationNear(newposition, EntityManager.SquadRadius);
 
                 entity.Position = memberpos;
             }
@@ -130,7 +130,7 @@ namespace CampaignGenerator
             s += "\t\t}";
 
             // Only squads of player number 1 are logged; _player must be set or this throws.
-            if (_player.Number == 1)
+            if (_player.Number == Constants.IDPlayer)
             {
                 Logger.WriteToLog("Adding player squad to mission: name: " + _name + " id: " + _id + " actors: " + getMIDs() +" commander: "+getCommander().ToString());
             }

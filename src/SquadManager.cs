@@ -40,11 +40,11 @@ namespace CampaignGenerator
             {
                 int edge = squad.player.Edge;
                 System.Drawing.PointF point;
-                if (isInfiltrationMission && squad.player.Number != 1 && squad.player.Number != 3)
+                if (isInfiltrationMission && squad.player.Number != Constants.IDPlayer && squad.player.Number != Constants.IDPlayerAlly)
                 {
                     point = _map.getRandomLocationNearCenter();
                 }
-                else if (squad.player.Number != 1 && squad.player.Number != 3)
+                else if (squad.player.Number != Constants.IDPlayer && squad.player.Number != Constants.IDPlayerAlly)
                 {
                     point = _map.getRandomLocationForComputerDeployment(edge, missionData);
                 }

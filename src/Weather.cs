@@ -24,7 +24,7 @@ namespace CampaignGenerator
 					// TimeOfDay below 1 matches any time, 1 matches only night and 3 only day. Any
 					// other value never matches. Season below 1 and an empty Region act as
 					// wildcards in the same way.
-					if (weatherType.TimeOfDay < 1 || (weatherType.TimeOfDay == 1 && night == true) || (weatherType.TimeOfDay == 3 && night == false)) 
+					if (weatherType.TimeOfDay < 1 || (weatherType.TimeOfDay == MapManager.Night && night == true) || (weatherType.TimeOfDay == MapManager.Day && night == false)) 
 					{
 						if (weatherType.Season < 1 || weatherType.Season == map.Season)
 						{
