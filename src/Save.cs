@@ -64,8 +64,8 @@ namespace CampaignGenerator
                 {
                     if (_missiondata.getEntityManager().getChildrenCount(i) == 0)
                     {
-                        Entity entity1 = _missiondata.getEntityManager().getEntity(i);
-                        Logger.WriteToLog("Removed abandoned entity: " + entity1.Type + " hex: " + Entity.getHex(entity1.Hex) + " MID: " + entity1.MID);
+                        Entity entity = _missiondata.getEntityManager().getEntity(i);
+                        Logger.WriteToLog("Removed abandoned entity: " + entity.Type + " hex: " + Entity.getHex(entity.Hex) + " MID: " + entity.MID);
                         _missiondata.getEntityManager().RemoveEntity(i);
                         i--;
                     }
