@@ -34,7 +34,7 @@ namespace CampaignGenerator
 
         public string ReadDebrisEntities()
         {
-            string debrischeck = string.Empty;
+            string debris = string.Empty;
 
             for (int ctr = 0; ctr < _filearray.Count; ctr++)
             {
@@ -67,34 +67,34 @@ namespace CampaignGenerator
                     ehandler.FileArray.Add(entity);
 
                     string chassis = ehandler.findSection("Chassis");
-                    string both = ehandler.FindData("MID");
+                    string mid = ehandler.FindData("MID");
 
                     // Kept as debris when the entity has no MID value or its chassis section is
                     // marked {Broken}, and it holds no pointer.
-                    if (both == null || ((chassis != null) && (chassis.IndexOf("{Broken}") != -1)))
+                    if (mid == null || ((chassis != null) && (chassis.IndexOf("{Broken}") != -1)))
                     {
                         if (!entity.Contains("pointer"))
                         {
-                            string isboarder = ehandler.findSection("Boarder");
+                            string boarder = ehandler.findSection("Boarder");
 
                             // Entities with a Boarder section are logged and left out of the
                             // result.
-                            if (!string.IsNullOrEmpty(isboarder))
+                            if (!string.IsNullOrEmpty(boarder))
                             {
-                                Logger.WriteToLog("Debris entity not preserved due to boarder: " + isboarder);
+                                Logger.WriteToLog("Debris entity not preserved due to boarder: " + boarder);
                             }
                             else
                             {
                                 // Result is CRLF-joined entity blocks, or empty when nothing
                                 // qualifies.
-                                debrischeck += entity + "\r\n";
+                                debris += entity + "\r\n";
                             }
                         }
                     }
                 }
             }
 
-            return debrischeck;
+            return debris;
         }
 
         public List<Statistics> ReadStatistics()
