@@ -279,18 +279,19 @@ namespace CampaignGenerator
 			file.FileArray.Add("\t{haze");
 			file.FileArray.Add("\t\t{enable}");
 			file.FileArray.Add("\t\t{color 0x" + hazeColour.ToArgb().ToString("X8").ToLower() + "}");
-			// Haze end distance. The second draw moves d1 toward 4000, so long views are likelier
-			// than short ones. 4000 - d1 is always at least 1, so Next never gets a zero bound
-			// here.
-			int d1 = Campaign.random.Next(4000);
-			d1 += Campaign.random.Next(4000 - d1);
-			// Haze start falls between 501 and d1 + 500, and the end becomes d1 + 1001. Start
-			// therefore always sits at least 501 below end. If d1 is 0, Next(0) returns 0, giving
-			// start 501 and end 1001. For d1 = 2500, start is 501 to 3000 and end is 3501.
-			int d2 = Campaign.random.Next(d1) + 501;
-			d1 += 1001;
-			file.FileArray.Add("\t\t{start " + d2.ToString() + "}");
-			file.FileArray.Add("\t\t{end " + d1.ToString() + "}");
+			// Haze end distance. The second draw moves hazeEnd toward 4000, so long views are
+			// likelier than short ones. 4000 - hazeEnd is always at least 1, so Next never gets a
+			// zero bound here.
+			int hazeEnd = Campaign.random.Next(4000);
+			hazeEnd += Campaign.random.Next(4000 - hazeEnd);
+			// Haze start falls between 501 and hazeEnd + 500, and the end becomes hazeEnd + 1001.
+			// Start therefore always sits at least 501 below end. If hazeEnd is 0, Next(0) returns
+			// 0, giving start 501 and end 1001. For hazeEnd = 2500, start is 501 to 3000 and end
+			// is 3501.
+			int hazeStart = Campaign.random.Next(hazeEnd) + 501;
+			hazeEnd += 1001;
+			file.FileArray.Add("\t\t{start " + hazeStart.ToString() + "}");
+			file.FileArray.Add("\t\t{end " + hazeEnd.ToString() + "}");
 			file.FileArray.Add("\t}");
 			file.FileArray.Add("\t{sky");
 			file.FileArray.Add("\t\t{enable}");
@@ -407,8 +408,8 @@ namespace CampaignGenerator
 			}
 			if (thunder)
 			{
-				int d7 = Campaign.random.Next(6);
-				string weatherThunderSound = "world/thunder/0" + d7;
+				int thunderRand = Campaign.random.Next(6);
+				string weatherThunderSound = "world/thunder/0" + thunderRand;
 				file.FileArray.Add("\t{thunder");
 				file.FileArray.Add("\t\t{enable}");
 				file.FileArray.Add("\t\t{interval 25 15}");
