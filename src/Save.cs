@@ -442,8 +442,7 @@ namespace CampaignGenerator
 
         private static string GetHexSubstring(string text, int i)
         {
-            string tmp = text.Substring(i);
-            Match m = Regex.Match(tmp, "0x\\w+");
+            Match m = Regex.Match(text.Substring(i), "0x\\w+");
             if (m.Success)
             {
                 return m.ToString();

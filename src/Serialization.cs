@@ -17,13 +17,11 @@ namespace CampaignGenerator
         {
             try
             {
-                object objectToReturn = null;
                 using (System.IO.Stream stream = System.IO.File.Open(filename, System.IO.FileMode.Open))
                 {
                     System.Runtime.Serialization.Formatters.Binary.BinaryFormatter formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-                    objectToReturn = formatter.Deserialize(stream);
+                    return formatter.Deserialize(stream);
                 }
-                return objectToReturn;
             }
             catch (Exception exp)
             {

@@ -117,9 +117,7 @@ namespace CampaignGenerator
         /// </summary>
         public string getDefinition(bool useCommander)
         {
-            string s = null;
-
-            s = "\t\t{Squad\n";
+            string s = "\t\t{Squad\n";
             s += "\t\t\t{Name \"" + _name + "\"}\n";
             s += "\t\t\t{Id " + _id + "}\n";
             s += "\t\t\t{Actors " + getMIDs() + "}\n";

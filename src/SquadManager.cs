@@ -241,8 +241,7 @@ namespace CampaignGenerator
             {
                 localPlayer = true;
             }
-            string definition = squad.getDefinition(localPlayer);
-            return definition;
+            return squad.getDefinition(localPlayer);
         }
 
         /// <summary>

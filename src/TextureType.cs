@@ -17,8 +17,7 @@ namespace CampaignGenerator
         {
             if (texnumber != null)
             {
-                string[] items = texnumber.Split(',');
-                return items;
+                return texnumber.Split(',');
             }
             return null;
         }

@@ -10,9 +10,7 @@ namespace CampaignGenerator
 		private static string getSky(List<string> skies)
 		{
 			// Throws on an empty list. Every caller passes a filled list.
-			int rr = Campaign.random.Next(skies.Count);
-			string result = skies[rr];
-			return(result);
+			return skies[Campaign.random.Next(skies.Count)];
 		}
 		public static string writeWeather(bool night, Map map, string weatherLocation, string weatherFileName, MapManager mapManager, List<WeatherType> WeatherTypes)
 		{	
@@ -63,9 +61,7 @@ namespace CampaignGenerator
 					if(typedSets.Count > 0)
 					{
 						int fileNum = Campaign.random.Next(typedSets.Count);
-						string typeWeather = typedSets[fileNum];
-
-						return typeWeather;
+						return typedSets[fileNum];
 					}
 
 
