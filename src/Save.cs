@@ -81,7 +81,7 @@ namespace CampaignGenerator
 
             for (int i = 0; i < _filearray.Count; i++)
             {
-                string line = _filearray[i].ToString();
+                string line = _filearray[i];
 
                 // Each line is checked for "{Entity " first and then for "{Human "; human stays
                 // true only when the second pattern is the one that matched.
@@ -257,7 +257,7 @@ namespace CampaignGenerator
 
             for (int i = 0; i < _filearray.Count; i++)
             {
-                string line = _filearray[i].ToString();
+                string line = _filearray[i];
                 string matchString = "{Link ";
                 int index = line.IndexOf(matchString);
 
@@ -314,7 +314,7 @@ namespace CampaignGenerator
         {
             for (int i = 0; i < _filearray.Count; i++)
             {
-                string line = _filearray[i].ToString();
+                string line = _filearray[i];
                 string matchString = "{Inventory ";
                 int startIndex = line.IndexOf(matchString);
 
@@ -344,7 +344,7 @@ namespace CampaignGenerator
         {
             for (int i = 0; i < _filearray.Count; i++)
             {
-                string line = _filearray[i].ToString();
+                string line = _filearray[i];
                 string matchString = "{Squad";
                 int startIndex = line.IndexOf(matchString);
 
@@ -390,7 +390,7 @@ namespace CampaignGenerator
                         Entity parent = null;
                         for (int j = 0; j < mids.Length; j++)
                         {
-                            int mid = Convert.ToInt32(mids[j].ToString());
+                            int mid = Convert.ToInt32(mids[j]);
 
                             Entity member = _missiondata.getEntityManager().findEntity(mid);
 
@@ -493,7 +493,7 @@ namespace CampaignGenerator
 
             for (int i = 0; i < _filearray.Count; i++)
             {
-                string line = _filearray[i].ToString();
+                string line = _filearray[i];
                 string matchString = "{\"tasks/";
                 int index = line.IndexOf(matchString);
 
@@ -670,7 +670,7 @@ namespace CampaignGenerator
 
             for (int i = 0; i < _filearray.Count; i++)
             {
-                string line = _filearray[i].ToString();
+                string line = _filearray[i];
 
                 string matchString = "{Entity ";
 
@@ -726,7 +726,7 @@ namespace CampaignGenerator
 
             for (int i = 0; i < this._filearray.Count; i++)
             {
-                string line = _filearray[i].ToString();
+                string line = _filearray[i];
 
                 string matchString = "{Tags ";
 

@@ -38,7 +38,7 @@ namespace CampaignGenerator
 
             for (int ctr = 0; ctr < _filearray.Count; ctr++)
             {
-                string line = _filearray[ctr].ToString();
+                string line = _filearray[ctr];
                 string find = "{Entity ";
                 int linepos = line.IndexOf(find);
 
@@ -103,7 +103,7 @@ namespace CampaignGenerator
 
             for (int ctr = 0; ctr < _filearray.Count; ctr++)
             {
-                string line = _filearray[ctr].ToString();
+                string line = _filearray[ctr];
                 string find = "{Statistics";
                 int linepos = line.IndexOf(find);
 

@@ -63,7 +63,7 @@ namespace CampaignGenerator
                         float heading = _map.getFarEdgeDirection(edge);
                         // The difference of two values in the range 0 to 14 gives a jitter from
                         // -14 to +14 degrees, e.g. 9 - 3 = +6.
-                        heading += (float)(Campaign.random.Next() % _headingvariation - Campaign.random.Next() % _headingvariation);
+                        heading += Campaign.random.Next() % _headingvariation - Campaign.random.Next() % _headingvariation;
                         ent.Turn = heading;
                     }
                 }
@@ -160,7 +160,7 @@ namespace CampaignGenerator
             squad.Commander = 0;
             for (int index = 0; index < entitytype.members.Count; index++)
             {
-                string membertype = entitytype.members[index].ToString();
+                string membertype = entitytype.members[index];
                 squad.AddMember(_entitymanager.AddHuman(membertype, player, squad, tag));
             }
             return squad;

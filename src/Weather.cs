@@ -75,7 +75,7 @@ namespace CampaignGenerator
 			// Radians for the direction vector. For example, 90 gives (-0.000, 0.000, -1.000),
 			// light straight down, and 12 gives about (-0.978, 0.000, -0.208), a low light from
 			// one side.
-			double timeOfDay = Convert.ToDouble(time) * (Math.PI / 180.0);
+			double timeOfDay = time * (Math.PI / 180.0);
 			string weatherSet = string.Empty;
 			string skySet = string.Empty;
 			float lightsIntesity;
