@@ -173,11 +173,11 @@ namespace CampaignGenerator
                                             // Shield state is stored as a negative code: -2 means
                                             // the shield was on and -1 means it was off. Any other
                                             // value is left as the entity's default.
-                                            entity.Shield = 2 * -1;
+                                            entity.Shield = -2;
                                         }
                                         else if (shieldsetting.IndexOf("{off}") != -1)
                                         {
-                                            entity.Shield = 1 * -1;
+                                            entity.Shield = -1;
                                         }
                                     }
 

@@ -22,7 +22,7 @@ namespace CampaignGenerator
 					// TimeOfDay below 1 matches any time, 1 matches only night and 3 only day. Any
 					// other value never matches. Season below 1 and an empty Region act as
 					// wildcards in the same way.
-					if (weatherType.TimeOfDay < 1 || (weatherType.TimeOfDay == MapManager.Night && night == true) || (weatherType.TimeOfDay == MapManager.Day && night == false)) 
+					if (weatherType.TimeOfDay < 1 || (weatherType.TimeOfDay == MapManager.Night && night) || (weatherType.TimeOfDay == MapManager.Day && !night)) 
 					{
 						if (weatherType.Season < 1 || weatherType.Season == map.Season)
 						{
@@ -346,10 +346,10 @@ namespace CampaignGenerator
 				// wind sounds goes with it. No fx or density is set.
 				if (weatherRand < 2)
 				{
-					videoOverlay = ("/video/environment/dust.avi");
+					videoOverlay = "/video/environment/dust.avi";
 					if (weatherRand == 0)
 					{
-						videoOverlay = ("/video/environment/sand.avi");
+						videoOverlay = "/video/environment/sand.avi";
 					}
 					int weatherchance = Campaign.random.Next(9);
 					weatherSet = "world/desert/" + weatherThemeSound[weatherchance];
