@@ -22,8 +22,7 @@ namespace CampaignGenerator {
 
             string bg = frmMain.startupPath + @"\image\panelCampaign.jpg";
             if (System.IO.File.Exists(bg)) {
-                System.Drawing.Bitmap bmp = ImageHandler.LoadBitmap(bg);
-                this.BackgroundImage = bmp;
+                this.BackgroundImage = ImageHandler.LoadBitmap(bg);
             }
             _settings = settings;
             _nations = nations;
@@ -298,8 +297,7 @@ namespace CampaignGenerator {
         private void btnStartCampaign_Click(object sender, EventArgs e) {
             this.Cursor = System.Windows.Forms.Cursors.WaitCursor;
 
-            int nid = getNationIdByName(cboPlayer.Text);
-            _campaign.Playernation = nid;
+            _campaign.Playernation = getNationIdByName(cboPlayer.Text);
             Nation pn = Operation.getNationById(_nations, _campaign.Playernation);
             Theatre th = pn.getTheatreByName(this.cboTheatre.Text);
             _campaign.CurrentRegion = th.Region;

@@ -196,8 +196,7 @@ namespace CampaignGenerator
         public static void rotateBitmap(Bitmap bitmap, int edge)
         {
             //...rotate
-            int rotate = edge;
-            switch (rotate)
+            switch (edge)
             {
                 case 1:
                     bitmap.RotateFlip(RotateFlipType.Rotate270FlipNone);                        

@@ -40,8 +40,7 @@ namespace CampaignGenerator
             string bgimage = frmMain.startupPath + "\\image\\panelStart.jpg";
             if (File.Exists(bgimage))
             {
-                Bitmap backround = ImageHandler.LoadBitmap(bgimage);
-                BackgroundImage = backround;
+                BackgroundImage = ImageHandler.LoadBitmap(bgimage);
             }
         }
 
