@@ -127,11 +127,11 @@ namespace CampaignGenerator
                     MapThumbnail thumbnail = _operation.getMapThumbnail(i);
                     int rotate = _operation.getMapRotation(i);
 
-                    string bitmap = string.Empty;
+                    string minimapfile = string.Empty;
 
                     if (thumbnail.Sea)
                     {   
-                        bitmap = frmMain.startupPath + _seamap;
+                        minimapfile = frmMain.startupPath + _seamap;
                     }
                     else
                     {
@@ -140,15 +140,15 @@ namespace CampaignGenerator
                         // The map file name loses its last three characters, its extension, and
                         // gets "minimap.dds"; the path is tried under the startup folder first,
                         // then as given.
-                        bitmap = frmMain.startupPath + "/" + map.MapFilename.Remove(map.MapFilename.Length - 3) + "minimap.dds";
-                        if (!System.IO.File.Exists(bitmap))
+                        minimapfile = frmMain.startupPath + "/" + map.MapFilename.Remove(map.MapFilename.Length - 3) + "minimap.dds";
+                        if (!System.IO.File.Exists(minimapfile))
                         {
-                            bitmap = map.MapFilename.Remove(map.MapFilename.Length - 3) + "minimap.dds";
+                            minimapfile = map.MapFilename.Remove(map.MapFilename.Length - 3) + "minimap.dds";
                         }
                     }
                     }
 
-                    Bitmap curbitmap = ImageHandler.LoadBitmap(bitmap);
+                    Bitmap curbitmap = ImageHandler.LoadBitmap(minimapfile);
                     if (curbitmap != null)
                     {
                         rotateBitmap(curbitmap,rotate);
@@ -357,8 +357,8 @@ namespace CampaignGenerator
 
                     if (hasAirbase)
                     {
-                        Image bitty = (Image)AirBase.Clone();
-                        box.DrawImage(bitty, new Point(thumbnail.Topleft.X + thumbnail.Size.Width - AirBase.Width, thumbnail.Topleft.Y + thumbnail.Size.Height - AirBase.Height));
+                        Image airbaseimage = (Image)AirBase.Clone();
+                        box.DrawImage(airbaseimage, new Point(thumbnail.Topleft.X + thumbnail.Size.Width - AirBase.Width, thumbnail.Topleft.Y + thumbnail.Size.Height - AirBase.Height));
                     }
                 }
             }
@@ -471,7 +471,7 @@ namespace CampaignGenerator
                 Pen input = new Pen(_operation.Players[1].Nation.Color, 2);
 
                 MapThumbnail outputtwn = border.getOwnerSide(0);
-                MapThumbnail intputtwn = border.getOwnerSide(1);
+                MapThumbnail inputtwn = border.getOwnerSide(1);
 
                 // Border lines run through the middle of the 20-pixel gap, 10 pixels outside the
                 // grid cell.
@@ -485,14 +485,14 @@ namespace CampaignGenerator
 
                 // The two owners' lines are drawn 1 pixel either side of the gap's centre, each on
                 // its own side, so both colours stay visible.
-                if (outputtwn.Position.X < intputtwn.Position.X)
+                if (outputtwn.Position.X < inputtwn.Position.X)
                 {
                     outputStart = new Point(largeline-1, smallvertline);
                     outputEnd = new Point(largeline-1, largevertline);
                     inputStart = new Point(largeline + 1, smallvertline);
                     inputEnd = new Point(largeline + 1, largevertline);
                 }
-                else if (outputtwn.Position.X > intputtwn.Position.X)
+                else if (outputtwn.Position.X > inputtwn.Position.X)
                 {
                     outputStart = new Point(smallline + 1, smallvertline);
                     outputEnd = new Point(smallline + 1, largevertline);
@@ -501,7 +501,7 @@ namespace CampaignGenerator
 
 
                 }
-                else if (outputtwn.Position.Y > intputtwn.Position.Y)
+                else if (outputtwn.Position.Y > inputtwn.Position.Y)
                 {
                     outputStart = new Point(smallline, smallvertline + 1);
                     outputEnd = new Point(largeline, smallvertline + 1);
@@ -510,7 +510,7 @@ namespace CampaignGenerator
 
 
                 }
-                else if (outputtwn.Position.Y < intputtwn.Position.Y)
+                else if (outputtwn.Position.Y < inputtwn.Position.Y)
                 {
                     outputStart = new Point(smallline, largevertline - 1);
                     outputEnd = new Point(largeline, largevertline - 1);
@@ -628,8 +628,8 @@ namespace CampaignGenerator
                         // The opposing arrow is cloned and coloured anew on each redraw.
                         Image inputarrowimage = (Image)_arrowimage.Clone();
 
-                        Unit input2  = _operation.getUnitAtPosition(border.getOppositeSide(output.Owner).Position);
-                        this.Recolor((Bitmap)inputarrowimage, 255, Operation.getNationById(this._nations, input2.Nation).Color);
+                        Unit inputunit  = _operation.getUnitAtPosition(border.getOppositeSide(output.Owner).Position);
+                        this.Recolor((Bitmap)inputarrowimage, 255, Operation.getNationById(this._nations, inputunit.Nation).Color);
                         DrawArrow(output.Arrowimage, border.getOwnerSide(output.Owner), border.getOppositeSide(output.Owner), inputarrowimage);
 
 
@@ -652,10 +652,10 @@ namespace CampaignGenerator
 
                 if (_infiltrate != null)
                 {
-                    int strengthX = x - Convert.ToInt32(_infiltrate.Width) / 2;
-                    int strengthY = y - (Convert.ToInt32(_infiltrate.Height) / 2) - (infiltrateTWN.Gridspacing / 2);
+                    int infiltrateX = x - Convert.ToInt32(_infiltrate.Width) / 2;
+                    int infiltrateY = y - (Convert.ToInt32(_infiltrate.Height) / 2) - (infiltrateTWN.Gridspacing / 2);
                     Recolor((Bitmap)_infiltrate, 255, _operation.Players[0].Nation.Color);
-                    g.DrawImage(_infiltrate,  new Point(strengthX, strengthY));
+                    g.DrawImage(_infiltrate,  new Point(infiltrateX, infiltrateY));
                 }
 
                 Font drawFont = new Font("Arial", 8);
@@ -743,10 +743,10 @@ namespace CampaignGenerator
 
 
             // Fixed place of the health bar inside the unit image.
-            Point heathLoc = new Point(75, 35);
+            Point healthLoc = new Point(75, 35);
 
             //add it on
-            unitGraphics.DrawImage(health, heathLoc);
+            unitGraphics.DrawImage(health, healthLoc);
             g.Dispose();
             currenthealth.Dispose();
             health.Dispose();
@@ -852,10 +852,10 @@ namespace CampaignGenerator
         private void picOperation_MouseDown(object sender, MouseEventArgs e)
         {
             //Otherwise - allow work towards unit selection....
-            MapThumbnail pickedpoint = _operation.getMapAtPixel(e.Location);
-            if (pickedpoint != null)
+            MapThumbnail pickedmap = _operation.getMapAtPixel(e.Location);
+            if (pickedmap != null)
             {
-                Unit unit = _operation.getUnitAtPosition(pickedpoint.Position);
+                Unit unit = _operation.getUnitAtPosition(pickedmap.Position);
                 if (unit != null)
                 {
                     if (e.Button == MouseButtons.Left && unit.Owner == 0)
@@ -876,8 +876,8 @@ namespace CampaignGenerator
                         Graphics g = Graphics.FromImage(this.picOperation.Image);
 
                         //popoup with unit attributes....
-                        int x = pickedpoint.Gridtopleft.X + pickedpoint.Gridsize.Width / 2;
-                        int y = pickedpoint.Gridtopleft.Y + pickedpoint.Gridsize.Height / 2;
+                        int x = pickedmap.Gridtopleft.X + pickedmap.Gridsize.Width / 2;
+                        int y = pickedmap.Gridtopleft.Y + pickedmap.Gridsize.Height / 2;
 
 
                         //strength symbols
@@ -943,10 +943,10 @@ namespace CampaignGenerator
             if (_selectedUnit != null && e.Button == MouseButtons.Left)
             {
                 _selectedUnit.Selected = false;
-                MapThumbnail pickedpoint = _operation.getMapAtPixel(e.Location);
-                if (pickedpoint != null)
+                MapThumbnail pickedmap = _operation.getMapAtPixel(e.Location);
+                if (pickedmap != null)
                 {
-                    _operation.moveUnitTo(_selectedUnit, pickedpoint.Position);
+                    _operation.moveUnitTo(_selectedUnit, pickedmap.Position);
                 }
                 _selectedUnit = null;
 
