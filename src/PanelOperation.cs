@@ -652,8 +652,8 @@ namespace CampaignGenerator
 
                 if (_infiltrate != null)
                 {
-                    int infiltrateX = x - Convert.ToInt32(_infiltrate.Width) / 2;
-                    int infiltrateY = y - (Convert.ToInt32(_infiltrate.Height) / 2) - (infiltrateTWN.Gridspacing / 2);
+                    int infiltrateX = x - _infiltrate.Width / 2;
+                    int infiltrateY = y - (_infiltrate.Height / 2) - (infiltrateTWN.Gridspacing / 2);
                     Recolor((Bitmap)_infiltrate, 255, _operation.Players[0].Nation.Color);
                     g.DrawImage(_infiltrate,  new Point(infiltrateX, infiltrateY));
                 }
@@ -883,8 +883,8 @@ namespace CampaignGenerator
                         //strength symbols
                         if (_strength != null)
                         {
-                            int strengthX = x - Convert.ToInt32(_strength.Width) / 2;
-                            int strengthY = y - Convert.ToInt32(_strength.Height) / 2;
+                            int strengthX = x - _strength.Width / 2;
+                            int strengthY = y - _strength.Height / 2;
                             g.DrawImage(_strength, new Point(strengthX, strengthY));
 
                             // Seven rows from -1 to 5: a row gets a check when its index is at
