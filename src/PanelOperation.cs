@@ -425,11 +425,9 @@ namespace CampaignGenerator
                     Color pix = bitmap.GetPixel(i, j);
                     if (pix.R == oldcolor.R)
                     {
-                        Color pix2 = bitmap.GetPixel(i, j);
-                        if (pix2.G == oldcolor.G)
+                        if (pix.G == oldcolor.G)
                         {
-                            Color pix3 = bitmap.GetPixel(i, j);
-                            if (pix3.B == oldcolor.B)
+                            if (pix.B == oldcolor.B)
                             {
                                 bitmap.SetPixel(i, j, newcolor);
                             }
