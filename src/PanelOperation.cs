@@ -699,11 +699,9 @@ namespace CampaignGenerator
                     && this._overlays[unit.Overlay] != null)
                 {
                    Image overlay = _overlays[unit.Overlay];
-                    if (overlay!=null){
-                        Point overlaypoint = new Point((unit.Unitimage.Width - overlay.Width) / 2,(unit.Unitimage.Height - overlay.Height) / 2);
+                    Point overlaypoint = new Point((unit.Unitimage.Width - overlay.Width) / 2,(unit.Unitimage.Height - overlay.Height) / 2);
 
-                        g.DrawImage(overlay, overlaypoint);
-                    }
+                    g.DrawImage(overlay, overlaypoint);
                 }
 
                 //add text marker thing for name and or division number.

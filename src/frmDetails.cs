@@ -224,7 +224,7 @@ namespace CampaignGenerator
                         {
                             _entity.Shield = -1;
                         }
-                        else if (chkShield.Checked)
+                        else
                         {
                             _entity.Shield = -2;
                         }
