@@ -112,7 +112,7 @@ namespace CampaignGenerator
 
                 // Must run after the cost is computed, because the button state compares that cost
                 // against the currency.
-                MoreRefuel();
+                UpdateRefuelMoreButton();
             }
 
             if (_entity.Human)
@@ -197,7 +197,7 @@ namespace CampaignGenerator
             }
         }
 
-        private void MoreRefuel()
+        private void UpdateRefuelMoreButton()
         {
             if (_moreRefuelCost <= _currency)
                 btnRefuelMore.Enabled = true;
@@ -254,15 +254,15 @@ namespace CampaignGenerator
             btnRefuel.Enabled = false;
 
             // Less currency may be left than the "add more" cost.
-            MoreRefuel();
+            UpdateRefuelMoreButton();
         }
 
         private void btnRefuelMore_Click(object sender, EventArgs e)
         {
             _currency -= _moreRefuelCost;
 
-            // Unlike the first refuel, this can repeat while currency lasts; MoreRefuel re-checks
-            // affordability after each purchase.
+            // Unlike the first refuel, this can repeat while currency lasts;
+            // UpdateRefuelMoreButton re-checks affordability after each purchase.
             _entity.FuelBag += _moreRefuelIncrement;
 
             txtFuel.Text = _entity.FuelBag.ToString();
@@ -270,7 +270,7 @@ namespace CampaignGenerator
             // The top-up was priced from the fuel at opening, so it is no longer offered.
             btnRefuel.Enabled = false;
 
-            MoreRefuel();
+            UpdateRefuelMoreButton();
         }
 
         private void btnInventory_Click(object sender, EventArgs e)
