@@ -256,9 +256,9 @@ namespace CampaignGenerator {
                         // The opponent's first matching theatre is used only when it overlaps the
                         // player's theatre. The range is then cut down to the overlap, for example
                         // player 1/1 to 12/31 and opponent 3/1 to 14/2 gives 3/1 to 12/31.
-                        bool st = theatres[0].Startdate.CompareTo(pth.Enddate) < 0;
-                        bool et = theatres[0].Enddate.CompareTo(pth.Startdate) > 0;
-                        if (st && et) {
+                        bool startsBeforePlayerEnd = theatres[0].Startdate.CompareTo(pth.Enddate) < 0;
+                        bool endsAfterPlayerStart = theatres[0].Enddate.CompareTo(pth.Startdate) > 0;
+                        if (startsBeforePlayerEnd && endsAfterPlayerStart) {
                             if (theatres[0].Startdate.CompareTo(pth.Startdate) > 0) {
                                 minDate = theatres[0].Startdate;
                             }
