@@ -102,9 +102,9 @@ namespace CampaignGenerator
 		}
 
 		/// <summary>
-		/// Shows the settings dialog modally and then copies every edited control back into the
-		/// fields. The copy happens whatever way the dialog was closed, so cancelling still keeps
-		/// the text in the controls.
+		/// Shows the settings dialog modally and, when it is closed with Done, copies every edited
+		/// control back into the fields. Closing it any other way keeps the stored values; only
+		/// the maps-extracted flag is read back whatever way it was closed.
 		/// </summary>
 		public void settingsDialog(IWin32Window form, string version)
 		{
