@@ -526,7 +526,7 @@ namespace CampaignGenerator
     }
 
     /// <summary>
-    /// Represents a rarity modifier record from rarity.csv
+    /// Represents a rarity override of an entity type, read from its rarityoverrides element
     /// </summary>
     public struct RarityOverride
     {
