@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
-using Microsoft.Xna.Framework;
 
 namespace CampaignGenerator
 {
