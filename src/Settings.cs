@@ -207,7 +207,6 @@ namespace CampaignGenerator
 		/// </summary>
 		private string FindInstallLocation(string name)
 		{
-			string value;
 			string displayName;
 
 			string subkey = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall";
@@ -233,9 +232,7 @@ namespace CampaignGenerator
 								{
 									return name + " install location unknown";
 								}
-								value = hklm.GetValue("InstallLocation").ToString();
-
-								return value;
+								return hklm.GetValue("InstallLocation").ToString();
 							}
 						}
 						catch (Exception)
