@@ -219,20 +219,20 @@ namespace CampaignGenerator
 					// Entries without a DisplayName make ToString throw on null; the empty catch
 					// skips them and any unreadable entry so the scan carries on. The first match
 					// ends the search.
-					using (Microsoft.Win32.RegistryKey hklm = parent.OpenSubKey(sub))
+					using (Microsoft.Win32.RegistryKey entry = parent.OpenSubKey(sub))
 					{
 						try
 						{
-							displayName = hklm.GetValue("DisplayName").ToString();
+							displayName = entry.GetValue("DisplayName").ToString();
 							if (displayName != null && displayName.Equals(name))
 							{
 								// A matching entry with no InstallLocation stops the search rather
 								// than looking for another entry with the same name.
-								if (hklm.GetValue("InstallLocation") == null)
+								if (entry.GetValue("InstallLocation") == null)
 								{
 									return name + " install location unknown";
 								}
-								return hklm.GetValue("InstallLocation").ToString();
+								return entry.GetValue("InstallLocation").ToString();
 							}
 						}
 						catch (Exception)
