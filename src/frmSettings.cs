@@ -71,7 +71,6 @@ namespace CampaignGenerator
             _mapsExtracted = mapsExtracted;
 
             if (_mapsExtracted)
-
                 btnExtractAllMaps.Enabled = false;
 
             lblVersion.Text = lblVersion.Text + version;
