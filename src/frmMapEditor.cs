@@ -449,7 +449,7 @@ namespace CampaignGenerator
 				// Type 1 is a beach landing and 2 an entrenchment; checking one box clears the
 				// other. Both handlers index _map.Zones, which is why grpZoneType is disabled
 				// while Zones is null.
-				_map.Zones[_edge].Type = 1;
+				_map.Zones[_edge].Type = Map.Invasion;
 			}
 		}
 
@@ -458,7 +458,7 @@ namespace CampaignGenerator
 			if (chkEntrenchment.Checked)
 			{
 				chkInvasion.Checked = false;
-				_map.Zones[_edge].Type = 2;
+				_map.Zones[_edge].Type = Map.Entrenchment;
 			}                    
 		}
 
@@ -534,11 +534,11 @@ namespace CampaignGenerator
 				}
 
 				// Setting these boxes fires their handlers, which write back the same Type value.
-				if (this._map.Zones != null && this._map.Zones[_edge].Type == 1)
+				if (this._map.Zones != null && this._map.Zones[_edge].Type == Map.Invasion)
 				{
 					chkInvasion.Checked = true;
 				}
-				else if (this._map.Zones != null && this._map.Zones[_edge].Type == 2)
+				else if (this._map.Zones != null && this._map.Zones[_edge].Type == Map.Entrenchment)
 				{
 					chkEntrenchment.Checked = true;
 				}
