@@ -604,10 +604,10 @@ namespace CampaignGenerator
 		private void displayBounds(Bitmap bmp)
 		{
 			//get map bounds
-			float x = this._map.getBound(0);
-			float y = this._map.getBound(1);
-			float x2 = this._map.getBound(2);
-			float y2 = this._map.getBound(3);
+			float x = this._map.getBound(Map.Left);
+			float y = this._map.getBound(Map.Top);
+			float x2 = this._map.getBound(Map.Right);
+			float y2 = this._map.getBound(Map.Bottom);
 
 			//draw dashed rectangle on bitmap
 			Rectangle screenMapBounds = convertRectangle(bmp, x, y, x2, y2);
@@ -668,10 +668,10 @@ namespace CampaignGenerator
 		private Rectangle convertRectangle(Bitmap bmp, float X1, float Y1, float X2, float Y2)
 		{
 			//retrieve edges
-			float edgeleft    = _map.getEdge(0) - FogMargin;
-			float edgetop     = _map.getEdge(1) - FogMargin;
-			float edgeright	  = _map.getEdge(2) + FogMargin;
-			float edgebottom  = _map.getEdge(3) + FogMargin;
+			float edgeleft    = _map.getEdge(Map.Left) - FogMargin;
+			float edgetop     = _map.getEdge(Map.Top) - FogMargin;
+			float edgeright	  = _map.getEdge(Map.Right) + FogMargin;
+			float edgebottom  = _map.getEdge(Map.Bottom) + FogMargin;
 			float edgewidth  = edgeright - edgeleft;
 			float edgeheight  = edgebottom - edgetop;
 
@@ -711,10 +711,10 @@ namespace CampaignGenerator
 			else //compute zone
 			{
 				//get map bounds
-				float mapx = _map.getBound(0);
-				float mapy = _map.getBound(1);
-				float mapx2 = _map.getBound(2);
-				float mapy2 = _map.getBound(3);
+				float mapx = _map.getBound(Map.Left);
+				float mapy = _map.getBound(Map.Top);
+				float mapx2 = _map.getBound(Map.Right);
+				float mapy2 = _map.getBound(Map.Bottom);
 				float mapwidth = mapx2 - mapx;
 				float mapheight = mapy2 - mapy;
 
@@ -727,22 +727,22 @@ namespace CampaignGenerator
 				int i = edge;
 				switch (i)
 				{
-					case 0://left
+					case Map.Left:
 						X2 = X1 + 250;
 						X1 = X1 - 250;
 						break;
 
-					case 1://top
+					case Map.Top:
 						Y2 = Y1 + 250;
 						Y1 = Y1 - 250;
 						break;
 
-					case 2://right
+					case Map.Right:
 						X1 = X2 - 250;
 						X2 = X2 + 250;
 						break;
 
-					case 3://bottom
+					case Map.Bottom:
 						Y1 = Y2 - 250;
 						Y2 = Y2 + 250;
 						break;
@@ -771,10 +771,10 @@ namespace CampaignGenerator
         private Point convertPosition(Bitmap bmp, PointF pointF)
         {
             //retrieve edges
-            float edgeleft      = this._map.getEdge(0) - FogMargin;
-            float edgetop       = this._map.getEdge(1) - FogMargin;
-            float edgeright	    = this._map.getEdge(2) + FogMargin;
-            float edgebottom    = this._map.getEdge(3) + FogMargin;
+            float edgeleft      = this._map.getEdge(Map.Left) - FogMargin;
+            float edgetop       = this._map.getEdge(Map.Top) - FogMargin;
+            float edgeright	    = this._map.getEdge(Map.Right) + FogMargin;
+            float edgebottom    = this._map.getEdge(Map.Bottom) + FogMargin;
             float edgewidth     = edgeright - edgeleft;
             float edgeheight    = edgebottom - edgetop;
 
@@ -800,10 +800,10 @@ namespace CampaignGenerator
 			mapY = pixelY;
 
 			//retrieve edges
-			float edgeleft      = this._map.getEdge(0) - FogMargin;
-			float edgetop       = this._map.getEdge(1) - FogMargin;
-			float edgeright	    = this._map.getEdge(2) + FogMargin;
-			float edgebottom    = this._map.getEdge(3) + FogMargin;
+			float edgeleft      = this._map.getEdge(Map.Left) - FogMargin;
+			float edgetop       = this._map.getEdge(Map.Top) - FogMargin;
+			float edgeright	    = this._map.getEdge(Map.Right) + FogMargin;
+			float edgebottom    = this._map.getEdge(Map.Bottom) + FogMargin;
 			float edgewidth     = edgeright - edgeleft;
 			float edgeheight    = edgebottom - edgetop;
             
