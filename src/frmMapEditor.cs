@@ -688,8 +688,7 @@ namespace CampaignGenerator
 			int pixelwidth  = Convert.ToInt32(newwidth * bmp.Width);
 			int pixelheight = Convert.ToInt32(newheight * bmp.Height);
 				
-			Rectangle rect = new Rectangle(pixelx, pixely, pixelwidth, pixelheight);
-			return rect;
+			return new Rectangle(pixelx, pixely, pixelwidth, pixelheight);
 		}
 
 		/// <summary>
@@ -724,8 +723,7 @@ namespace CampaignGenerator
 				X2 = mapx2 - (mapwidth * buffer);
 				Y2 = mapy2 - (mapheight * buffer);
 
-				int i = edge;
-				switch (i)
+				switch (edge)
 				{
 					case Map.Left:
 						X2 = X1 + 250;
@@ -793,12 +791,6 @@ namespace CampaignGenerator
 		/// </summary>
 		private PointF convertFromScreenPixel(Bitmap bmp, int pixelX, int pixelY)
 		{
-			float mapX = 0;
-			float mapY = 0;
-
-			mapX = pixelX;
-			mapY = pixelY;
-
 			//retrieve edges
 			float edgeleft      = this._map.getEdge(Map.Left) - FogMargin;
 			float edgetop       = this._map.getEdge(Map.Top) - FogMargin;
@@ -808,8 +800,8 @@ namespace CampaignGenerator
 			float edgeheight    = edgebottom - edgetop;
             
 			//convert bitmap space to world space position
-			float screenX     = mapX / bmp.Width;
-			float screenY     = mapY / bmp.Height;
+			float screenX     = (float)pixelX / bmp.Width;
+			float screenY     = (float)pixelY / bmp.Height;
 
 			int worldX = Convert.ToInt32((screenX * edgewidth) + edgeleft);
 			int worldY = Convert.ToInt32((screenY * edgeheight) + edgetop);
