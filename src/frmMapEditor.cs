@@ -815,10 +815,10 @@ namespace CampaignGenerator
 			{
 				// Only the first objective's type is checked, and both branches draw the same red
 				// circle.
-				string types = _map.Objectives[0].GetType().ToString();
+				string objectiveType = _map.Objectives[0].GetType().ToString();
 				for (int i = 0; i < _map.Objectives.Count; i++)
 				{
-					if (types.Equals("System.Drawing.PointF"))
+					if (objectiveType.Equals("System.Drawing.PointF"))
 					{
 						Drawing.drawCircle(bmp, convertPosition(bmp, _map.Objectives[i]), Color.Red, 10, 3);
 					}
@@ -861,19 +861,19 @@ namespace CampaignGenerator
 			{
 				Graphics g = Graphics.FromImage(picMission.Image);
 				// _bmp is set once a minimap has loaded; picMission stays disabled until then.
-				Bitmap temp = (Bitmap)_bmp.Clone();
-				drawOnBitmap(temp);
+				Bitmap preview = (Bitmap)_bmp.Clone();
+				drawOnBitmap(preview);
 
 				int rectStartX = Math.Min(e.X, _startPoint.X);
 				int rectStartY = Math.Min(e.Y, _startPoint.Y);
 				int rectWidth = Math.Max(e.X, _startPoint.X) - rectStartX;
 				int rectHeight = Math.Max(e.Y, _startPoint.Y) - rectStartY;
 				Rectangle rect = new Rectangle(rectStartX, rectStartY, rectWidth, rectHeight);
-				Drawing.drawRectangle(temp, rect, Color.White);
+				Drawing.drawRectangle(preview, rect, Color.White);
 
-				g.DrawImage(temp, 0, 0);
+				g.DrawImage(preview, 0, 0);
 				g.Dispose();
-				temp.Dispose();
+				preview.Dispose();
 				Refresh();
 			}
 		}
