@@ -927,17 +927,17 @@ namespace CampaignGenerator
                         {
                             if (_selectedThumbnail.Position.Equals(thumb.Position))
                             {
-                                Pen red = new Pen(Color.Blue, 4f);
-                                Pen blue = new Pen(Color.LightBlue, 2f);
+                                Pen bluePen = new Pen(Color.Blue, 4f);
+                                Pen lightBluePen = new Pen(Color.LightBlue, 2f);
                                 // The frame starts 10 px up and left of the tile and is 220 px
                                 // square, so it surrounds the 200 px tile and runs through the
                                 // gap.
                                 Point topleft = new Point(thumb.Gridtopleft.X - 10, thumb.Gridtopleft.Y - 10);
                                 Size size = new Size(220, 220);
-                                picgraphics.DrawRectangle(red, new Rectangle(topleft, size));
-                                picgraphics.DrawRectangle(blue, new Rectangle(topleft, size));
-                                red.Dispose();
-                                blue.Dispose();
+                                picgraphics.DrawRectangle(bluePen, new Rectangle(topleft, size));
+                                picgraphics.DrawRectangle(lightBluePen, new Rectangle(topleft, size));
+                                bluePen.Dispose();
+                                lightBluePen.Dispose();
                             }
                         }
 
