@@ -978,9 +978,9 @@ namespace CampaignGenerator
                             }
                             else
                             {
-                                using (Bitmap nominiamge = ImageHandler.LoadBitmap(frmMain.startupPath + "\\map\\_nominimap.dds"))
+                                using (Bitmap nominimage = ImageHandler.LoadBitmap(frmMain.startupPath + "\\map\\_nominimap.dds"))
                                 {
-                                    PanelOperation.putMapAtPosition(nominiamge, thumb, picgraphics, _playerflagimage, _computerflagimage, _supplyimage);
+                                    PanelOperation.putMapAtPosition(nominimage, thumb, picgraphics, _playerflagimage, _computerflagimage, _supplyimage);
                                 }
                             }
                         }
