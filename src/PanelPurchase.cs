@@ -311,7 +311,7 @@ namespace CampaignGenerator
 
                 // Only player 1 is the purchasing side. Player 3 holds the support units and
                 // anything transferred away on disband.
-                if (!entity.Human && entity.player.Number == 1)
+                if (!entity.Human && entity.player.Number == Constants.IDPlayer)
 
                 {
 
@@ -378,13 +378,13 @@ namespace CampaignGenerator
 
                 // Close air support is listed from player 3, which owns it after purchase. Only
                 // category 8 entities show; other player-3 entities stay hidden.
-                if (!entity.Human && entity.player.Number == 3)
+                if (!entity.Human && entity.player.Number == Constants.IDPlayerAlly)
 
                 {
 
                     EntityType e_type = entitymanager.getEntityType(e);
 
-                    if (e_type.category == 8)  //close air support
+                    if (e_type.category == Categories.Air)  //close air support
 
                     {
 
@@ -405,7 +405,7 @@ namespace CampaignGenerator
 
 
                 // Soldiers with no squad and no vehicle are listed at top level under an "h" name.
-                if (entity.Human && entity.player.Number == 1 && entity.squad == null && entity.Parent == null)
+                if (entity.Human && entity.player.Number == Constants.IDPlayer && entity.squad == null && entity.Parent == null)
 
                 {
 
@@ -479,7 +479,7 @@ namespace CampaignGenerator
 
                 // Crew squads are shown under their vehicle, so only non-crew squads get their own
                 // top-level node.
-                if (!squad.Crew && squad.player.Number == 1)
+                if (!squad.Crew && squad.player.Number == Constants.IDPlayer)
 
                 {
 
@@ -714,7 +714,7 @@ namespace CampaignGenerator
 
                     Entity li = entitymanager.getEntity(i);
 
-                    if (li.Human && li.player.Number == 1 && li.squad == null
+                    if (li.Human && li.player.Number == Constants.IDPlayer && li.squad == null
 
                         && li.Parent != null && li.Parent.Equals(parent))
 
@@ -801,7 +801,7 @@ namespace CampaignGenerator
 
                     Entity li = entitymanager.getEntity(i);
 
-                    if (li.Human && li.player.Number == 1 && li.squad == null
+                    if (li.Human && li.player.Number == Constants.IDPlayer && li.squad == null
 
                         && li.Parent != null && li.Parent.Equals(parent))
 
@@ -1153,7 +1153,7 @@ namespace CampaignGenerator
 
                     Entity entity =  entitiesToCheck.getEntity(i);
 
-                    if (entity != null && !entity.Human && entity.player.Number == 1)
+                    if (entity != null && !entity.Human && entity.player.Number == Constants.IDPlayer)
 
                     {
 
@@ -1236,7 +1236,7 @@ namespace CampaignGenerator
 
                 }
 
-                if (!entity.Human && entity.player.Number == 1)
+                if (!entity.Human && entity.player.Number == Constants.IDPlayer)
 
                 {
 
@@ -1256,7 +1256,7 @@ namespace CampaignGenerator
 
                 // Soldiers in a squad or sitting in a vehicle are counted elsewhere. Only
                 // unassigned ones count here, one each.
-                if (entity.Human && entity.player.Number == 1 && entity.squad == null && entity.Parent == null)
+                if (entity.Human && entity.player.Number == Constants.IDPlayer && entity.squad == null && entity.Parent == null)
 
                 {
 
@@ -1294,7 +1294,7 @@ namespace CampaignGenerator
 
                 }
 
-                if (!squad.Crew && squad.player.Number == 1)
+                if (!squad.Crew && squad.player.Number == Constants.IDPlayer)
 
                 {
 
@@ -1420,7 +1420,7 @@ namespace CampaignGenerator
 
             {
 
-                Player artilleryplayer = this._missiondata.getPlayer(3);
+                Player artilleryplayer = this._missiondata.getPlayer(Constants.IDPlayerAlly);
 
 
 
@@ -1728,7 +1728,7 @@ namespace CampaignGenerator
 
                 {
 
-                    Player artilleryPlayer = this._missiondata.getPlayer(3);
+                    Player artilleryPlayer = this._missiondata.getPlayer(Constants.IDPlayerAlly);
 
 
 
@@ -1784,7 +1784,7 @@ namespace CampaignGenerator
 
                         {
 
-                            if (entitytype.category == 8)
+                            if (entitytype.category == Categories.Air)
 
                             {
 
@@ -2235,7 +2235,7 @@ namespace CampaignGenerator
 
                         EntityType entitytype = entitymanager.getEntityType(index);
 
-                        if (entitytype != null && entitytype.category != 8)
+                        if (entitytype != null && entitytype.category != Categories.Air)
 
                         {
 
