@@ -1420,17 +1420,17 @@ namespace CampaignGenerator
 
             {
 
-                Player artilleryplayer = this._missiondata.getPlayer(Constants.IDPlayerAlly);
+                Player allyplayer = this._missiondata.getPlayer(Constants.IDPlayerAlly);
 
 
 
-                EntityType caseincollection = this._missiondata.getRandomAircraft(artilleryplayer);
+                EntityType closeAirSupport = this._missiondata.getRandomAircraft(allyplayer);
 
-                if (caseincollection != null)
+                if (closeAirSupport != null)
 
                 {
 
-                    entitymanager.AddVehicle(caseincollection, artilleryplayer, false, true);
+                    entitymanager.AddVehicle(closeAirSupport, allyplayer, false, true);
 
                 }
 
@@ -1728,7 +1728,7 @@ namespace CampaignGenerator
 
                 {
 
-                    Player artilleryPlayer = this._missiondata.getPlayer(Constants.IDPlayerAlly);
+                    Player allyPlayer = this._missiondata.getPlayer(Constants.IDPlayerAlly);
 
 
 
@@ -1833,7 +1833,7 @@ namespace CampaignGenerator
 
                             {
 
-                                entitymanager.TransferEntity(index, artilleryPlayer);
+                                entitymanager.TransferEntity(index, allyPlayer);
 
                             }
 
@@ -1877,7 +1877,7 @@ namespace CampaignGenerator
 
                             {
 
-                                squadmanager.TransferSquad(index, artilleryPlayer);
+                                squadmanager.TransferSquad(index, allyPlayer);
 
                             }
 
