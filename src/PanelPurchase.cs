@@ -193,13 +193,13 @@ namespace CampaignGenerator
 
         {
 
-            int x = treenode.Name.IndexOf("h");
+            int hPosition = treenode.Name.IndexOf("h");
 
-            if (x > 0)
+            if (hPosition > 0)
 
             {
 
-                return Convert.ToInt32(treenode.Name.Substring(1, x - 1));
+                return Convert.ToInt32(treenode.Name.Substring(1, hPosition - 1));
 
             }
 
@@ -219,13 +219,13 @@ namespace CampaignGenerator
 
         {
 
-            int x = treenode.Name.IndexOf("h");
+            int hPosition = treenode.Name.IndexOf("h");
 
-            if (x > -1)
+            if (hPosition > -1)
 
             {
 
-                return Convert.ToInt32(treenode.Name.Substring(x + 1));
+                return Convert.ToInt32(treenode.Name.Substring(hPosition + 1));
 
             }
 
