@@ -712,11 +712,11 @@ namespace CampaignGenerator
 
                 {
 
-                    Entity li = entitymanager.getEntity(i);
+                    Entity entity = entitymanager.getEntity(i);
 
-                    if (li.Human && li.player.Number == Constants.IDPlayer && li.squad == null
+                    if (entity.Human && entity.player.Number == Constants.IDPlayer && entity.squad == null
 
-                        && li.Parent != null && li.Parent.Equals(parent))
+                        && entity.Parent != null && entity.Parent.Equals(parent))
 
                     {
 
@@ -757,17 +757,17 @@ namespace CampaignGenerator
 
 
 
-                    string memberXDisplayName = member.Type + " (size: 1)";
+                    string memberDisplayName = member.Type + " (size: 1)";
 
                     if (member.Parent != null && member.Seat != null)
 
                     {
 
-                        memberXDisplayName = "(" + member.Seat + ") " + memberXDisplayName;
+                        memberDisplayName = "(" + member.Seat + ") " + memberDisplayName;
 
                     }
 
-                    TreeNode membernode = new TreeNode(memberXDisplayName);
+                    TreeNode membernode = new TreeNode(memberDisplayName);
 
                     membernode.Name = type + index + "h" + memberIndex;
 
@@ -799,32 +799,32 @@ namespace CampaignGenerator
 
                 {
 
-                    Entity li = entitymanager.getEntity(i);
+                    Entity entity = entitymanager.getEntity(i);
 
-                    if (li.Human && li.player.Number == Constants.IDPlayer && li.squad == null
+                    if (entity.Human && entity.player.Number == Constants.IDPlayer && entity.squad == null
 
-                        && li.Parent != null && li.Parent.Equals(parent))
+                        && entity.Parent != null && entity.Parent.Equals(parent))
 
                     {
 
-                        string liDisplayName = li.Type + " (size: 1)";
+                        string humanDisplayName = entity.Type + " (size: 1)";
 
-                        if (li.Parent != null && li.Seat != null)
+                        if (entity.Parent != null && entity.Seat != null)
 
                         {
 
-                            liDisplayName = "(" + li.Seat + ") " + liDisplayName;
+                            humanDisplayName = "(" + entity.Seat + ") " + humanDisplayName;
 
                         }
 
-                        TreeNode humannode = new TreeNode(liDisplayName);
+                        TreeNode humannode = new TreeNode(humanDisplayName);
 
                         // Seated soldiers without a squad are named by their entity index ("h" +
                         // i), not by a member position. Code that handles the node then treats
                         // them as free soldiers.
                         humannode.Name = "h" + i;
 
-                        EntityType humantype = entitymanager.getEntityTypeFromType(li.Type);
+                        EntityType humantype = entitymanager.getEntityTypeFromType(entity.Type);
 
                         if (humantype != null)
 
