@@ -982,16 +982,16 @@ namespace CampaignGenerator
 
             {
 
-                EntityType li = player.VehicleTypes[i];
+                EntityType vehicletype = player.VehicleTypes[i];
 
-                if (!li.transport)
+                if (!vehicletype.transport)
 
                 {
 
-                    ListViewItem item = new ListViewItem(li.name);
+                    ListViewItem item = new ListViewItem(vehicletype.name);
 
                     // A type with amount 0 is still listed but greyed, and btnProcure refuses it.
-                    int amount = this._missiondata.getAmount(li.getAdjustedRarity(this._missiondata.Date));
+                    int amount = this._missiondata.getAmount(vehicletype.getAdjustedRarity(this._missiondata.Date));
 
                     if (amount == 0)
 
@@ -1003,17 +1003,17 @@ namespace CampaignGenerator
 
                     item.SubItems.Add(amount.ToString());
 
-                    int cost = CalculateDiscount(missiondata, li);
+                    int cost = CalculateDiscount(missiondata, vehicletype);
 
                     item.SubItems.Add(cost.ToString());
 
-                    int size = getSizeFromEntityType(li) + li.getOccupiedSeats().Count;
+                    int size = getSizeFromEntityType(vehicletype) + vehicletype.getOccupiedSeats().Count;
 
                     item.SubItems.Add(size.ToString());
 
-                    item.SubItems.Add(li.getRarityString(this._missiondata.Date));
+                    item.SubItems.Add(vehicletype.getRarityString(this._missiondata.Date));
 
-                    item.ImageKey = li.type;
+                    item.ImageKey = vehicletype.type;
 
                     this.listViewPool.Items.Add(item);
 
@@ -1027,11 +1027,11 @@ namespace CampaignGenerator
 
             {
 
-                EntityType li = player.SquadTypes[i];
+                EntityType squadtype = player.SquadTypes[i];
 
-                ListViewItem item = new ListViewItem(li.name);
+                ListViewItem item = new ListViewItem(squadtype.name);
 
-                int amount = this._missiondata.getAmount(li.getAdjustedRarity(this._missiondata.Date));
+                int amount = this._missiondata.getAmount(squadtype.getAdjustedRarity(this._missiondata.Date));
 
                 if (amount == 0)
 
@@ -1043,15 +1043,15 @@ namespace CampaignGenerator
 
                 item.SubItems.Add(amount.ToString());
 
-                item.SubItems.Add(li.value.ToString());
+                item.SubItems.Add(squadtype.value.ToString());
 
-                int size = li.getMemberSize();
+                int size = squadtype.getMemberSize();
 
                 item.SubItems.Add(size.ToString());
 
-                item.SubItems.Add(li.getRarityString(this._missiondata.Date));
+                item.SubItems.Add(squadtype.getRarityString(this._missiondata.Date));
 
-                item.ImageKey = li.name;
+                item.ImageKey = squadtype.name;
 
                 this.listViewPool.Items.Add(item);
 
