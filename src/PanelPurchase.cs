@@ -1003,7 +1003,7 @@ namespace CampaignGenerator
 
                     item.SubItems.Add(amount.ToString());
 
-                    int cost = CalculateDiscount(missiondata, vehicletype);
+                    int cost = CalculateDiscountedCost(missiondata, vehicletype);
 
                     item.SubItems.Add(cost.ToString());
 
@@ -1108,19 +1108,19 @@ namespace CampaignGenerator
         /// 200 with 3 owned, 200 × 0.05 × 3 = 30, so the price is 170. Math.Round rounds half to
         /// even, so a discount of 2.5 becomes 2.
         /// </summary>
-        private int CalculateDiscount(MissionData missiondata, EntityType et)
+        private int CalculateDiscountedCost(MissionData missiondata, EntityType et)
 
         {
 
             int cost = et.value;
 
-            int countofs = CountOfSameType(et, missiondata);
+            int owned = CountOfSameType(et, missiondata);
 
-            if (countofs > 0)
+            if (owned > 0)
 
             {
 
-                int discount = Convert.ToInt32(Math.Round(cost * 0.05 * countofs));
+                int discount = Convert.ToInt32(Math.Round(cost * 0.05 * owned));
 
                 cost -= discount;
 
@@ -1157,9 +1157,9 @@ namespace CampaignGenerator
 
                     {
 
-                        EntityType entity_entityttype = entitiesToCheck.getEntityType(i);
+                        EntityType entity_entitytype = entitiesToCheck.getEntityType(i);
 
-                        if (entity_entityttype != null && entityType.name.Equals(entity_entityttype.name))
+                        if (entity_entitytype != null && entityType.name.Equals(entity_entitytype.name))
 
                         {
 
@@ -1579,7 +1579,7 @@ namespace CampaignGenerator
                     // The price is recomputed after the vehicle is added. The pool row then shows
                     // the price with one more owned vehicle of this name, which is what the next
                     // purchase of the same row reads as its cost.
-                    modifiedValue = CalculateDiscount(this._missiondata, et);
+                    modifiedValue = CalculateDiscountedCost(this._missiondata, et);
 
                 }
 
