@@ -2155,9 +2155,7 @@ namespace CampaignGenerator
 
                             {
 
-                                System.Drawing.Bitmap im_pic = ImageHandler.LoadBitmap(picture_filename);
-
-                                picturebox.Image = im_pic;
+                                picturebox.Image = ImageHandler.LoadBitmap(picture_filename);
 
                             }
 
@@ -2187,9 +2185,7 @@ namespace CampaignGenerator
 
                         {
 
-                            System.Drawing.Bitmap im = ImageHandler.LoadBitmap(filename);
-
-                            picturebox.Image = im;
+                            picturebox.Image = ImageHandler.LoadBitmap(filename);
 
                         }
 
@@ -2213,9 +2209,7 @@ namespace CampaignGenerator
 
                         {
 
-                            System.Drawing.Bitmap im = ImageHandler.LoadBitmap(filename);
-
-                            picturebox.Image = im;
+                            picturebox.Image = ImageHandler.LoadBitmap(filename);
 
                         }
 
@@ -2264,9 +2258,7 @@ namespace CampaignGenerator
 
                             {
 
-                                System.Drawing.Bitmap im_pic = ImageHandler.LoadBitmap(picture_filename);
-
-                                picturebox.Image = im_pic;
+                                picturebox.Image = ImageHandler.LoadBitmap(picture_filename);
 
                             }
 
@@ -2499,9 +2491,7 @@ namespace CampaignGenerator
 
                         {
 
-                            Squad fromsquad = human.squad;
-
-                            fromsquad.RemoveMember(human);
+                            human.squad.RemoveMember(human);
 
                         }
 
@@ -2627,9 +2617,7 @@ namespace CampaignGenerator
 
                         {
 
-                            Squad fromsquad = human.squad;
-
-                            fromsquad.RemoveMember(human);
+                            human.squad.RemoveMember(human);
 
                         }
 
@@ -2730,9 +2718,7 @@ namespace CampaignGenerator
 
                 {
 
-                    System.Drawing.Bitmap im_pic = ImageHandler.LoadBitmap(picture_filename);
-
-                    picPool.Image = im_pic;
+                    picPool.Image = ImageHandler.LoadBitmap(picture_filename);
 
                 }
 
@@ -2756,9 +2742,7 @@ namespace CampaignGenerator
 
                 {
 
-                    System.Drawing.Bitmap im = new System.Drawing.Bitmap(file);
-
-                    picPool.Image = im;
+                    picPool.Image = new System.Drawing.Bitmap(file);
 
                 }
 
@@ -2776,9 +2760,7 @@ namespace CampaignGenerator
 
                 {
 
-                    System.Drawing.Bitmap im = ImageHandler.LoadBitmap(filename);
-
-                    picPool.Image = im;
+                    picPool.Image = ImageHandler.LoadBitmap(filename);
 
                 }
 
@@ -2796,9 +2778,7 @@ namespace CampaignGenerator
 
                 {
 
-                    System.Drawing.Bitmap im = ImageHandler.LoadBitmap(filename);
-
-                    picPool.Image = im;
+                    picPool.Image = ImageHandler.LoadBitmap(filename);
 
                 }
 
