@@ -2274,8 +2274,6 @@ namespace CampaignGenerator
 
             }
 
-            return;
-
         }
 
 
@@ -2325,8 +2323,6 @@ namespace CampaignGenerator
                 }
 
             }
-
-            return;
 
         }
 
@@ -2646,8 +2642,6 @@ namespace CampaignGenerator
                 }
 
             }
-
-            return;
 
         }
 
