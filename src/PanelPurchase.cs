@@ -809,7 +809,7 @@ namespace CampaignGenerator
 
                         string humanDisplayName = entity.Type + " (size: 1)";
 
-                        if (entity.Parent != null && entity.Seat != null)
+                        if (entity.Seat != null)
 
                         {
 
