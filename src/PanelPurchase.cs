@@ -2405,9 +2405,9 @@ namespace CampaignGenerator
 
                 SquadManager squadmanager = this._missiondata.getSquadManager();
 
-                Squad squadAdded = squadmanager.getSquad(destinationIndex);
+                Squad destinationSquad = squadmanager.getSquad(destinationIndex);
 
-                if (squadAdded.Members.Count > 7)
+                if (destinationSquad.Members.Count > 7)
 
                 {
 
@@ -2501,7 +2501,7 @@ namespace CampaignGenerator
 
 
 
-                        squadAdded.AddMember(human);
+                        destinationSquad.AddMember(human);
 
 
 
@@ -2529,9 +2529,9 @@ namespace CampaignGenerator
 
 
 
-                Entity entityAdded = entitymanager.getEntity(destinationIndex);
+                Entity destinationVehicle = entitymanager.getEntity(destinationIndex);
 
-                Squad crewAdded = entityAdded.Crew;
+                Squad destinationCrew = destinationVehicle.Crew;
 
                 List<string> availableSeats = entitymanager.getAvailableSeats(destinationIndex);
 
@@ -2623,13 +2623,13 @@ namespace CampaignGenerator
                         // and Parent tie the soldier to the vehicle.
                         human.Seat = availableSeats[0];
 
-                        human.Parent = entityAdded;
+                        human.Parent = destinationVehicle;
 
-                        if (crewAdded != null)
+                        if (destinationCrew != null)
 
                         {
 
-                            crewAdded.AddMember(human);
+                            destinationCrew.AddMember(human);
 
                         }
 
