@@ -107,11 +107,11 @@ namespace CampaignGenerator
             int missionTypeRoll = Campaign.random.Next(3);
             Logger.WriteToLog("Random Attack/Defense variable d (0..2): " + missionTypeRoll);
             // Tactics values other than 3 and 0 leave the roll unshifted.
-            if (getFirstPlayer().Tactics == 3) // player is attacking
+            if (getFirstPlayer().Tactics == Constants.Attack) // player is attacking
             {
                 missionTypeRoll += 1;
             }
-            else if (getFirstPlayer().Tactics == 0) // player is defending
+            else if (getFirstPlayer().Tactics == Constants.Defend) // player is defending
             {
                 missionTypeRoll -= 1;
             }
@@ -119,7 +119,7 @@ namespace CampaignGenerator
             // Objective distance is in tenths of the map depth from the player's edge; it becomes
             // the fraction _distance further down, so 3 gives 0.3 and 8 gives 0.8.
             int objective_distance = 5;
-            Player computer = getPlayer(2);
+            Player computer = getPlayer(Constants.IDComputer);
             // Defending puts objectives close to the player's edge (0.2 or 0.3) and gives the
             // longest standard time of 180 minutes.
             if (missionTypeRoll < 1) // player is defending
@@ -288,7 +288,7 @@ namespace CampaignGenerator
                     addComputerUnits(computer, "wave" + w.ToString());
                 }
             }
-            Player ally = getPlayer(3);
+            Player ally = getPlayer(Constants.IDPlayerAlly);
             if (_missionType != MissionTypeEnum.Infiltration)
             {
                 // Wave defense skips the reserve, because the later waves already take its place.
@@ -298,7 +298,7 @@ namespace CampaignGenerator
                     // player is defending.
                     addComputerReserve(computer, missionTypeRoll);
                 }
-                Player computerAlly = getPlayer(4);
+                Player computerAlly = getPlayer(Constants.IDComputerAlly);
                 // Air support is never added to night missions.
                 if (!computerAirSupportDisabled && !_night)
                 {
@@ -326,7 +326,7 @@ namespace CampaignGenerator
                 // removed.
                 removePlayerAllyUnits();
             }
-            Player civilian = getPlayer(7);
+            Player civilian = getPlayer(Constants.IDCivilian);
             addCivilians(civilian);
             return result;
         }
@@ -334,8 +334,8 @@ namespace CampaignGenerator
         public bool ComputerIsEntrenched()
         {
             Zone z = _map.getZone(Map.Rollover(getFirstPlayer().Edge + 2));
-            Player computer = getPlayer(2);
-            if (z != null && z.Type == ZoneType.Entrenched && computer.Tactics == 0)
+            Player computer = getPlayer(Constants.IDComputer);
+            if (z != null && z.Type == ZoneType.Entrenched && computer.Tactics == Constants.Defend)
             {
                 return true;
             }
@@ -345,8 +345,8 @@ namespace CampaignGenerator
         public bool ComputerIsInvading()
         {
             Zone z = _map.getZone(Map.Rollover(getFirstPlayer().Edge + 2));
-            Player computer = getPlayer(2);
-            if (z != null && z.Type == ZoneType.Invasion && computer.Tactics == 3)
+            Player computer = getPlayer(Constants.IDComputer);
+            if (z != null && z.Type == ZoneType.Invasion && computer.Tactics == Constants.Attack)
             {
                 return true;
             }
@@ -356,8 +356,8 @@ namespace CampaignGenerator
         public bool PlayerIsCounterAttackingInvasion()
         {
             Zone z = _map.getZone(Map.Rollover(getFirstPlayer().Edge + 2));
-            Player player = getPlayer(1);
-            if (z != null && z.Type == ZoneType.Invasion && player.Tactics == 3)
+            Player player = getPlayer(Constants.IDPlayer);
+            if (z != null && z.Type == ZoneType.Invasion && player.Tactics == Constants.Attack)
             {
                 return true;
             }
@@ -367,8 +367,8 @@ namespace CampaignGenerator
         public bool ComputerIsCounterAttackingInvasion()
         {
             Zone z = _map.getZone(getFirstPlayer().Edge);
-            Player computer = getPlayer(2);
-            if (z != null && z.Type == ZoneType.Invasion && computer.Tactics == 3)
+            Player computer = getPlayer(Constants.IDComputer);
+            if (z != null && z.Type == ZoneType.Invasion && computer.Tactics == Constants.Attack)
             {
                 return true;
             }
@@ -377,7 +377,7 @@ namespace CampaignGenerator
 
         public int getPlayerTactics()
         {
-            Player player = getPlayer(1);
+            Player player = getPlayer(Constants.IDPlayer);
             return player.Tactics;
         }
 
@@ -387,12 +387,12 @@ namespace CampaignGenerator
             {
                 Entity e = _entitymanager.getEntity(i);
                 Player p = e.player;
-                if (p.Number == 1 && !_settings.Playerorders)
+                if (p.Number == Constants.IDPlayer && !_settings.Playerorders)
                 {
                     continue;
                 }
                 EntityType et = _entitymanager.getEntityType(i);
-                if (et != null && et.category == 8 && e.player.Number == 3) // don't generate waypoints for category 8 units of the ally
+                if (et != null && et.category == Categories.Air && e.player.Number == Constants.IDPlayerAlly) // don't generate waypoints for category 8 units of the ally
                 {
                     continue;
                 }
@@ -408,7 +408,7 @@ namespace CampaignGenerator
             {
                 Squad s = _squadmanager.getSquad(i);
                 Player p = s.player;
-                if (p.Number == 1 && !_settings.Playerorders)
+                if (p.Number == Constants.IDPlayer && !_settings.Playerorders)
                 {
                     continue;
                 }
@@ -433,7 +433,7 @@ namespace CampaignGenerator
             {
                 // Only the computer's own units stay inside the entrenched zone; the ally and air
                 // support fall through to objectives.
-                if (p.Equals(getPlayer(2)) && ComputerIsEntrenched())
+                if (p.Equals(getPlayer(Constants.IDComputer)) && ComputerIsEntrenched())
                 {
                     i = generateZoneWaypoint(p);
                     return i;
@@ -594,7 +594,7 @@ namespace CampaignGenerator
             {
                 Entity e = _entitymanager.getEntity(i);
                 Player p = e.player;
-                if (p.Number == 1)
+                if (p.Number == Constants.IDPlayer)
                 {
                     // Only humans who are not crew and not mounted count as infantry.
                     if (e.Human && e.Crew == null && e.Parent == null)
@@ -612,7 +612,7 @@ namespace CampaignGenerator
             {
                 Entity e = _entitymanager.getEntity(i);
                 Player p = e.player;
-                if (p.Number == 1)
+                if (p.Number == Constants.IDPlayer)
                 {
                     if (!e.Human)
                     {
@@ -736,7 +736,7 @@ namespace CampaignGenerator
             {
                 Entity e = _entitymanager.getEntity(i);
                 Player p = e.player;
-                if (p.Number == 1)
+                if (p.Number == Constants.IDPlayer)
                 {
                     EntityType pet = _entitymanager.getEntityType(i);
                     if (pet != null && pet.counter != null && pet.counter.Length > 0)
@@ -754,7 +754,7 @@ namespace CampaignGenerator
             {
                 Entity e = _entitymanager.getEntity(i);
                 Player p = e.player;
-                if (p.Number == 1)
+                if (p.Number == Constants.IDPlayer)
                 {
                     EntityType pet = _entitymanager.getEntityType(i);
                     if (pet != null && pet.counter != null && pet.counter.Length > 0)
@@ -935,10 +935,10 @@ namespace CampaignGenerator
             {
                 Entity e = _entitymanager.getEntity(i);
                 Player p = e.player;
-                if (p.Number == 3)
+                if (p.Number == Constants.IDPlayerAlly)
                 {
                     EntityType et = _entitymanager.getEntityType(i);
-                    if (et != null && et.category == 8 && e.player.Number == 3)
+                    if (et != null && et.category == Categories.Air && e.player.Number == Constants.IDPlayerAlly)
                     {
                         continue;
                     }
@@ -1101,7 +1101,7 @@ namespace CampaignGenerator
         {
             int size = _waypoints.Count;
             int e = Map.Rollover(player.Edge + 2); // goes along with how the computer entrenched zone is calculated
-            if (player.Tactics == 0) // the player is defending
+            if (player.Tactics == Constants.Defend) // the player is defending
             {
                 e = player.Edge;
             }
