@@ -79,7 +79,7 @@ namespace CampaignGenerator
                         ComputerArtilleryData artilleryData = new ComputerArtilleryData();
                         artilleryData.computerArtilleryWaypointPosition = artilleryPosition;
 
-                        string spotterBreedType = _missiondata.getPlayer(2).Nation.SpotterBreed;
+                        string spotterBreedType = _missiondata.getPlayer(Constants.IDComputer).Nation.SpotterBreed;
                         // The nation's spotter breed is used only if it is one of the campaign's
                         // human types. Otherwise a random human type is spawned and given a radio
                         // so it can still act as a spotter.
@@ -97,9 +97,9 @@ namespace CampaignGenerator
 
                         if(useFallBackSpotter)
                         {
-                            spotterBreedType = _missiondata.getEntityManager().getRandomHumanType(_missiondata.getPlayer(2));
+                            spotterBreedType = _missiondata.getEntityManager().getRandomHumanType(_missiondata.getPlayer(Constants.IDComputer));
                         }
-                        Entity spotter = _missiondata.getEntityManager().AddHuman(spotterBreedType, _missiondata.getPlayer(2));                        
+                        Entity spotter = _missiondata.getEntityManager().AddHuman(spotterBreedType, _missiondata.getPlayer(Constants.IDComputer));                        
                         // The spotter deploys from the enemy's own edge, and its waypoint lies
                         // within 1000 of the target, so it has to walk forward to observe.
                         PointF npos = _missiondata.getMap().getRandomLocationForComputerDeployment(spotter.player.Edge, _missiondata);
@@ -213,7 +213,7 @@ namespace CampaignGenerator
             }
             // Minefields appear only when the first player uses tactics 3. Then a roll of 1 to 4
             // out of 0 to 9 (four chances in ten) picks the minefield type.
-            if (!campaign.CurrentOperationTemplate.Transit && _missiondata.getFirstPlayer().Tactics == 3)
+            if (!campaign.CurrentOperationTemplate.Transit && _missiondata.getFirstPlayer().Tactics == Constants.Attack)
             {
                 int type = Campaign.random.Next(10);
                 if (type > 0 && type < 5)
@@ -882,13 +882,13 @@ namespace CampaignGenerator
             // Infiltration battles draw a full mission template. Other battles draw an overlay,
             // except counter-attacks against an invasion. Either is used only if its folder
             // exists.
-            if (_missiondata.MissionType == MissionData.MissionTypeEnum.Infiltration && Directory.Exists(frmMain.startupPath + @"\missions\"))
+            if (_missiondata.MissionType == MissionData.MissionTypeEnum.Infiltration && Directory.Exists(frmMain.startupPath + Constants.MissionFolder))
             {
-                mtemplate = FileHandlerXML.getRandomMissionTemplate(campaign.Playernation, campaign.Computernation, _missiondata.getMap().MapFilename, campaign.CurrentRegion, campaign.Date, frmMain.startupPath + @"\missions\");
+                mtemplate = FileHandlerXML.getRandomMissionTemplate(campaign.Playernation, campaign.Computernation, _missiondata.getMap().MapFilename, campaign.CurrentRegion, campaign.Date, frmMain.startupPath + Constants.MissionFolder);
             }
-            else if (!_missiondata.PlayerIsCounterAttackingInvasion() && !_missiondata.ComputerIsCounterAttackingInvasion() && Directory.Exists(frmMain.startupPath + @"\overlays\"))
+            else if (!_missiondata.PlayerIsCounterAttackingInvasion() && !_missiondata.ComputerIsCounterAttackingInvasion() && Directory.Exists(frmMain.startupPath + Constants.OverlayFolder))
             {
-                mtemplate = FileHandlerXML.getRandomMissionTemplate(campaign.Playernation, campaign.Computernation, _missiondata.getMap().MapFilename, campaign.CurrentRegion, _missiondata.getFirstPlayer().Edge, _missiondata.getPlayerTactics(), campaign.Date, frmMain.startupPath + @"\overlays\");
+                mtemplate = FileHandlerXML.getRandomMissionTemplate(campaign.Playernation, campaign.Computernation, _missiondata.getMap().MapFilename, campaign.CurrentRegion, _missiondata.getFirstPlayer().Edge, _missiondata.getPlayerTactics(), campaign.Date, frmMain.startupPath + Constants.OverlayFolder);
             }
 
             // A template can take over the win condition. Approach-and-clear battles never use
@@ -938,14 +938,14 @@ namespace CampaignGenerator
             FileArray.Add("\t\t\t\t\t{terms");
             FileArray.Add("\t\t\t\t\t\t{\"1.entities\"");
             FileArray.Add("\t\t\t\t\t\t\t{selector");
-            FileArray.Add("\t\t\t\t\t\t\t\t{player \"" + 1 + "\"}");
+            FileArray.Add("\t\t\t\t\t\t\t\t{player \"" + PlayerType.FriendlyPlayer + "\"}");
             FileArray.Add("\t\t\t\t\t\t\t\t{type human}");
             FileArray.Add("\t\t\t\t\t\t\t\t{state \"not dead\"}");
             FileArray.Add("\t\t\t\t\t\t\t}");
             FileArray.Add("\t\t\t\t\t\t}");
             FileArray.Add("\t\t\t\t\t\t{\"2.entities\"");
             FileArray.Add("\t\t\t\t\t\t\t{selector");
-            FileArray.Add("\t\t\t\t\t\t\t\t{player \"" + 1 + "\"}");
+            FileArray.Add("\t\t\t\t\t\t\t\t{player \"" + PlayerType.FriendlyPlayer + "\"}");
             FileArray.Add("\t\t\t\t\t\t\t\t{type vehicle}");
             FileArray.Add("\t\t\t\t\t\t\t\t{state operatable}");
             FileArray.Add("\t\t\t\t\t\t\t}");
