@@ -304,7 +304,6 @@ namespace CampaignGenerator
                 {
                     addComputerAirSupport(computerAlly);
                 }
-                Player computer2 = getPlayer(1);
                 // From here on, _maneuverType and _primaryObjective belong to the ally, so they
                 // must be set again before addPlayerAllyUnits generates its waypoints.
                 int maneuverTypeRoll = Campaign.random.Next(2);
@@ -938,7 +937,7 @@ namespace CampaignGenerator
                 if (p.Number == Constants.IDPlayerAlly)
                 {
                     EntityType et = _entitymanager.getEntityType(i);
-                    if (et != null && et.category == Categories.Air && e.player.Number == Constants.IDPlayerAlly)
+                    if (et != null && et.category == Categories.Air)
                     {
                         continue;
                     }
