@@ -666,7 +666,7 @@ namespace CampaignGenerator
             Logger.WriteToLog("Computer trend-adjusted randomized unit amount: " + numunits);
             if (numunits > 0)
             {
-                numunits = Convert.ToInt32(Convert.ToSingle(numunits) * computer.ForceMultiplier);
+                numunits = Convert.ToInt32(numunits * computer.ForceMultiplier);
                 numunits = Math.Max(1, numunits);
                 Logger.WriteToLog("Computer force multiplier-adjusted units available: " + numunits);
                 numunits += GetMapSizeForceAdjustment();
@@ -793,7 +793,7 @@ namespace CampaignGenerator
                 Logger.WriteToLog("Computer initial randomized reserve (2nd wave) unit amount for this mission: " + numunits);
                 if (numunits > 0)
                 {
-                    numunits = Convert.ToInt32(Convert.ToSingle(numunits) * computer.ForceMultiplier);
+                    numunits = Convert.ToInt32(numunits * computer.ForceMultiplier);
                     numunits = Math.Max(1, numunits);
                     Logger.WriteToLog("Computer force multiplier-adjusted reserve (2nd wave) available: " + numunits);
                     numunits += GetMapSizeForceAdjustment();
@@ -903,7 +903,7 @@ namespace CampaignGenerator
                     squadamount = Campaign.random.Next(m) + 1;
                     // Only the squad count is scaled by the force multiplier. Vehicles are doubled
                     // for categories 4 and 5.
-                    squadamount = Convert.ToInt32(Convert.ToSingle(squadamount) * ally.ForceMultiplier);
+                    squadamount = Convert.ToInt32(squadamount * ally.ForceMultiplier);
                     Logger.WriteToLog("Ally squads allocated (force multiplier bonus): " + squadamount + "; Ally vehicles allocated: " + vehicleamount);
                 }
                 else if (ally.Category == 4 || ally.Category == 5)
