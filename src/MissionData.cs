@@ -91,9 +91,9 @@ namespace CampaignGenerator
         public string AddNewUnits(Campaign campaign)
         {
             string result = string.Empty;
-            bool infiniltration = campaign.CurrentOperation.IsInfiltrationMission;
+            bool infiltration = campaign.CurrentOperation.IsInfiltrationMission;
             bool computerAirSupportDisabled = campaign.CurrentOperation.ComputerAirSupportDisabled;
-            if (infiniltration)
+            if (infiltration)
             {
                 _missionType = MissionTypeEnum.Infiltration;
             }
@@ -104,32 +104,32 @@ namespace CampaignGenerator
             // The roll d starts in 0..2 and is shifted by the first player's tactics to -1..3;
             // below 1 the player defends, above 1 the player attacks, exactly 1 is a meeting
             // engagement. For example a roll of 1 with tactics 3 becomes 2, an attack.
-            int missionTypeRoll = Campaign.random.Next(3);
-            Logger.WriteToLog("Random Attack/Defense variable d (0..2): " + missionTypeRoll);
+            int attackDefenseRoll = Campaign.random.Next(3);
+            Logger.WriteToLog("Random Attack/Defense variable d (0..2): " + attackDefenseRoll);
             // Tactics values other than 3 and 0 leave the roll unshifted.
             if (getFirstPlayer().Tactics == Constants.Attack) // player is attacking
             {
-                missionTypeRoll += 1;
+                attackDefenseRoll += 1;
             }
             else if (getFirstPlayer().Tactics == Constants.Defend) // player is defending
             {
-                missionTypeRoll -= 1;
+                attackDefenseRoll -= 1;
             }
-            Logger.WriteToLog("Adjusted Attack/Defense variable d (-1..3): " + missionTypeRoll);
+            Logger.WriteToLog("Adjusted Attack/Defense variable d (-1..3): " + attackDefenseRoll);
             // Objective distance is in tenths of the map depth from the player's edge; it becomes
             // the fraction _distance further down, so 3 gives 0.3 and 8 gives 0.8.
             int objective_distance = 5;
             Player computer = getPlayer(Constants.IDComputer);
             // Defending puts objectives close to the player's edge (0.2 or 0.3) and gives the
             // longest standard time of 180 minutes.
-            if (missionTypeRoll < 1) // player is defending
+            if (attackDefenseRoll < 1) // player is defending
             {
                 objective_distance = Campaign.random.Next(2, 4);
                 Logger.WriteToLog("Player defending random objective distance number (2..3): " + objective_distance.ToString());
                 _time = 180;
                 // Wave defense is only offered when the computer has at least an even force level,
                 // so a weakened enemy never gets five waves. With Next(2) this is a 50% chance.
-                if (!infiniltration && !_settings.DisableAlternateMissionTypes && (computer.ForceMultiplier >= 1.0f))
+                if (!infiltration && !_settings.DisableAlternateMissionTypes && (computer.ForceMultiplier >= 1.0f))
                 {
                     // The log text says 0..2, but Next(2) only returns 0 or 1.
                     int missionTypeRoll2 = Campaign.random.Next(2);
@@ -150,14 +150,14 @@ namespace CampaignGenerator
                     _maneuverType = ManeuverTypeEnum.EvenlyDistributeToObjectives;
                 }
             }
-            else if (missionTypeRoll > 1) //player is attacking
+            else if (attackDefenseRoll > 1) //player is attacking
             {
                 // Attacking puts objectives deep toward the enemy edge (0.7 or 0.8) with only 60
                 // minutes.
                 objective_distance = Campaign.random.Next(7, 9);
                 Logger.WriteToLog("Player attacking random objective distance number (7..8): " + objective_distance.ToString());
                 _time = 60;
-                if (!infiniltration && !_settings.DisableAlternateMissionTypes)
+                if (!infiltration && !_settings.DisableAlternateMissionTypes)
                 {
                     // As in the defending branch, Next(2) returns only 0 or 1, so a timed attack
                     // is a 50% chance.
@@ -221,10 +221,10 @@ namespace CampaignGenerator
             // The night roll is always taken so the random sequence does not depend on settings.
             // Night is a 1 in 6 chance, and infiltration is always at night unless night battles
             // are disabled.
-            int missionTypeRoll3 = Campaign.random.Next(6);
+            int nightRoll = Campaign.random.Next(6);
             if (!_settings.Nonightbattles)
             {
-                if((missionTypeRoll3 == 0) || (_missionType == MissionTypeEnum.Infiltration))
+                if((nightRoll == 0) || (_missionType == MissionTypeEnum.Infiltration))
                 {
                     _night = true;
                 }
@@ -296,7 +296,7 @@ namespace CampaignGenerator
                 {
                     // The adjusted attack/defense roll is passed so the reserve doubles when the
                     // player is defending.
-                    addComputerReserve(computer, missionTypeRoll);
+                    addComputerReserve(computer, attackDefenseRoll);
                 }
                 Player computerAlly = getPlayer(Constants.IDComputerAlly);
                 // Air support is never added to night missions.
@@ -776,14 +776,14 @@ namespace CampaignGenerator
             return null;
         }
 
-        private void addComputerReserve(Player computer, int d)
+        private void addComputerReserve(Player computer, int attackDefenseRoll)
         {
             #region Wave 2
             if (_computerTheatre.UnitsReserveComputerBonus > 0)
             {
                 Logger.WriteToLog("Computer standard maximum randomized reserve (2nd wave) unit amount for this mission: " + _computerTheatre.UnitsReserveComputerBonus);
                 int numunits2 = _computerTheatre.UnitsReserveComputerBonus;
-                if (d < 1)
+                if (attackDefenseRoll < 1)
                 {
                     numunits2 *= 2;
                     Logger.WriteToLog("Computer maximum randomized reserve (2nd wave) unit amount with bonus for computer attacking: " + numunits2);
