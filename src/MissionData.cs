@@ -558,8 +558,8 @@ namespace CampaignGenerator
                 {
                     // The squad type can be null if no type passes the filters; it is passed on
                     // unchecked.
-                    EntityType ss = getRandomSquad(player);
-                    Squad s = _squadmanager.AddSquad(ss, player, reserve, tag);
+                    EntityType squadType = getRandomSquad(player);
+                    Squad s = _squadmanager.AddSquad(squadType, player, reserve, tag);
                     Logger.WriteToLog("Generate waypoint for player: " + player.Nation.Name + " - squad name: " + s.Name);
                     s.Waypoint = GenerateWaypointForUnit(player);
                     if (reserve)
@@ -576,11 +576,11 @@ namespace CampaignGenerator
             {
                 if ((_missionType == MissionTypeEnum.Infiltration) || !PlayerHasVehicles())
                 {
-                    EntityType s = getRandomSquad(player);
+                    EntityType squadType = getRandomSquad(player);
                     // The squad is tagged "transit".
-                    Squad t = _squadmanager.AddSquad(s, player, false, "transit");
-                    Logger.WriteToLog("Minimum Player Force Squad added - Generate waypoint for player: " + player.Nation.Name + " - squad name: " + t.Name);
-                    t.Waypoint = GenerateWaypointForUnit(player);
+                    Squad squad = _squadmanager.AddSquad(squadType, player, false, "transit");
+                    Logger.WriteToLog("Minimum Player Force Squad added - Generate waypoint for player: " + player.Nation.Name + " - squad name: " + squad.Name);
+                    squad.Waypoint = GenerateWaypointForUnit(player);
                     return "Headquarters has temporarily transferred a squad to your command for this mission." + Environment.NewLine;
                 }
             }
@@ -782,14 +782,14 @@ namespace CampaignGenerator
             if (_computerTheatre.UnitsReserveComputerBonus > 0)
             {
                 Logger.WriteToLog("Computer standard maximum randomized reserve (2nd wave) unit amount for this mission: " + _computerTheatre.UnitsReserveComputerBonus);
-                int numunits2 = _computerTheatre.UnitsReserveComputerBonus;
+                int maxReserveUnits = _computerTheatre.UnitsReserveComputerBonus;
                 if (attackDefenseRoll < 1)
                 {
-                    numunits2 *= 2;
-                    Logger.WriteToLog("Computer maximum randomized reserve (2nd wave) unit amount with bonus for computer attacking: " + numunits2);
+                    maxReserveUnits *= 2;
+                    Logger.WriteToLog("Computer maximum randomized reserve (2nd wave) unit amount with bonus for computer attacking: " + maxReserveUnits);
                 }
                 // Next is exclusive, so the reserve is 0..max-1 and can be zero.
-                int numunits = Campaign.random.Next(numunits2);
+                int numunits = Campaign.random.Next(maxReserveUnits);
                 Logger.WriteToLog("Computer initial randomized reserve (2nd wave) unit amount for this mission: " + numunits);
                 if (numunits > 0)
                 {
@@ -857,10 +857,10 @@ namespace CampaignGenerator
                     }
                     for (int i = 0; i < q; i++)
                     {
-                        EntityType ss = getRandomAircraft(computerally);
-                        if (ss != null)
+                        EntityType aircraftType = getRandomAircraft(computerally);
+                        if (aircraftType != null)
                         {
-                            Entity v = _entitymanager.AddVehicle(ss, computerally, false, true, null);
+                            Entity v = _entitymanager.AddVehicle(aircraftType, computerally, false, true, null);
                             Logger.WriteToLog("Generate waypoint for player: " + computerally.Nation.Name + " - entity MID: " + v.MID);
                             v.Waypoint = GenerateWaypointForUnit(computerally);
                         }
@@ -872,12 +872,12 @@ namespace CampaignGenerator
         private void addPlayerAllyUnits(Player ally)
         {
             int d = 2;
-            int b = PanelPurchase.getForceSize(this);
-            if (b < 24)
+            int playerForceSize = PanelPurchase.getForceSize(this);
+            if (playerForceSize < 24)
             {
                 d += 1;
             }
-            if (_trend < 3 || ally.ForceMultiplier > 1.0f || b < 24)
+            if (_trend < 3 || ally.ForceMultiplier > 1.0f || playerForceSize < 24)
             {
                 int squadamount = 0;
                 if (ally.ForceMultiplier > 1.0f) // Ally has a superior force level
@@ -886,7 +886,7 @@ namespace CampaignGenerator
                     Logger.WriteToLog("Ally standard maximum randomized unit amount for this mission: " + m);
                     m += GetMapSizeForceAdjustment();
                     Logger.WriteToLog("Ally map-size-adjusted units available: " + m);
-                    if (b < 24)
+                    if (playerForceSize < 24)
                     {
                         m += 1;
                     }
@@ -1117,10 +1117,10 @@ namespace CampaignGenerator
             if (rarity is string)
             {
                 int amount = 0;
-                bool c = true;
+                bool keepRolling = true;
                 for (int i = 0; i < _maxplayerunits; i++)
                 {
-                    if (c)
+                    if (keepRolling)
                     {
                         int rv = 99;
                         switch (rarity)
@@ -1157,7 +1157,7 @@ namespace CampaignGenerator
                         }
                         else
                         {
-                            c = false;
+                            keepRolling = false;
                         }
                     }
                 }
