@@ -434,8 +434,7 @@ namespace CampaignGenerator
                 // support fall through to objectives.
                 if (p.Equals(getPlayer(Constants.IDComputer)) && ComputerIsEntrenched())
                 {
-                    i = generateZoneWaypoint(p);
-                    return i;
+                    return generateZoneWaypoint(p);
                 }
                 // Requires at least one objective; Next(0) would return 0 and indexing the empty
                 // list would throw.
@@ -987,9 +986,8 @@ namespace CampaignGenerator
         private void generatePlayerDeploymentZoneObjective()
         {
             int e = getFirstPlayer().Edge;
-            int o = e;
-            PointF point = _map.getRandomLocation(o);
-            Logger.WriteToLog("Player deployment zone objective generated for edge " + o + " - placement: " + point.X + ", " + point.Y);
+            PointF point = _map.getRandomLocation(e);
+            Logger.WriteToLog("Player deployment zone objective generated for edge " + e + " - placement: " + point.X + ", " + point.Y);
             _objectives.Add(new Point3D(point));
         }
 
