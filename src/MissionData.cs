@@ -424,11 +424,11 @@ namespace CampaignGenerator
             int i = -1;
             // Nation Id 0 and every unit in an infiltration mission get a purely random pair of
             // waypoints, not one near an objective.
-            if (p.Nation.Id == 0 || _missionType == MissionTypeEnum.Infiltration) // player
+            if (p.Nation.Id == 0 || _missionType == MissionTypeEnum.Infiltration) // civilians, or any side in an infiltration mission
             {
                 i = generateWaypoint(p);
             }
-            else // computer or ally
+            else // computer, ally or player
             {
                 // Only the computer's own units stay inside the entrenched zone; the ally and air
                 // support fall through to objectives.
