@@ -1950,7 +1950,7 @@ namespace CampaignGenerator
                     // n is 0, 1 or 2. Reserve units switch to assault speed for 1 and 2 (two
                     // chances in three), other units only for 0 (one chance in three).
                     int n = Campaign.random.Next(3);
-                    if ((reserve == true && n > 0) || (reserve == false && n < 1))
+                    if ((reserve && n > 0) || (!reserve && n < 1))
                     {
                         if(_missiondata.MissionType != MissionData.MissionTypeEnum.Infiltration && !campaign.CurrentOperationTemplate.Transit)
                         {
