@@ -138,14 +138,14 @@ namespace CampaignGenerator
                 {
                     if(newoperation)
                     {
-                        TextureType ttexttype = entitytype.getRandomTexNumber(mapManager);
+                        TextureType textureType = entitytype.getRandomTexNumber(mapManager);
                         // New camouflage textures are chosen only at the start of an operation and
                         // only for the player's own units, so units keep their look between
                         // battles of one operation.
-                        if (ttexttype != null && entity.player.Number == PlayerType.FriendlyPlayer)
+                        if (textureType != null && entity.player.Number == PlayerType.FriendlyPlayer)
                         {
-                            entity.TexModDir = ttexttype.texfile;
-                            entity.TexModNum = ttexttype.texnumber;
+                            entity.TexModDir = textureType.texfile;
+                            entity.TexModNum = textureType.texnumber;
                         }
                     }
                 }
@@ -200,15 +200,15 @@ namespace CampaignGenerator
                     // Hex is read before Increment, so each pointer takes the current handle and
                     // the next one stays unique. The handle is written as four hex digits, for
                     // example 26 becomes 0x001a.
-                    int t = _missiondata.getEntityManager().Hex;
+                    int handle = _missiondata.getEntityManager().Hex;
                     _missiondata.getEntityManager().Increment();
-                    FileArray.Add("\t{Entity \"pointer\" 0x" + string.Format("{0:x4}", t));
+                    FileArray.Add("\t{Entity \"pointer\" 0x" + string.Format("{0:x4}", handle));
                     FileArray.Add("\t\t{ZClipVisibility 1}");
                     FileArray.Add("\t\t{Fogable never}");
                     FileArray.Add("\t}");
                     // The tag "battery<v>" is what getFriendlyArtilleryTask selects to show and
                     // move this pointer during a strike.
-                    FileArray.Add("\t{Tags \"pointer\" \"" + tag + "\" \"hidden\" 0x" + string.Format("{0:x4}", t) + "}");
+                    FileArray.Add("\t{Tags \"pointer\" \"" + tag + "\" \"hidden\" 0x" + string.Format("{0:x4}", handle) + "}");
                 }
             }
             // Minefields appear only when the first player uses tactics 3. Then a roll of 1 to 4
@@ -225,15 +225,15 @@ namespace CampaignGenerator
             {
                 for (int p = 0; p < _missiondata.Objectives.Count; p++)
                 {
-                    int t = _missiondata.getEntityManager().Hex;
+                    int handle = _missiondata.getEntityManager().Hex;
                     _missiondata.getEntityManager().Increment();                    
-                    FileArray.Add("\t{Entity \"pointer\" 0x" + string.Format("{0:x4}", t));
+                    FileArray.Add("\t{Entity \"pointer\" 0x" + string.Format("{0:x4}", handle));
                     Point3D vector = _missiondata.Objectives[p];
                     FileArray.Add("\t\t{position " + Local.FloatToString(vector.X) + " " + Local.FloatToString(vector.Y) + "}");
                     FileArray.Add("\t}");
                     // The tag "pointer<p>" must keep the same index as task t<p>, which points at
                     // it in the tasks block.
-                    FileArray.Add("\t{Tags \"pointer\" \"pointer" + p +  "\" 0x" + string.Format("{0:x4}", t) + "}");
+                    FileArray.Add("\t{Tags \"pointer\" \"pointer" + p +  "\" 0x" + string.Format("{0:x4}", handle) + "}");
                 }
             }
             for (int e = 0; e < _missiondata.getEntityManager().getCount(); e++)
@@ -375,20 +375,20 @@ namespace CampaignGenerator
                 }
             }
 
-            List<Squad> missonSquads = new List<Squad>();
+            List<Squad> missionSquads = new List<Squad>();
             for (int e = 0; e < _missiondata.getSquadManager().getCount(); e++)
             {
                 Squad squad = _missiondata.getSquadManager().getSquad(e);
                 if (squad.player.Number == PlayerType.FriendlyAIPlayer && squad.Waypoint > -1)
                 {
-                    missonSquads.Add(squad);
+                    missionSquads.Add(squad);
                     FileArray.Add("\t\t{event \"movealliedtroops" + squad.Name + "\"}");
                 }
             }
 
             // One halt button serves every redeployable allied unit, so it is only declared when
             // there is at least one.
-            if (missionEntities.Count > 0 || missonSquads.Count > 0)
+            if (missionEntities.Count > 0 || missionSquads.Count > 0)
             {
                 FileArray.Add("\t\t{event \"haltallies\"}");
             }
@@ -670,7 +670,7 @@ namespace CampaignGenerator
 
             // Writing these tasks assigns the artillery support waypoints, so this block must
             // precede the support buttons and the waypoint list.
-            if (_friendlyPlanes.Count > 0 || _missiondata.PlayerOffMapArtillerySupport > 0 || missionEntities.Count > 0 || missonSquads.Count > 0)
+            if (_friendlyPlanes.Count > 0 || _missiondata.PlayerOffMapArtillerySupport > 0 || missionEntities.Count > 0 || missionSquads.Count > 0)
             {
                 if (_friendlyPlanes.Count > 0)
                 {
@@ -696,17 +696,17 @@ namespace CampaignGenerator
                     }
                 }
 
-                if (missonSquads.Count > 0)
+                if (missionSquads.Count > 0)
                 {
-                    foreach (Squad squad in missonSquads)
+                    foreach (Squad squad in missionSquads)
                     {
                         FileArray.Add(getAlliedMoveTask(squad, campaign));
                     }
                 }
 
-                if (missionEntities.Count > 0 || missonSquads.Count > 0)
+                if (missionEntities.Count > 0 || missionSquads.Count > 0)
                 {
-                    FileArray.Add(getAlliedHaltTask(missionEntities, missonSquads));
+                    FileArray.Add(getAlliedHaltTask(missionEntities, missionSquads));
                 }
             }
 
@@ -1039,7 +1039,7 @@ namespace CampaignGenerator
             FileArray.Add("\t\t\t}");
             FileArray.Add("\t\t}");
 
-            if (_friendlyPlanes.Count > 0 || _missiondata.PlayerOffMapArtillerySupport > 0 || missionEntities.Count > 0 || missonSquads.Count > 0)
+            if (_friendlyPlanes.Count > 0 || _missiondata.PlayerOffMapArtillerySupport > 0 || missionEntities.Count > 0 || missionSquads.Count > 0)
             {
                 FileArray.Add("\t\t{reinforcements");
                 FileArray.Add("\t\t\t{scoreTotal 0}");
@@ -1129,9 +1129,9 @@ namespace CampaignGenerator
                 }
 
                 // allied squads
-                if (missonSquads.Count > 0)
+                if (missionSquads.Count > 0)
                 {
-                    foreach (Squad squad in missonSquads)
+                    foreach (Squad squad in missionSquads)
                     {
                         FileArray.Add("\t\t\t{\"movealliedtroops" + squad.Name + "\"");
                         FileArray.Add("\t\t\t\t{state \"-\"}");
@@ -1165,7 +1165,7 @@ namespace CampaignGenerator
                     }
                 }
 
-                if (missionEntities.Count > 0 || missonSquads.Count > 0)
+                if (missionEntities.Count > 0 || missionSquads.Count > 0)
                 {
                     FileArray.Add("\t\t\t{\"haltallies\"");
                     FileArray.Add("\t\t\t\t{state \"-\"}");
@@ -1355,13 +1355,13 @@ namespace CampaignGenerator
             }
             // This is the first term number after the objective terms, used for the timer check.
             // With 2 objectives it is 9.
-            int n2 = (count * 4) + 1;
+            int timerTerm = (count * 4) + 1;
             // The loss only counts while the hold timer is running, so the trigger cannot fire
             // before the first capture.
-            FileArray.Add("\t\t\t\t\t{expression \"(" + expression1 + ") & " + n2 + "\"}");
+            FileArray.Add("\t\t\t\t\t{expression \"(" + expression1 + ") & " + timerTerm + "\"}");
             FileArray.Add("\t\t\t\t\t{terms");
             insertObjectiveTasks(PlayerType.FriendlyPlayer, PlayerType.EnemyPlayers);
-            FileArray.Add("\t\t\t\t\t\t{\"" + n2 + ".cmp_i\"");
+            FileArray.Add("\t\t\t\t\t\t{\"" + timerTerm + ".cmp_i\"");
             FileArray.Add("\t\t\t\t\t\t\t{var \"timeractive$\"}");
             FileArray.Add("\t\t\t\t\t\t\t{op \"==\"}");
             FileArray.Add("\t\t\t\t\t\t\t{value 1}");
@@ -1776,25 +1776,25 @@ namespace CampaignGenerator
         private void insertObjectiveTasks(int startPlayer, int endPlayer)
         {
             int count = _missiondata.Objectives.Count;
-            int num = 0;
+            int term = 0;
             for (int n = 0; n < count; n++)
             {
-                for (int n2 = startPlayer; n2 <= endPlayer; n2++)
+                for (int playerNumber = startPlayer; playerNumber <= endPlayer; playerNumber++)
                 {
-                    num++;
-                    FileArray.Add("\t\t\t\t\t\t{\"" + num + ".entities\"");
+                    term++;
+                    FileArray.Add("\t\t\t\t\t\t{\"" + term + ".entities\"");
                     FileArray.Add("\t\t\t\t\t\t\t{selector");
                     FileArray.Add("\t\t\t\t\t\t\t\t{zone \"obj" + n + "\"}");
-                    FileArray.Add("\t\t\t\t\t\t\t\t{player \"" + n2 + "\"}");
+                    FileArray.Add("\t\t\t\t\t\t\t\t{player \"" + playerNumber + "\"}");
                     FileArray.Add("\t\t\t\t\t\t\t\t{type human}");
                     FileArray.Add("\t\t\t\t\t\t\t\t{state \"not dead\"}");
                     FileArray.Add("\t\t\t\t\t\t\t}");
                     FileArray.Add("\t\t\t\t\t\t}");
-                    num++;
-                    FileArray.Add("\t\t\t\t\t\t{\"" + num + ".entities\"");
+                    term++;
+                    FileArray.Add("\t\t\t\t\t\t{\"" + term + ".entities\"");
                     FileArray.Add("\t\t\t\t\t\t\t{selector");
                     FileArray.Add("\t\t\t\t\t\t\t\t{zone \"obj" + n + "\"}");
-                    FileArray.Add("\t\t\t\t\t\t\t\t{player \"" + n2 + "\"}");
+                    FileArray.Add("\t\t\t\t\t\t\t\t{player \"" + playerNumber + "\"}");
                     FileArray.Add("\t\t\t\t\t\t\t\t{type vehicle}");
                     FileArray.Add("\t\t\t\t\t\t\t\t{state operatable}");
                     FileArray.Add("\t\t\t\t\t\t\t}");
