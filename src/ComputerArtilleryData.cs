@@ -6,7 +6,7 @@ namespace CampaignGenerator
     {
         public int computerArtilleryWaypoint;
         public PointF computerArtilleryWaypointPosition;
-        public int spotterMIDs;
+        public int spotterMID;
         public int spotterWaypoint;
         public PointF spotterWaypointPosition;
     }

@@ -108,7 +108,7 @@ namespace CampaignGenerator
                         {
                             spotter.Inventory = "{item \"radio_station\"}";
                         }
-                        artilleryData.spotterMIDs = spotter.MID;
+                        artilleryData.spotterMID = spotter.MID;
 
                         PointF spotterWaypositionPosition = _missiondata.getMap().getRandomLocationNear(artilleryPosition, 1000);
                         artilleryData.spotterWaypointPosition = spotterWaypositionPosition;
@@ -742,7 +742,7 @@ namespace CampaignGenerator
                 {
                     FileArray.Add("\t\t\t\t\t{\"actor_to_waypoint\"");
                     FileArray.Add("\t\t\t\t\t\t{selector");
-                    FileArray.Add("\t\t\t\t\t\t\t{mids " + _computerArtilleryData[e].spotterMIDs + "}");
+                    FileArray.Add("\t\t\t\t\t\t\t{mids " + _computerArtilleryData[e].spotterMID + "}");
                     FileArray.Add("\t\t\t\t\t\t}");
                     FileArray.Add("\t\t\t\t\t\t{waypoint \"" + _computerArtilleryData[e].spotterWaypoint + "\"}");
                     FileArray.Add("\t\t\t\t\t}");
@@ -2866,19 +2866,19 @@ namespace CampaignGenerator
             s = s + "\t\t\t\t\t\t}" + System.Environment.NewLine;
             s = s + "\t\t\t\t\t\t{\"7.entities\"" + System.Environment.NewLine;
             s = s + "\t\t\t\t\t\t\t{selector" + System.Environment.NewLine;
-            int MIDs = _computerArtilleryData[battery].spotterMIDs;
+            int spotterMID = _computerArtilleryData[battery].spotterMID;
             // The spotter's waypoint number is taken right after the impact waypoint, so each
             // battery uses two consecutive support numbers.
             int spotterWaypoint = _maxSupportWaypoint;
             _computerArtilleryData[battery].spotterWaypoint = spotterWaypoint;
             _maxSupportWaypoint++;
-            s = s + "\t\t\t\t\t\t\t\t{mids " + MIDs + "}" + System.Environment.NewLine;
+            s = s + "\t\t\t\t\t\t\t\t{mids " + spotterMID + "}" + System.Environment.NewLine;
             s = s + "\t\t\t\t\t\t\t\t{state \"not dead\"}" + System.Environment.NewLine;
             s = s + "\t\t\t\t\t\t\t}" + System.Environment.NewLine;
             s = s + "\t\t\t\t\t\t}" + System.Environment.NewLine;
             s = s + "\t\t\t\t\t\t{\"8.see_enemy\"" + System.Environment.NewLine;
             s = s + "\t\t\t\t\t\t\t{selector" + System.Environment.NewLine;
-            s = s + "\t\t\t\t\t\t\t\t{mids " + MIDs + "}" + System.Environment.NewLine;
+            s = s + "\t\t\t\t\t\t\t\t{mids " + spotterMID + "}" + System.Environment.NewLine;
             s = s + "\t\t\t\t\t\t\t}" + System.Environment.NewLine;
             s = s + "\t\t\t\t\t\t}" + System.Environment.NewLine;
             s = s + "\t\t\t\t\t}" + System.Environment.NewLine;
