@@ -102,16 +102,14 @@ namespace CampaignGenerator
                         Entity spotter = _missiondata.getEntityManager().AddHuman(spotterBreedType, _missiondata.getPlayer(Constants.IDComputer));                        
                         // The spotter deploys from the enemy's own edge, and its waypoint lies
                         // within 1000 of the target, so it has to walk forward to observe.
-                        PointF npos = _missiondata.getMap().getRandomLocationForComputerDeployment(spotter.player.Edge, _missiondata);
-                        spotter.Position = npos;
+                        spotter.Position = _missiondata.getMap().getRandomLocationForComputerDeployment(spotter.player.Edge, _missiondata);
                         if(useFallBackSpotter)
                         {
                             spotter.Inventory = "{item \"radio_station\"}";
                         }
                         artilleryData.spotterMID = spotter.MID;
 
-                        PointF spotterWaypositionPosition = _missiondata.getMap().getRandomLocationNear(artilleryPosition, 1000);
-                        artilleryData.spotterWaypointPosition = spotterWaypositionPosition;
+                        artilleryData.spotterWaypointPosition = _missiondata.getMap().getRandomLocationNear(artilleryPosition, 1000);
                         _computerArtilleryData.Add(artilleryData);
                     }
                 }
@@ -1886,8 +1884,7 @@ namespace CampaignGenerator
                 {
                     if (squad.IsTankPlatoon)
                     {
-                        string squadName = squad.Name;
-                        s = s + getSquadAction(squadName, squad.player, delay, squad.Waypoint);
+                        s = s + getSquadAction(squad.Name, squad.player, delay, squad.Waypoint);
                     }
                     else
                     {
