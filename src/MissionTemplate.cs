@@ -1,6 +1,4 @@
 using System;
-using System.Xml.Serialization;
-using System.Windows.Forms;
 
 namespace CampaignGenerator
 {
