@@ -210,13 +210,13 @@ namespace CampaignGenerator
                 }
             }
             // Minefields appear only when the first player uses tactics 3. Then a roll of 1 to 4
-            // out of 0 to 9 (four chances in ten) picks the minefield type.
+            // out of 0 to 9 (four chances in ten) is the number of minefields laid.
             if (!campaign.CurrentOperationTemplate.Transit && _missiondata.getFirstPlayer().Tactics == Constants.Attack)
             {
-                int type = Campaign.random.Next(10);
-                if (type > 0 && type < 5)
+                int minefieldCount = Campaign.random.Next(10);
+                if (minefieldCount > 0 && minefieldCount < 5)
                 {
-                    FileArray.Add(_missiondata.getEntityManager().getMinefields(_missiondata.getFirstPlayer().Edge, type, 2, 250));
+                    FileArray.Add(_missiondata.getEntityManager().getMinefields(_missiondata.getFirstPlayer().Edge, minefieldCount, 2, 250));
                 }
             }
             if(_missiondata.MissionType != MissionData.MissionTypeEnum.Infiltration && !campaign.CurrentOperationTemplate.Transit)
