@@ -70,13 +70,13 @@ namespace CampaignGenerator
 
                 // The existing map.grs is deleted first so one left by an earlier map is never
                 // reused. The default copy below only fills the gap if none is copied now.
-                string outputfolder = _outputfolder + "\\map.grs";
-                if (File.Exists(outputfolder))
+                string groundFile = _outputfolder + "\\map.grs";
+                if (File.Exists(groundFile))
                 {
-                    File.Delete(outputfolder);
+                    File.Delete(groundFile);
                 }
 
-                string defaultFolder = frmMain.startupPath + "/map/map.grs";
+                string defaultGroundFile = frmMain.startupPath + "/map/map.grs";
 
                 // The map path is tried relative to the startup path first, then as given.
                 if (File.Exists(frmMain.startupPath + "/" + _mapfilename))
@@ -86,7 +86,7 @@ namespace CampaignGenerator
                     File.Copy(frmMain.startupPath + "/" + _mapfilename + ".ply", _outputfolder + "\\map.ply", true);
                     if (File.Exists(frmMain.startupPath + "/" + _mapfilename + ".grs"))
                     {
-                        File.Copy(frmMain.startupPath + "/" + _mapfilename + ".grs", outputfolder, true);
+                        File.Copy(frmMain.startupPath + "/" + _mapfilename + ".grs", groundFile, true);
                     }
                     // Cuts the last three characters and appends "minimap.dds". Example:
                     // "maps/x.map" becomes "maps/x.minimap.dds".
@@ -99,7 +99,7 @@ namespace CampaignGenerator
                     File.Copy(_mapfilename + ".ply", _outputfolder + "\\map.ply", true);
                     if (File.Exists(_mapfilename + ".grs"))
                     {
-                        File.Copy(_mapfilename + ".grs", outputfolder, true);
+                        File.Copy(_mapfilename + ".grs", groundFile, true);
                     }
                     File.Copy(_mapfilename.Remove(_mapfilename.Length - 3) + "minimap.dds", _outputfolder + "\\minimap.dds", true);
 
@@ -110,9 +110,9 @@ namespace CampaignGenerator
                 }
 
                 //copy in genericMap
-                if (File.Exists(defaultFolder) && !File.Exists(outputfolder))
+                if (File.Exists(defaultGroundFile) && !File.Exists(groundFile))
                 {
-                    File.Copy(defaultFolder, outputfolder, true);
+                    File.Copy(defaultGroundFile, groundFile, true);
                 }
             }
             catch (Exception e)
