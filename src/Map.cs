@@ -132,19 +132,19 @@ namespace CampaignGenerator
         {
             // Either tag must hold at least four space-separated numbers: left, top, right,
             // bottom. If both tags are missing, Split is called on null and throws.
-            string car_string = FindData("camera");
-            if (car_string == null)
+            string data = FindData("camera");
+            if (data == null)
             {
-                car_string = FindData("CameraBound"); //as encountered in fow 1
+                data = FindData("CameraBound"); //as encountered in fow 1
             }
-            string[] parts = car_string.Split(' ');
+            string[] parts = data.Split(' ');
             _bounds[0] = Local.StringToFloat(parts[0].Trim());//left
             _bounds[1] = Local.StringToFloat(parts[1].Trim());//top
             _bounds[2] = Local.StringToFloat(parts[2].Trim());//right
             _bounds[3] = Local.StringToFloat(parts[3].Trim());//bottom
             // The pather section supplies the four edges in the same order as the camera bounds.
-            car_string = FindData("pather");
-            parts = car_string.Split(' ');
+            data = FindData("pather");
+            parts = data.Split(' ');
             _edges[0] = Local.StringToFloat(parts[0].Trim());
             _edges[1] = Local.StringToFloat(parts[1].Trim());
             _edges[2] = Local.StringToFloat(parts[2].Trim());
