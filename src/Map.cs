@@ -248,14 +248,13 @@ namespace CampaignGenerator
             int width = Convert.ToInt32(_bounds[2] - _bounds[0]);
             int height = Convert.ToInt32(_bounds[3] - _bounds[1]);
 
-            float startX = (float)Campaign.random.Next(width);
-            float startY = (float)Campaign.random.Next(height);
+            float startX = Campaign.random.Next(width);
+            float startY = Campaign.random.Next(height);
 
             startX = startX + _bounds[0];
             startY = startY + _bounds[1];
 
-            PointF start = new PointF(startX, startY);
-            return start;
+            return new PointF(startX, startY);
         }
 
         public PointF getRandomLocationNearCenter()
@@ -263,16 +262,15 @@ namespace CampaignGenerator
             int width = Convert.ToInt32(_bounds[2] - _bounds[0]);
             int height = Convert.ToInt32(_bounds[3] - _bounds[1]);
 
-            float startX = (float)Campaign.random.Next(width/2);
-            float startY = (float)Campaign.random.Next(height/2);
+            float startX = Campaign.random.Next(width/2);
+            float startY = Campaign.random.Next(height/2);
 
             // Keeps the point in the middle half. Example: width 1000 gives an x offset of
             // 250..749 from the left bound.
             startX = startX + _bounds[0] + (width/4);
             startY = startY + _bounds[1] + (height/4);
 
-            PointF start = new PointF(startX, startY);
-            return start;
+            return new PointF(startX, startY);
         }
 
         public PointF getOffMapLocation(int edge)
@@ -483,9 +481,7 @@ namespace CampaignGenerator
                 ypos = zone.Y1 + Campaign.random.Next(diff);
             }
 
-            PointF pos = new PointF(xpos, ypos);
-
-            return pos;
+            return new PointF(xpos, ypos);
         }
 
         private bool inBounds(PointF Location)
@@ -572,9 +568,7 @@ namespace CampaignGenerator
                 ypos = nearfarpos;
             }
 
-            PointF pos = new PointF(xpos, ypos);
-
-            return pos;
+            return new PointF(xpos, ypos);
         }
 
         public List<string> PakFiles
