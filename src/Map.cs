@@ -138,17 +138,17 @@ namespace CampaignGenerator
                 data = FindData("CameraBound"); //as encountered in fow 1
             }
             string[] parts = data.Split(' ');
-            _bounds[0] = Local.StringToFloat(parts[0].Trim());//left
-            _bounds[1] = Local.StringToFloat(parts[1].Trim());//top
-            _bounds[2] = Local.StringToFloat(parts[2].Trim());//right
-            _bounds[3] = Local.StringToFloat(parts[3].Trim());//bottom
+            _bounds[Left] = Local.StringToFloat(parts[0].Trim());//left
+            _bounds[Top] = Local.StringToFloat(parts[1].Trim());//top
+            _bounds[Right] = Local.StringToFloat(parts[2].Trim());//right
+            _bounds[Bottom] = Local.StringToFloat(parts[3].Trim());//bottom
             // The pather section supplies the four edges in the same order as the camera bounds.
             data = FindData("pather");
             parts = data.Split(' ');
-            _edges[0] = Local.StringToFloat(parts[0].Trim());
-            _edges[1] = Local.StringToFloat(parts[1].Trim());
-            _edges[2] = Local.StringToFloat(parts[2].Trim());
-            _edges[3] = Local.StringToFloat(parts[3].Trim());
+            _edges[Left] = Local.StringToFloat(parts[0].Trim());
+            _edges[Top] = Local.StringToFloat(parts[1].Trim());
+            _edges[Right] = Local.StringToFloat(parts[2].Trim());
+            _edges[Bottom] = Local.StringToFloat(parts[3].Trim());
         }
 
         public float getBound(int Side)
@@ -222,19 +222,19 @@ namespace CampaignGenerator
         public float getFarEdgeDirection(int edge)
         {
             float direction = 0;
-            if (edge == 0)
+            if (edge == Left)
             {
                 direction = 0;
             }
-            else if (edge == 1)
+            else if (edge == Top)
             {
                 direction = 90;
             }
-            else if (edge == 2)
+            else if (edge == Right)
             {
                 direction = 180;
             }
-            else if (edge == 3)
+            else if (edge == Bottom)
             {
                 direction = 270;
             }
@@ -245,30 +245,30 @@ namespace CampaignGenerator
         {
             // Random.Next(n) returns 0..n-1 and throws if n is negative, so the right bound must
             // not be smaller than the left, nor the bottom smaller than the top.
-            int width = Convert.ToInt32(_bounds[2] - _bounds[0]);
-            int height = Convert.ToInt32(_bounds[3] - _bounds[1]);
+            int width = Convert.ToInt32(_bounds[Right] - _bounds[Left]);
+            int height = Convert.ToInt32(_bounds[Bottom] - _bounds[Top]);
 
             float startX = Campaign.random.Next(width);
             float startY = Campaign.random.Next(height);
 
-            startX = startX + _bounds[0];
-            startY = startY + _bounds[1];
+            startX = startX + _bounds[Left];
+            startY = startY + _bounds[Top];
 
             return new PointF(startX, startY);
         }
 
         public PointF getRandomLocationNearCenter()
         {
-            int width = Convert.ToInt32(_bounds[2] - _bounds[0]);
-            int height = Convert.ToInt32(_bounds[3] - _bounds[1]);
+            int width = Convert.ToInt32(_bounds[Right] - _bounds[Left]);
+            int height = Convert.ToInt32(_bounds[Bottom] - _bounds[Top]);
 
             float startX = Campaign.random.Next(width/2);
             float startY = Campaign.random.Next(height/2);
 
             // Keeps the point in the middle half. Example: width 1000 gives an x offset of
             // 250..749 from the left bound.
-            startX = startX + _bounds[0] + (width/4);
-            startY = startY + _bounds[1] + (height/4);
+            startX = startX + _bounds[Left] + (width/4);
+            startY = startY + _bounds[Top] + (height/4);
 
             return new PointF(startX, startY);
         }
@@ -419,7 +419,7 @@ namespace CampaignGenerator
 
             float xpos, ypos;
 
-            if (edge == 0 || edge == 2)
+            if (edge == Left || edge == Right)
             {
                 //if left or right, near far = xpos, left right = ypos
                 xpos = nearfarpos;
@@ -487,7 +487,7 @@ namespace CampaignGenerator
         private bool inBounds(PointF Location)
         {
             // The test is strict, so points on the bounds count as outside.
-            if (_bounds[0] < Location.X && Location.X < _bounds[2] && _bounds[1] < Location.Y && Location.Y < _bounds[3])
+            if (_bounds[Left] < Location.X && Location.X < _bounds[Right] && _bounds[Top] < Location.Y && Location.Y < _bounds[Bottom])
             {
                 return true;
             }
@@ -555,7 +555,7 @@ namespace CampaignGenerator
 
             float xpos, ypos;
 
-            if (edge == 0 || edge == 2)
+            if (edge == Left || edge == Right)
             {
                 //if left or right, near far = xpos, left right = ypos
                 xpos = nearfarpos;
@@ -647,12 +647,12 @@ namespace CampaignGenerator
         /// </summary>
         public int Width
         {
-            get { return Convert.ToInt32(_bounds[2] - _bounds[0]); }
+            get { return Convert.ToInt32(_bounds[Right] - _bounds[Left]); }
         }
 
         public int Height
         {
-            get { return Convert.ToInt32(_bounds[3] - _bounds[1]); }
+            get { return Convert.ToInt32(_bounds[Bottom] - _bounds[Top]); }
         }
 
         public bool inRegion(int region)
