@@ -326,7 +326,7 @@ namespace CampaignGenerator
         public PointF getRandomLocation(int edge, double leftbuffer, double rightbuffer, double nearbuffer, bool limitToZonesIfPresent, bool allowZones)
         {
             PointF point = new PointF();
-            if (getZone(edge) != null && allowZones != false)
+            if (getZone(edge) != null && allowZones)
             {
                 if (limitToZonesIfPresent)
                 {
