@@ -101,7 +101,7 @@ namespace CampaignGenerator
         {
             for (int i = start.line; i < _filearray.Count; i++)
             {
-                string test = (string)_filearray[i].ToString();
+                string test = _filearray[i].ToString();
                 string searchstring = "{" + key + " ";
                 int start_section_pos = test.IndexOf(searchstring, start.pos);
                 if (start_section_pos == -1)
@@ -135,7 +135,7 @@ namespace CampaignGenerator
         {
             for (int i = 0; i < _filearray.Count; i++)
             {
-                string test = (string)_filearray[i].ToString();
+                string test = _filearray[i].ToString();
                 string searchstring = "{" + key + " ";
                 int start_section_pos = test.IndexOf(searchstring);
                 if (start_section_pos == -1)
@@ -160,7 +160,7 @@ namespace CampaignGenerator
             string result = null;
             for (int i = 0; i < _filearray.Count; i++)
             {
-                string test = (string)_filearray[i].ToString();
+                string test = _filearray[i].ToString();
                 string searchstring = "{" + key + " ";
                 int start_section_pos = test.IndexOf(searchstring, 0);
                 if (start_section_pos == -1)
@@ -202,7 +202,7 @@ namespace CampaignGenerator
             Brace end = findEndBrace(start);
             if (end.line != -1)
             {
-                string line = (string)_filearray[start.line].ToString();
+                string line = _filearray[start.line].ToString();
                 if (start.line == end.line)
                 {
                     return line.Substring(start.pos, (end.pos + 1) - start.pos);
@@ -213,9 +213,9 @@ namespace CampaignGenerator
                     int i = start.line + 1;
                     for (; i < end.line; i++)
                     {
-                        result += (string)_filearray[i].ToString() + Environment.NewLine;
+                        result += _filearray[i].ToString() + Environment.NewLine;
                     }
-                    line = (string)_filearray[i].ToString();
+                    line = _filearray[i].ToString();
                     result += line.Substring(0, end.pos + 1);
                 }
             }
