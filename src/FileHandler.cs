@@ -101,13 +101,13 @@ namespace CampaignGenerator
         {
             for (int i = start.line; i < _filearray.Count; i++)
             {
-                string test = _filearray[i].ToString();
+                string line = _filearray[i].ToString();
                 string searchstring = "{" + key + " ";
-                int start_section_pos = test.IndexOf(searchstring, start.pos);
+                int start_section_pos = line.IndexOf(searchstring, start.pos);
                 if (start_section_pos == -1)
                 {
                     searchstring = "{" + key;
-                    start_section_pos = test.IndexOf(searchstring, start.pos);
+                    start_section_pos = line.IndexOf(searchstring, start.pos);
                 }
                 if (start_section_pos > -1)
                 {
@@ -135,13 +135,13 @@ namespace CampaignGenerator
         {
             for (int i = 0; i < _filearray.Count; i++)
             {
-                string test = _filearray[i].ToString();
+                string line = _filearray[i].ToString();
                 string searchstring = "{" + key + " ";
-                int start_section_pos = test.IndexOf(searchstring);
+                int start_section_pos = line.IndexOf(searchstring);
                 if (start_section_pos == -1)
                 {
                     searchstring = "{" + key;
-                    start_section_pos = test.IndexOf(searchstring);
+                    start_section_pos = line.IndexOf(searchstring);
                 }
                 if (start_section_pos > -1)
                 {
@@ -160,13 +160,13 @@ namespace CampaignGenerator
             string result = null;
             for (int i = 0; i < _filearray.Count; i++)
             {
-                string test = _filearray[i].ToString();
+                string line = _filearray[i].ToString();
                 string searchstring = "{" + key + " ";
-                int start_section_pos = test.IndexOf(searchstring, 0);
+                int start_section_pos = line.IndexOf(searchstring, 0);
                 if (start_section_pos == -1)
                 {
                     searchstring = "{" + key;
-                    start_section_pos = test.IndexOf(searchstring, 0);
+                    start_section_pos = line.IndexOf(searchstring, 0);
                 }
                 if (start_section_pos > -1)
                 {
@@ -231,16 +231,16 @@ namespace CampaignGenerator
             // closing braces lower it until the match is found.
             int count = 1;
 
-            Brace tmp = start;
+            Brace brace = start;
             while (count > 0)
             {
-                tmp = findNextBrace(tmp);
-                if (tmp.line == -1)
+                brace = findNextBrace(brace);
+                if (brace.line == -1)
                 {
                     // line -1 signals that the file ended before the braces balanced.
-                    return tmp;
+                    return brace;
                 }
-                if (tmp.open)
+                if (brace.open)
                 {
                     count++;
                 }
@@ -249,54 +249,54 @@ namespace CampaignGenerator
                     count--;
                 }
             }
-            return tmp;
+            return brace;
         }
 
         protected Brace findNextBrace(Brace start)
         {
-            Brace tmp = start;
-            while (tmp.line < _filearray.Count)
+            Brace brace = start;
+            while (brace.line < _filearray.Count)
             {
-                string line = _filearray[tmp.line].ToString();
+                string line = _filearray[brace.line].ToString();
                 if (!line.Equals(String.Empty))
                 {
                     // The search begins one past pos, so the brace already found at pos is not
                     // returned again.
-                    int open = line.IndexOf("{", tmp.pos + 1);
-                    int close = line.IndexOf("}", tmp.pos + 1);
+                    int open = line.IndexOf("{", brace.pos + 1);
+                    int close = line.IndexOf("}", brace.pos + 1);
                     if (open == -1 && close > -1)
                     {
-                        tmp.pos = close;
-                        tmp.open = false;
-                        return tmp;
+                        brace.pos = close;
+                        brace.open = false;
+                        return brace;
                     }
                     else if (open > -1 && close == -1)
                     {
-                        tmp.pos = open;
-                        tmp.open = true;
-                        return tmp;
+                        brace.pos = open;
+                        brace.open = true;
+                        return brace;
                     }
                     else if (open > close)
                     {
-                        tmp.pos = close;
-                        tmp.open = false;
-                        return tmp;
+                        brace.pos = close;
+                        brace.open = false;
+                        return brace;
                     }
                     else if (open < close)
                     {
-                        tmp.pos = open;
-                        tmp.open = true;
-                        return tmp;
+                        brace.pos = open;
+                        brace.open = true;
+                        return brace;
                     }
                 }
                 // When a line holds no further brace, the scan moves to the next line and starts
                 // again at its first column.
-                tmp.pos = -1;
-                tmp.line = tmp.line + 1;
+                brace.pos = -1;
+                brace.line = brace.line + 1;
             }
-            tmp.line = -1;
-            tmp.pos = -1;
-            return tmp;
+            brace.line = -1;
+            brace.pos = -1;
+            return brace;
         }
     }
 }
