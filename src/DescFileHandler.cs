@@ -13,13 +13,13 @@ namespace CampaignGenerator
         {
             // ReadFile returns 0 while the file is locked. The loop retries every 100 ms with no
             // limit, so a file that stays locked blocks the constructor forever.
-            int j = 0;
-            while (j == 0)
+            int result = 0;
+            while (result == 0)
             {
 #pragma warning disable S2952
-                j = this.ReadFile();
+                result = this.ReadFile();
 #pragma warning restore S2952
-                if (j == 0)
+                if (result == 0)
                 {
                     Logger.WriteToLog("File still in use. Trying again.");
                     Thread.Sleep(100);
@@ -41,12 +41,12 @@ namespace CampaignGenerator
             {
                 string aline = this._filearray[i].ToString();
 
-                const string M = "{\"human\"";
-                int r = aline.IndexOf(M);
+                const string HumanTag = "{\"human\"";
+                int pos = aline.IndexOf(HumanTag);
 
-                if (r > -1)
+                if (pos > -1)
                 {
-                    Brace b = new Brace(i, r, true);
+                    Brace b = new Brace(i, pos, true);
                     string btext = this.getBraceText(b);
                     string[] bs = btext.Split(new string[] { "\r\n" }, StringSplitOptions.None);
                     foreach (string bstring in bs)
@@ -63,7 +63,7 @@ namespace CampaignGenerator
                             fullnode += quotedtext;
                             this._humanTypeStrings.Add(fullnode.ToLower());
                         }
-                        else if (bstring.Contains("{") && !bstring.Contains(M))
+                        else if (bstring.Contains("{") && !bstring.Contains(HumanTag))
                         {
                             nodes.Add(quotedtext);
                         }
