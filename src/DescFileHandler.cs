@@ -252,10 +252,7 @@ namespace CampaignGenerator
                         int r = Campaign.random.Next(100);
                         if (r < chance)
                         {
-                            string ct = entity.Type;
-                            string nt = newhumantype;
-                            string o = output;
-                            output = o + System.Environment.NewLine + "A soldier of type " + ct + " has gained experience and reached type " + nt + ". (" + chance.ToString() + "% probability)";
+                            output = output + System.Environment.NewLine + "A soldier of type " + entity.Type + " has gained experience and reached type " + newhumantype + ". (" + chance.ToString() + "% probability)";
                             entity.Type = newhumantype;
                         }
                     }
