@@ -377,8 +377,7 @@ namespace CampaignGenerator
         public string getClearInventory()
         {
             // Writes an inventory whose box only holds a clear entry, under this entity's id.
-            string data = "\t{Inventory " + getHex(_hex) + "\n\t\t{box\n\t\t\t{clear}\n\t\t}\n\t}";
-            return data;
+            return "\t{Inventory " + getHex(_hex) + "\n\t\t{box\n\t\t\t{clear}\n\t\t}\n\t}";
         }
         
         #region getter/setter region
