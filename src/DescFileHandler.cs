@@ -135,7 +135,7 @@ namespace CampaignGenerator
 
                 if (entity.Human == false)
                 {
-                    if (entity.player.Number == 1)
+                    if (entity.player.Number == Constants.IDPlayer)
                     {
                         output = output + this.levelUpSquad(entity.Crew, entity, missionData);
                     }
@@ -143,7 +143,7 @@ namespace CampaignGenerator
 
                 if (entity.Human == true)
                 {
-                    if (entity.player.Number == 1)
+                    if (entity.player.Number == Constants.IDPlayer)
                     {
                         if (entity.squad == null && entity.Parent == null)
                         {
@@ -169,7 +169,7 @@ namespace CampaignGenerator
 
                 if (squad.Crew == false)
                 {
-                    if (squad.player.Number == 1)
+                    if (squad.player.Number == Constants.IDPlayer)
                     {
                         output = output + this.levelUpSquad(squad, null, missionData);
                     }
@@ -199,7 +199,7 @@ namespace CampaignGenerator
 
                     if (entity != null && entity.Human == true)
                     {
-                        if (entity.player.Number == 1)
+                        if (entity.player.Number == Constants.IDPlayer)
                         {
                             if (entity.squad == null && entity.Parent != null)
                             {

@@ -242,7 +242,7 @@ namespace CampaignGenerator
                 data += "\n\t{Tags \"" + _tag + "\" " + getHex(_hex) + "}";
             }
 
-            if (_player.Number == 1) Logger.WriteToLog("Adding player entity to mission: " + _type + " hex: " + getHex(_hex) + " MID: " + _mid);
+            if (_player.Number == Constants.IDPlayer) Logger.WriteToLog("Adding player entity to mission: " + _type + " hex: " + getHex(_hex) + " MID: " + _mid);
                         
             // Cargo gets a transport entity at hex+1 and an optional driver at hex+1001, so ids of
             // neighbouring entities must be spaced to avoid colliding with these offsets.

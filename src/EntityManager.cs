@@ -70,7 +70,7 @@ namespace CampaignGenerator
                             // Player 1's loose soldiers deploy on their own edge facing the far
                             // edge. Everyone else's are scattered anywhere on the map with a
                             // random heading from 0 to 359.
-                            if (entity.player.Number == 1)
+                            if (entity.player.Number == Constants.IDPlayer)
                             {
                                 location = this._map.getRandomLocationForPlayerDeployment(edge, missionData);
                                 newheading = this._map.getFarEdgeDirection(edge);
@@ -100,7 +100,7 @@ namespace CampaignGenerator
                         // The branches are tried in order. In infiltration missions, vehicles of
                         // players other than 1 and 3 go near the centre even when they are marked
                         // for an off-map start.
-                        if (isInfiltrationMission == true && entity.player.Number != 1 && entity.player.Number != 3)
+                        if (isInfiltrationMission == true && entity.player.Number != Constants.IDPlayer && entity.player.Number != Constants.IDPlayerAlly)
                         {
                             location = this._map.getRandomLocationNearCenter();
                         }
@@ -108,7 +108,7 @@ namespace CampaignGenerator
                         {
                             location = this._map.getOffMapLocation(edge);
                         }
-                        else if (entity.player.Number != 1 && entity.player.Number != 3)
+                        else if (entity.player.Number != Constants.IDPlayer && entity.player.Number != Constants.IDPlayerAlly)
                         {
                             location = this._map.getRandomLocationForComputerDeployment(edge, missionData);
                         }
@@ -153,7 +153,7 @@ namespace CampaignGenerator
         {
             foreach (Entity entity in this._entities)
             {
-                if (entity.player.Number == 1 && !entity.Equals(pEntity) && !entity.Human)
+                if (entity.player.Number == Constants.IDPlayer && !entity.Equals(pEntity) && !entity.Human)
                 {
                     var distance = this._map.getDistance(entity.Position, pLocation);
                     if (distance < pMinimumDistance)
