@@ -79,7 +79,7 @@ namespace CampaignGenerator
                             else
                             {
                                 location = this._map.getRandomLocation();
-                                newheading = (float)Campaign.random.Next(360);
+                                newheading = Campaign.random.Next(360);
                             }
                         }
                         else
