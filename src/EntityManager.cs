@@ -399,7 +399,7 @@ namespace CampaignGenerator
         /// random human type only when the player has human types and Index is above 0. Otherwise
         /// the seat is left empty.
         /// </summary>
-        private void AddCrewType(string humantype, Player player, Entity e, Squad squad, string seat, string tag)
+        private void AddCrewType(string humantype, Player player, Entity vehicle, Squad squad, string seat, string tag)
         {
             if (humantype != null)
             {
@@ -418,7 +418,7 @@ namespace CampaignGenerator
                 // If it returns null, this line throws.
                 if (!humantype.Equals("random") && !humantype.Equals(string.Empty))
                 {
-                    squad.AddMember(this.AddCrew(humantype, player, e, seat, tag));
+                    squad.AddMember(this.AddCrew(humantype, player, vehicle, seat, tag));
                 }
             }
         }
@@ -468,19 +468,19 @@ namespace CampaignGenerator
 
         public int getVehicleCount()
         {
-            int v = 0;
+            int count = 0;
 
-            for (int f = 0; f < this._entities.Count; f++)
+            for (int i = 0; i < this._entities.Count; i++)
             {
-                Entity entity = this._entities[f];
+                Entity entity = this._entities[i];
 
                 if (entity.Human == false)
                 {
-                    v++;
+                    count++;
                 }
             }
 
-            return v;
+            return count;
         }
 
         public Entity getEntity(int Index)
@@ -590,9 +590,9 @@ namespace CampaignGenerator
             for (int i = 0; i < this._entities.Count; i++) // looking in loaded entities
             {
                 Entity entity = this._entities[i];
-                string atype = "0x" + String.Format("{0:x4}", entity.Hex);
+                string entityhex = "0x" + String.Format("{0:x4}", entity.Hex);
 
-                if (atype.Equals(hex))
+                if (entityhex.Equals(hex))
                 {
                     return entity;
                 }
@@ -712,9 +712,9 @@ namespace CampaignGenerator
 
                 // When density is 0, Next(0) returns 0, so every field still gets one tablet and
                 // one mine.
-                int count1 = Campaign.random.Next(density) + 1;
+                int count = Campaign.random.Next(density) + 1;
 
-                for (int j = 0; j < count1; j++)
+                for (int j = 0; j < count; j++)
                 {
                     PointF position = this._map.getRandomLocationNear(Pivot, size);
                     heading = this._map.getFarEdgeDirection(maplocation);
@@ -728,10 +728,10 @@ namespace CampaignGenerator
                     output += "	}\n";
                 }
 
-                int count2 = density * 10;
+                int maxmines = density * 10;
 
-                count1 = Campaign.random.Next(count2) + 1;
-                for (int j = 0; j < count1; j++)
+                count = Campaign.random.Next(maxmines) + 1;
+                for (int j = 0; j < count; j++)
                 {
                     PointF position = this._map.getRandomLocationNear(Pivot, size);
 
@@ -757,7 +757,7 @@ namespace CampaignGenerator
 
                     // Every mine ends with a newline except the very last one, so the text ends
                     // without a trailing newline. Tablet blocks always end with one.
-                    if (i < number - 1 || j < count1 - 1)
+                    if (i < number - 1 || j < count - 1)
                     {
                         output += "\n";
                     }
