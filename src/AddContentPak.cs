@@ -186,8 +186,7 @@ namespace CampaignGenerator
 
             // Extract a random map: 
             int randommap = Campaign.random.Next(mapsfound.Count);
-            string mapname = (string)mapsfound[randommap];
-            string mapArchive = mapname.ToString();
+            string mapArchive = mapsfound[randommap];
             
             // The companion files share the map entry's name plus an extension; a missing one is
             // silently skipped by ExtractFile.
