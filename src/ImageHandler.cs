@@ -22,7 +22,6 @@ namespace CampaignGenerator
         /// </summary>
         public static Image LoadImage(string filename)
         {
-            Image image = null;
             if (File.Exists(filename))
             {
                 // A converted .bmp is cached beside the source, so later calls skip creating a
@@ -42,10 +41,9 @@ namespace CampaignGenerator
                     }
                 }
                 // Read through a stream: System.Drawing under Mono can't open a path with a backslash.
-                Bitmap bitmap = new Bitmap(new MemoryStream(File.ReadAllBytes(bitmapname)));
-                return bitmap;
+                return new Bitmap(new MemoryStream(File.ReadAllBytes(bitmapname)));
             }
-            return image;
+            return null;
         }
     }
 }
