@@ -111,8 +111,8 @@ namespace CampaignGenerator
                 }
                 if (start_section_pos > -1)
                 {
-                    Brace mStart = new Brace(i, start_section_pos, true);
-                    string result = getBraceText(mStart);
+                    Brace sectionStart = new Brace(i, start_section_pos, true);
+                    string result = getBraceText(sectionStart);
                     if (result != null)
                     {
                         // Strips the tag and the closing brace. Example: "{camera 1 2 3 4}" with
