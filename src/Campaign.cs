@@ -163,17 +163,17 @@ namespace CampaignGenerator
 		private void addAdditonalPlayersToMissionData()
 		{
 			//add the player MissionData with nation2
-			Player player2 = _missiondata.AddPlayer(2,_computernation);
+			Player player2 = _missiondata.AddPlayer(Constants.IDComputer,_computernation);
 			player2.InitializeAndAddTypes(this);
 
 			//add the player MissionData with nation 1
-			Player player3 = _missiondata.AddPlayer(3,_playernation);
+			Player player3 = _missiondata.AddPlayer(Constants.IDPlayerAlly,_playernation);
 			player3.InitializeAndAddTypes(this);
 			
-			Player player4 = _missiondata.AddPlayer(4,_computernation);
+			Player player4 = _missiondata.AddPlayer(Constants.IDComputerAlly,_computernation);
 			player4.InitializeAndAddTypes(this);
 			
-			Player player7 = _missiondata.AddPlayer(7,0);
+			Player player7 = _missiondata.AddPlayer(Constants.IDCivilian,Constants.Civilian);
 			player7.InitializeAndAddTypes(this);
 		}
 
@@ -341,12 +341,12 @@ namespace CampaignGenerator
 					playerStats += Environment.NewLine+"\tVehicle Shot "+stat.vehicleShot;
 					playerStats += Environment.NewLine+"\tVehicle Blast "+stat.vehicleBlast;
 					lossText += Environment.NewLine+"Player "+stat.player+" lost "+stat.manLost+" men and "+stat.vehicleLost+" vehicles or heavy weapons";
-					if(stat.player==1) //player 1
+					if(stat.player==Constants.IDPlayer) //player 1
 					{
 						_campaignRecord.PlayerTotalHumanLosses += stat.manLost;
 						_campaignRecord.PlayerTotalVehicleLosses += stat.vehicleLost;
 					}
-					else if(stat.player==3) //player 3 which is allied with player 1
+					else if(stat.player==Constants.IDPlayerAlly) //player 3 which is allied with player 1
 					{
 						_campaignRecord.PlayerAllyTotalHumanLosses += stat.manLost;
 						// This is an assignment, not a sum, so only the last statistics entry for
@@ -354,9 +354,9 @@ namespace CampaignGenerator
 						friendlyManLostLastMission = stat.manLost;
 						_campaignRecord.PlayerAllyTotalVehicleLosses += stat.vehicleLost;
 					}
-					else if(stat.player==2 || stat.player==4) //player 2 and 4, both allied with player 2
+					else if(stat.player==Constants.IDComputer || stat.player==Constants.IDComputerAlly) //player 2 and 4, both allied with player 2
 					{
-						if(stat.player==2) //npcs not friendly to the player aren't relevant
+						if(stat.player==Constants.IDComputer) //npcs not friendly to the player aren't relevant
 						{
 							// Only player 2's losses are paid out as points, while losses for
 							// players 2 and 4 both go into the campaign totals.
@@ -379,7 +379,7 @@ namespace CampaignGenerator
 			this._missiondata.Currency = this.Currency;
 			this._missiondata.MaxPlayerUnits = this.MaxPlayerUnits;
 			//add the player missiondata with the same nation as the campaign
-			Player player1 = _missiondata.AddPlayer(1,this.Playernation);
+			Player player1 = _missiondata.AddPlayer(Constants.IDPlayer,this.Playernation);
 			//only readsave if this isnt a new campaign
 			Save save = null;
 			string savefile1 = this._settings.Savefolder + @"\" + frmMain.mission_scn;
@@ -467,8 +467,8 @@ namespace CampaignGenerator
 						else if(_currentoperation.SpecialVictoryEffect==MissionTemplate.VictoryEffectEnum.BonusPoints)
 						{
 							// The bonus goes into mission data currency, and the briefing text
-							// further down repeats the same figure of 50; change both together.
-							_missiondata.Currency+=50;
+							// further down repeats the same figure.
+							_missiondata.Currency+=MissionTemplate.BonusPoints;
 						}
 					}
 					if(_currentoperation.MissionType == MissionData.MissionTypeEnum.WaveDefense)
@@ -597,7 +597,7 @@ namespace CampaignGenerator
 							}
 							else if(_currentoperation.SpecialVictoryEffect==MissionTemplate.VictoryEffectEnum.BonusPoints)
 							{
-								_message = "Your success in the previous mission has earned you recognition, increasing your current procurement point total by "+50+". "+_message;
+								_message = "Your success in the previous mission has earned you recognition, increasing your current procurement point total by "+MissionTemplate.BonusPoints+". "+_message;
 							}
 						}
 					}
@@ -923,11 +923,11 @@ namespace CampaignGenerator
 			// and the map manager use these same values.
 			if(date.Month < 3 || date.Month > 10)
 			{
-				return 1;
+				return MapManager.Winter;
 			}
 			else
 			{
-				return 3;
+				return MapManager.Summer;
 			}
 		}
 		
