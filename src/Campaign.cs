@@ -14,7 +14,7 @@ namespace CampaignGenerator
 	public class Campaign: ISerializable
 	{
 		private Settings _settings;
-		private MapManager _mapthumblist;
+		private MapManager _mapmanager;
 		private List<Nation> _nations = new List<Nation>();
 		private List<EntityType> _vehicletypes = new List<EntityType>();
 		private List<EntityType> _squadtypes = new List<EntityType>();
@@ -148,7 +148,7 @@ namespace CampaignGenerator
 		{
 			//order important
 			_settings = settings;
-			_mapthumblist = mapmanager;
+			_mapmanager = mapmanager;
 			_nations = nations;
 			_vehicletypes = VehicleTypes;
 			_squadtypes = SquadTypes;
@@ -160,7 +160,7 @@ namespace CampaignGenerator
 		//function to add the secondary information players to the MissionData
 		//to be used when saving the mission.  This information is required for 
 		//the inf/mech companies that can arrive as reinforcements, and the support troops.
-		private void addAdditonalPlayersToMissionData()
+		private void addAdditionalPlayersToMissionData()
 		{
 			//add the player MissionData with nation2
 			Player player2 = _missiondata.AddPlayer(Constants.IDComputer,_computernation);
@@ -185,7 +185,7 @@ namespace CampaignGenerator
 			{
 				FileHandlerXML file_handler_template = new FileHandlerXML(fileName);
 				file_handler_template.ReadXML();
-				operationTemplate = file_handler_template.ReadOperations(_mapthumblist, _playernation, _computernation, _date);
+				operationTemplate = file_handler_template.ReadOperations(_mapmanager, _playernation, _computernation, _date);
 			}
 			return operationTemplate;
 		}
@@ -201,7 +201,7 @@ namespace CampaignGenerator
 			{
 				FileHandlerXML file_handler_template = new FileHandlerXML(f.FullName);
 				file_handler_template.ReadXML();
-				OperationTemplate operationTemplate = file_handler_template.ReadOperations(_mapthumblist, _playernation, _computernation, _date);
+				OperationTemplate operationTemplate = file_handler_template.ReadOperations(_mapmanager, _playernation, _computernation, _date);
 				templates.Add(operationTemplate);
 			}
 			return templates;
@@ -371,9 +371,9 @@ namespace CampaignGenerator
 				Logger.WriteToLog(playerStats);
 			}
 			//generate a map
-			_mapthumblist.Region = _currentRegion;
+			_mapmanager.Region = _currentRegion;
 			updateMapManagerSeason();
-			this._missiondata = new MissionData(this._settings, _mapthumblist, _nations, _vehicletypes, _squadtypes, _humantypes, this);
+			this._missiondata = new MissionData(this._settings, _mapmanager, _nations, _vehicletypes, _squadtypes, _humantypes, this);
 			//carry the trend from last time to this time
 			this._missiondata.Trend = this.CurrentOperation.Trend;
 			this._missiondata.Currency = this.Currency;
@@ -411,7 +411,7 @@ namespace CampaignGenerator
 			this.CurrentOperation.Trend = this._missiondata.Trend;
 			this._newoperation = false;
 			bool isNewOperation = false;
-			bool wasNewOperation = false;
+			bool playerRelieved = false;
 			// A new campaign has no save to score; it just rolls the first operation and skips all
 			// result handling.
 			if(_newcampaign)
@@ -555,7 +555,7 @@ namespace CampaignGenerator
 				{
 					isNewOperation = true;
 					_message = "You were defeated in the previous operation.  You have been relieved of your command. "+_message;
-					wasNewOperation = true;
+					playerRelieved = true;
 					operationRecord.EndDate = _date;
 					operationRecord.Result = OperationRecord.OperationResult.defeat;
 				}
@@ -563,7 +563,7 @@ namespace CampaignGenerator
 				{
 					isNewOperation = true;
 					_message = "Your unit was defeated and had no route of retreat in the previous operation.  You have been relieved of your command. "+_message;
-					wasNewOperation = true;
+					playerRelieved = true;
 					operationRecord.EndDate = _date;
 					operationRecord.Result = OperationRecord.OperationResult.defeat;
 				}
@@ -584,7 +584,7 @@ namespace CampaignGenerator
 					{
 						//prepare to add in momentum from last battle and prepare mission data to be saved
 						player1.InitializeAndAddTypes(this);
-						addAdditonalPlayersToMissionData();
+						addAdditionalPlayersToMissionData();
 						if(playerWon && _currentoperation.IsInfiltrationMission)
 						{							
 							if(_currentoperation.SpecialVictoryEffect==MissionTemplate.VictoryEffectEnum.ComputerImmobilized)
@@ -629,7 +629,7 @@ namespace CampaignGenerator
 			}
 			// Save files are reread and cleaned up only when the player keeps the command. After a
 			// defeat this step is skipped, and a new campaign never makes a Save.
-			if (save != null && !wasNewOperation)
+			if (save != null && !playerRelieved)
 			{
 				save.readSave();
 				//read new player's squads (only players units were changed)
@@ -878,8 +878,8 @@ namespace CampaignGenerator
 			//add the player missiondata with the same nation as the campaign, initialize it with the type lists
 			//add the ai player missiondata with the opposing nation
 			_missiondata.getFirstPlayer().InitializeAndAddTypes(this);
-			addAdditonalPlayersToMissionData();
-			this._currentoperation.newOperation(_mapthumblist, _missiondata.Players, _currentOperationTemplate, _playerTheatre, _computerTheatre);
+			addAdditionalPlayersToMissionData();
+			this._currentoperation.newOperation(_mapmanager, _missiondata.Players, _currentOperationTemplate, _playerTheatre, _computerTheatre);
 			//each time the campaign calls NewOperation, it must also call DeployUnits
 			_message += this.CurrentOperation.DeployUnits(resultImage);
 			//update records
@@ -889,7 +889,7 @@ namespace CampaignGenerator
 
 		public string AddMap()
 		{
-			Map map = CurrentOperation.loadMap(_mapthumblist);
+			Map map = CurrentOperation.loadMap(_mapmanager);
 			if(map==null)
 			{
 				// A non-null return is an error message for the user; null means the map was
@@ -908,13 +908,13 @@ namespace CampaignGenerator
 			Mission mission = new Mission(filelocation, _missiondata);
 			// Logistic squads are consolidated only while the player is in supply.
 			bool consolidateLogisticSquads = CurrentOperation.IsPlayerInSupply();
-			mission.WriteMission(consolidateLogisticSquads,this._newoperation,_mapthumblist,this);
+			mission.WriteMission(consolidateLogisticSquads,this._newoperation,_mapmanager,this);
 		}
 		#endregion
 		
 		private void updateMapManagerSeason()
 		{
-			this._mapthumblist.Season = this.GetSeasonFromDate(_date);
+			this._mapmanager.Season = this.GetSeasonFromDate(_date);
 		}
 		
 		private int GetSeasonFromDate(DateTime date)
@@ -932,7 +932,7 @@ namespace CampaignGenerator
 		}
 		
 		#region Getters/Setters
-		public MapManager MapManager{get{return this._mapthumblist;}set{this._mapthumblist = value;}}
+		public MapManager MapManager{get{return this._mapmanager;}set{this._mapmanager = value;}}
 		public List<Nation> Nations{get{return this._nations;} set{this._nations = value;}}
 		public List<EntityType> Vehicletypes{get{return this._vehicletypes;} set{this._vehicletypes = value;}}
 		public List<EntityType> Squadtypes{get{return this._squadtypes;} set{this._squadtypes = value;}}
@@ -946,7 +946,7 @@ namespace CampaignGenerator
 		/// <summary>
 		/// The map manager region is kept in step with the campaign region.
 		/// </summary>
-		public int CurrentRegion{get{return this._currentRegion;} set{this._currentRegion = value; this._mapthumblist.Region = this._currentRegion;}}
+		public int CurrentRegion{get{return this._currentRegion;} set{this._currentRegion = value; this._mapmanager.Region = this._currentRegion;}}
 		public int Playernation{get{return this._playernation;} set{this._playernation = value;}}
 		public int Computernation{get{return this._computernation;} set{this._computernation = value;}}
 		public int Currency{get{return this._currency;} set{this._currency = value;}}
