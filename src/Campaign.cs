@@ -179,15 +179,14 @@ namespace CampaignGenerator
 
 		public OperationTemplate getOperationTemplate(string fileName)
 		{
-			OperationTemplate operationTemplate = null;
 			// Returns null when the file does not exist.
 			if(File.Exists(fileName))
 			{
 				FileHandlerXML file_handler_template = new FileHandlerXML(fileName);
 				file_handler_template.ReadXML();
-				operationTemplate = file_handler_template.ReadOperations(_mapmanager, _playernation, _computernation, _date);
+				return file_handler_template.ReadOperations(_mapmanager, _playernation, _computernation, _date);
 			}
-			return operationTemplate;
+			return null;
 		}
 		
 		public List<OperationTemplate> getOperationTemplates()
@@ -234,8 +233,7 @@ namespace CampaignGenerator
 											// for any move between regions.
 											if(transit && !String.IsNullOrEmpty(template.RegionLinks)) //validate transit operation against previously rolled regions
 											{
-												bool isValidTransitType = IsValidTransitType(template, previousRegion, newRegion);
-												if(isValidTransitType)
+												if(IsValidTransitType(template, previousRegion, newRegion))
 												{
 													availableTemplates.Add(template);
 												}
@@ -291,8 +289,7 @@ namespace CampaignGenerator
 					return template;
 				}
 			}
-			int randomnum = random.Next(templates.Count);
-			return templates[randomnum];
+			return templates[random.Next(templates.Count)];
 			
 		}
 		
