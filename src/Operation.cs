@@ -1388,22 +1388,22 @@ namespace CampaignGenerator
                 p3.Edge = p1.Edge;
                 p4.Edge = p2.Edge;
 
-                p1.Tactics = 3;
-                p2.Tactics = 0;
+                p1.Tactics = Constants.Attack;
+                p2.Tactics = Constants.Defend;
 
                 return;
             }
 
             if (campaign.CurrentOperationTemplate.Transit)
             {
-                p1.Edge = 2;
+                p1.Edge = Map.Right;
                 p2.Edge = Map.Rollover(p1.Edge + 2);
 
                 p3.Edge = p1.Edge;
                 p4.Edge = p2.Edge;
 
-                p1.Tactics = 3; 
-                p2.Tactics = 0;
+                p1.Tactics = Constants.Attack;
+                p2.Tactics = Constants.Defend;
 
                 return;
             }
@@ -1420,13 +1420,13 @@ namespace CampaignGenerator
             // A moving player unit attacks (tactics 3) and a halted one defends.
             if (!getPlayerUnit().IsHalted)
             {
-                p1.Tactics = 3;
-                p2.Tactics = 0;
+                p1.Tactics = Constants.Attack;
+                p2.Tactics = Constants.Defend;
             }
             else
             {
-                p1.Tactics = 0;
-                p2.Tactics = 3;
+                p1.Tactics = Constants.Defend;
+                p2.Tactics = Constants.Attack;
             }
         }
 

@@ -1755,11 +1755,11 @@ namespace CampaignGenerator
             bool playerattack = false;
             // Tactics values 3 and 0 set attack or defend, as Operation sets them for a moving or
             // halted player unit. Any other value, such as -1, sets neither.
-            if (playerTacticsRestriction == 3) //AllAttack
+            if (playerTacticsRestriction == Constants.Attack) //AllAttack
             {
                 playerattack = true;
             }
-            else if (playerTacticsRestriction == 0) //AllDefend
+            else if (playerTacticsRestriction == Constants.Defend) //AllDefend
             {
                 playerdefend = true;
             }
