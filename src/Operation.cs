@@ -309,7 +309,7 @@ namespace CampaignGenerator
                                         {
                                             int index = Campaign.random.Next(allies.Length);
 
-                                            int nationId = Convert.ToInt32(allies[index]);
+                                            int nationId = allies[index];
 
                                             unit.Nation = nationId;
                                         }
@@ -1438,8 +1438,6 @@ namespace CampaignGenerator
         {
             if (getPlayerUnit() != null)
             {
-                Point map = getPlayerUnit().CurrentMap;
-
                 Point msc = getPlayerCurrentMap();
 
                 int mapNumber = getMapIndexByPosition(msc);
@@ -1969,16 +1967,12 @@ namespace CampaignGenerator
         {
             MapThumbnail temp = getPlayerUnit().getMapOfOrigin(this);
 
-            Boolean supply = IsZoneInSupply(_supplyZones[temp.SupplyZoneIndex]);
-
-            return supply;
+            return IsZoneInSupply(_supplyZones[temp.SupplyZoneIndex]);
         }
 
         public Boolean IsInSupply(MapThumbnail thumb)
         {
-            Boolean insupply = IsZoneInSupply(_supplyZones[thumb.SupplyZoneIndex]);
-
-            return insupply;
+            return IsZoneInSupply(_supplyZones[thumb.SupplyZoneIndex]);
         }
 
         private Boolean IsZoneInSupply(List<MapThumbnail> supplyZone)
