@@ -257,18 +257,18 @@ namespace CampaignGenerator
                                 // The category is drawn from 0 to 5. With massed armored attack
                                 // allowed, a roll below 4 is redrawn once, which raises the chance
                                 // of category 4 or 5 from 2/6 to 2/6 + 4/6 × 2/6 = 5/9.
-                                int random = Campaign.random.Next(6);
-                                if (computerTheatre.MassedArmoredAttackAllowed && random < 4)
+                                int category = Campaign.random.Next(6);
+                                if (computerTheatre.MassedArmoredAttackAllowed && category < 4)
                                 {
                                     // Re-roll once when the category is below 4
-                                    random = Campaign.random.Next(6);
+                                    category = Campaign.random.Next(6);
                                 }
 
-                                unit.Category = random;
+                                unit.Category = category;
 
-                                if (playerUnitOverlays != null && playerUnitOverlays.Length > random && !String.IsNullOrEmpty(playerUnitOverlays[random]))
+                                if (playerUnitOverlays != null && playerUnitOverlays.Length > category && !String.IsNullOrEmpty(playerUnitOverlays[category]))
                                 {
-                                    unit.Overlay = playerUnitOverlays[random];
+                                    unit.Overlay = playerUnitOverlays[category];
                                 }
                             }
 
@@ -450,11 +450,11 @@ namespace CampaignGenerator
                 // The roll is 0 to 14 and the attack wins only if odds × roll > 10. One attacker
                 // against an occupied sector therefore needs an 11 or more (4 in 15), while one
                 // attacker against an empty sector needs a 6 or more (9 in 15).
-                int attack = Campaign.random.Next(15);
+                int roll = Campaign.random.Next(15);
 
                 Boolean attackSuccessful = false;
 
-                if ((odds * attack) > 10)
+                if ((odds * roll) > 10)
                 {
                     attackSuccessful = true;
                 }
@@ -469,7 +469,7 @@ namespace CampaignGenerator
                     tickerupdate += Environment.NewLine + "The attack by " + battleunits + " succeeded. ";
 
                     Logger.WriteToLog("The attack at " + battlefield.Position + " succeeded. " +
-                        "(Odds: " + odds + ":1, Roll: " + (odds * attack) + " (> 10 to win))");
+                        "(Odds: " + odds + ":1, Roll: " + (odds * roll) + " (> 10 to win))");
 
                     if (graphics != null)
                     {
@@ -484,7 +484,7 @@ namespace CampaignGenerator
                     tickerupdate += Environment.NewLine + "The attack by " + battleunits + " failed. ";
 
                     Logger.WriteToLog("The attack at " + battlefield.Position + " failed. " +
-                        "(Odds: " + odds + ":1, Roll: " + (odds * attack) + "(<= 10 to lose))");
+                        "(Odds: " + odds + ":1, Roll: " + (odds * roll) + "(<= 10 to lose))");
 
                     if (graphics != null)
                     {
@@ -697,9 +697,9 @@ namespace CampaignGenerator
                         // e.g. 35 means a 35% chance. A unit on a sea sector always tries to move,
                         // but it can never attack into the sea; in that case it halts on its own
                         // side.
-                        int attemptLeft = Campaign.random.Next(100);
+                        int attackRoll = Campaign.random.Next(100);
 
-                        if (attemptLeft < unit.AttackProbability || uncontestedBorders[index].getOwnerSide(unit.Owner).Sea)
+                        if (attackRoll < unit.AttackProbability || uncontestedBorders[index].getOwnerSide(unit.Owner).Sea)
                         {
                             if (!uncontestedBorders[index].getOppositeSide(unit.Owner).Sea)
                             {
@@ -854,8 +854,8 @@ namespace CampaignGenerator
 
                     if (battlefields.ContainsKey(thumb))
                     {
-                        List<Unit> blockingUnits = battlefields[thumb];
-                        blockingUnits.Add(unit);
+                        List<Unit> attackers = battlefields[thumb];
+                        attackers.Add(unit);
                     }
                     else
                     {
@@ -1141,28 +1141,27 @@ namespace CampaignGenerator
             {
                 Logger.WriteToLog("Player is attacking");
 
-                int numberOfEnemyUnits = 0;
+                int numberOfAttackingUnits = 0;
                 int playerCategory = -1;
-                int playerNationId = player1.Nation.Id;
-                int enemyCategory = -1;
+                int allyNationId = player1.Nation.Id;
+                int allyCategory = -1;
 
                 // Every unit attacking the player's target is counted here, including the player
-                // unit itself. Despite the name, numberOfEnemyUnits is the size of the attacking
-                // force.
+                // unit itself, so numberOfAttackingUnits is the size of the attacking force.
                 foreach (Unit unit in attacks.Keys)
                 {
                     MapThumbnail target = attacks[unit].SecondMap;
 
                     if (target.Position.Equals(getPlayerUnit().CurrentMap))
                     {
-                        numberOfEnemyUnits++;
+                        numberOfAttackingUnits++;
 
                         // A supporting unit from another nation makes that nation the ally, using
                         // the highest ally category. The last such unit seen decides the nation.
                         if (player1.Nation.Id != unit.Nation)
                         {
-                            playerNationId = unit.Nation;
-                            enemyCategory = Math.Max(enemyCategory, unit.Category);
+                            allyNationId = unit.Nation;
+                            allyCategory = Math.Max(allyCategory, unit.Category);
                         }
                         else
                         {
@@ -1173,7 +1172,7 @@ namespace CampaignGenerator
                     }
                 }
 
-                player1.ForceMultiplier = numberOfEnemyUnits;
+                player1.ForceMultiplier = numberOfAttackingUnits;
                 player1.Category = playerCategory;
 
                 Unit occupier = CurrentOccupant(getPlayerUnit().getCurrentMap(this));
@@ -1198,13 +1197,13 @@ namespace CampaignGenerator
                         player2.Nation.Name + " with vehicle category " + player2.Category);
                 }
 
-                player3.ForceMultiplier = numberOfEnemyUnits;
+                player3.ForceMultiplier = numberOfAttackingUnits;
 
-                if (player1.Nation.Id != playerNationId)
+                if (player1.Nation.Id != allyNationId)
                 {
-                    player3.Category = enemyCategory;
+                    player3.Category = allyCategory;
 
-                    player3.Nation = getNationById(campaign.Nations, playerNationId);
+                    player3.Nation = getNationById(campaign.Nations, allyNationId);
 
                     player3.InitializeAndAddTypes(campaign);
 
@@ -1438,13 +1437,13 @@ namespace CampaignGenerator
         {
             if (getPlayerUnit() != null)
             {
-                Point msc = getPlayerCurrentMap();
+                Point playerMap = getPlayerCurrentMap();
 
-                int mapNumber = getMapIndexByPosition(msc);
+                int mapNumber = getMapIndexByPosition(playerMap);
 
                 String folder = storagefolder + "\\" + mapNumber;
 
-                Logger.WriteToLog("Storing Map #" + mapNumber + " for position " + msc.X + " " + msc.Y + " in :" + folder);
+                Logger.WriteToLog("Storing Map #" + mapNumber + " for position " + playerMap.X + " " + playerMap.Y + " in :" + folder);
 
                 return StoreMap(folder);
             }
@@ -1507,14 +1506,14 @@ namespace CampaignGenerator
 
         private Point getPlayerCurrentMap()
         {
-            Point playerMapIndex = getPlayerUnit().CurrentMap;
+            Point playerMapPosition = getPlayerUnit().CurrentMap;
 
             if (_isInfiltrationMission)
             {
-                playerMapIndex = _infiltrationMap;
+                playerMapPosition = _infiltrationMap;
             }
 
-            return playerMapIndex;
+            return playerMapPosition;
         }
 
         /// <summary>
@@ -1522,15 +1521,15 @@ namespace CampaignGenerator
         /// </summary>
         public Map loadMap(MapManager mapmanager)
         {
-            Point playerMapIndex = getPlayerCurrentMap();
+            Point playerMapPosition = getPlayerCurrentMap();
 
-            Map map = mapmanager.getMap(getMapThumbByPosition(playerMapIndex).MapFilename);
+            Map map = mapmanager.getMap(getMapThumbByPosition(playerMapPosition).MapFilename);
 
             if (map != null)
             {
                 map.CopyMap();
 
-                RetrieveMap(storagefolder + "\\" + getMapIndexByPosition(playerMapIndex));
+                RetrieveMap(storagefolder + "\\" + getMapIndexByPosition(playerMapPosition));
             }
 
             return map;
@@ -1538,16 +1537,16 @@ namespace CampaignGenerator
 
         public Map getCurrentMap(MapManager mapmanager)
         {
-            Point playerMapIndex = getPlayerCurrentMap();
+            Point playerMapPosition = getPlayerCurrentMap();
 
-            return mapmanager.getMap(getMapThumbByPosition(playerMapIndex).MapFilename);
+            return mapmanager.getMap(getMapThumbByPosition(playerMapPosition).MapFilename);
         }
 
         public int getCurrentMapRotation()
         {
-            Point playerMapIndex = getPlayerCurrentMap();
+            Point playerMapPosition = getPlayerCurrentMap();
 
-            return getMapThumbByPosition(playerMapIndex).Rotate;
+            return getMapThumbByPosition(playerMapPosition).Rotate;
         }
 
         public Map getMap(MapManager mapmanager, int index)
@@ -1736,7 +1735,7 @@ namespace CampaignGenerator
 
             if (borders.Count > 0)
             {
-                MapThumbnail temp;
+                MapThumbnail friendlySide;
 
                 List<MapBorder> permittedBorders = new List<MapBorder>(borders);
 
@@ -1744,13 +1743,13 @@ namespace CampaignGenerator
                 // original list.
                 foreach (MapBorder border in permittedBorders)
                 {
-                    temp = border.getOwnerSide(unit.Owner);
+                    friendlySide = border.getOwnerSide(unit.Owner);
 
-                    occupier = getUnitAtPosition(temp.Position);
+                    occupier = getUnitAtPosition(friendlySide.Position);
 
-                    int tempSupplyZone = unit.getMapOfOrigin(this).SupplyZoneIndex;
+                    int originSupplyZone = unit.getMapOfOrigin(this).SupplyZoneIndex;
 
-                    if ((occupier != null && !occupier.Equals(unit)) || tempSupplyZone != temp.SupplyZoneIndex)
+                    if ((occupier != null && !occupier.Equals(unit)) || originSupplyZone != friendlySide.SupplyZoneIndex)
                     {
                         borders.Remove(border);
                     }
@@ -1965,9 +1964,9 @@ namespace CampaignGenerator
         /// </summary>
         public Boolean IsPlayerInSupply()
         {
-            MapThumbnail temp = getPlayerUnit().getMapOfOrigin(this);
+            MapThumbnail origin = getPlayerUnit().getMapOfOrigin(this);
 
-            return IsZoneInSupply(_supplyZones[temp.SupplyZoneIndex]);
+            return IsZoneInSupply(_supplyZones[origin.SupplyZoneIndex]);
         }
 
         public Boolean IsInSupply(MapThumbnail thumb)
