@@ -201,15 +201,15 @@ namespace CampaignGenerator
         /// </summary>
         public List<EntityType> GetEntityTypes(string path, List<EntityType> entitytypes)
         {
-            XmlNodeList entatitytypenodes = _xmldoc.SelectNodes(path);
-            for (int i = 0; i < entatitytypenodes.Count; i++)
+            XmlNodeList entitytypenodes = _xmldoc.SelectNodes(path);
+            for (int i = 0; i < entitytypenodes.Count; i++)
             {
                 String[] multination = null;
                 String nationstring = String.Empty;
                 //Handke multination units               
-                if (entatitytypenodes.Item(i).SelectSingleNode("nation") != null)
+                if (entitytypenodes.Item(i).SelectSingleNode("nation") != null)
                 {
-                    nationstring = entatitytypenodes.Item(i).SelectSingleNode("nation").InnerText;
+                    nationstring = entitytypenodes.Item(i).SelectSingleNode("nation").InnerText;
                     // String.Split never returns an empty array, so from here on the else branch
                     // always runs. An empty <nation/> gives [""], and Convert.ToInt32("") then
                     // throws FormatException.
@@ -219,7 +219,7 @@ namespace CampaignGenerator
                 {
                     // This branch is taken only when there is no <nation> node. The nation then
                     // keeps the default that EntityType sets.
-                    EntityType entitytype = ReadEntityData(entatitytypenodes.Item(i));
+                    EntityType entitytype = ReadEntityData(entitytypenodes.Item(i));
                     if (!nationstring.Equals(string.Empty))
                     {
                         entitytype.nation  = Convert.ToInt32(nationstring);
@@ -232,7 +232,7 @@ namespace CampaignGenerator
                     {
                         // Reads the node again for each nation, so every copy is a separate object
                         // with its own members, textures and overrides lists.
-                        EntityType entitytype = ReadEntityData(entatitytypenodes.Item(i));
+                        EntityType entitytype = ReadEntityData(entitytypenodes.Item(i));
                         // Each part must be a plain integer. Convert.ToInt32 allows spaces at
                         // either end, so "1, 3" also parses.
                         entitytype.nation = Convert.ToInt32(sn);
@@ -554,8 +554,8 @@ namespace CampaignGenerator
             XmlNode mapnode = _xmldoc.CreateElement("map");
             rootNode.AppendChild(mapnode);
 
-            XmlNode boudsnode = _xmldoc.CreateElement("bounds");
-            mapnode.AppendChild(boudsnode);
+            XmlNode boundsnode = _xmldoc.CreateElement("bounds");
+            mapnode.AppendChild(boundsnode);
 
             for (int i = 0; i < 4; i++)
             {
@@ -564,7 +564,7 @@ namespace CampaignGenerator
                 // saved as 12.
                 Int32 bound = Convert.ToInt32(map.getBound(i));
                 boundnode.InnerText = bound.ToString();
-                boudsnode.AppendChild(boundnode);
+                boundsnode.AppendChild(boundnode);
             }
 
             XmlNode edgesnode = _xmldoc.CreateElement("edges");
@@ -616,15 +616,15 @@ namespace CampaignGenerator
                     {
                         XmlNode mapnode = _xmldoc.CreateElement("map");
 
-                        XmlNode boudsnode = _xmldoc.CreateElement("bounds");
-                        mapnode.AppendChild(boudsnode);
+                        XmlNode boundsnode = _xmldoc.CreateElement("bounds");
+                        mapnode.AppendChild(boundsnode);
 
                         for (int i2 = 0; i2 < 4; i2++)
                         {
                             XmlNode boundnode = _xmldoc.CreateElement("bound");
                             int bound = Convert.ToInt32(map.getBound(i2));
                             boundnode.InnerText = bound.ToString();
-                            boudsnode.AppendChild(boundnode);
+                            boundsnode.AppendChild(boundnode);
                         }
 
                         XmlNode edgesnode = _xmldoc.CreateElement("edges");
@@ -939,133 +939,133 @@ namespace CampaignGenerator
                 if (nationslist.Item(i).SelectSingleNode("theatres") != null)
                 {
                     List<Theatre> templatestheatres = new List<Theatre>();
-                    XmlNodeList thatrelist = nationslist.Item(i).SelectNodes("theatres/theatre");
-                    for (int i2 = 0; i2 < thatrelist.Count; i2++)
+                    XmlNodeList theatrelist = nationslist.Item(i).SelectNodes("theatres/theatre");
+                    for (int i2 = 0; i2 < theatrelist.Count; i2++)
                     {
-                        if (thatrelist.Item(i2) != null)
+                        if (theatrelist.Item(i2) != null)
                         {
-                            Theatre _theatre = new Theatre();
-                            if (thatrelist.Item(i2).SelectSingleNode("name") != null)
+                            Theatre theatre = new Theatre();
+                            if (theatrelist.Item(i2).SelectSingleNode("name") != null)
                             {
-                                _theatre.Name = thatrelist.Item(i2).SelectSingleNode("name").InnerText;
+                                theatre.Name = theatrelist.Item(i2).SelectSingleNode("name").InnerText;
                             }
-                            if (thatrelist.Item(i2).SelectSingleNode("region") != null)
+                            if (theatrelist.Item(i2).SelectSingleNode("region") != null)
                             {
-                                _theatre.Region = Convert.ToInt32(thatrelist.Item(i2).SelectSingleNode("region").InnerText);
+                                theatre.Region = Convert.ToInt32(theatrelist.Item(i2).SelectSingleNode("region").InnerText);
                             }
-                            if (thatrelist.Item(i2).SelectSingleNode("missionpointsbonus") != null)
+                            if (theatrelist.Item(i2).SelectSingleNode("missionpointsbonus") != null)
                             {
-                                _theatre.MissionPointsBonus = Convert.ToBoolean(thatrelist.Item(i2).SelectSingleNode("missionpointsbonus").InnerText);
+                                theatre.MissionPointsBonus = Convert.ToBoolean(theatrelist.Item(i2).SelectSingleNode("missionpointsbonus").InnerText);
                             }
-                            if (thatrelist.Item(i2).SelectSingleNode("unitsrandomcomputerbonus") != null)
+                            if (theatrelist.Item(i2).SelectSingleNode("unitsrandomcomputerbonus") != null)
                             {
-                                _theatre.UnitsRandomComputerBonus = Convert.ToInt32(thatrelist.Item(i2).SelectSingleNode("unitsrandomcomputerbonus").InnerText);
+                                theatre.UnitsRandomComputerBonus = Convert.ToInt32(theatrelist.Item(i2).SelectSingleNode("unitsrandomcomputerbonus").InnerText);
                             }
-                            if (thatrelist.Item(i2).SelectSingleNode("unitsreservecomputerbonus") != null)
+                            if (theatrelist.Item(i2).SelectSingleNode("unitsreservecomputerbonus") != null)
                             {
-                                _theatre.UnitsReserveComputerBonus = Convert.ToInt32(thatrelist.Item(i2).SelectSingleNode("unitsreservecomputerbonus").InnerText);
+                                theatre.UnitsReserveComputerBonus = Convert.ToInt32(theatrelist.Item(i2).SelectSingleNode("unitsreservecomputerbonus").InnerText);
                             }
-                            if (thatrelist.Item(i2).SelectSingleNode("invasionallowed") != null)
+                            if (theatrelist.Item(i2).SelectSingleNode("invasionallowed") != null)
                             {
-                                _theatre.Invasionallowed = Convert.ToBoolean(thatrelist.Item(i2).SelectSingleNode("invasionallowed").InnerText);
+                                theatre.Invasionallowed = Convert.ToBoolean(theatrelist.Item(i2).SelectSingleNode("invasionallowed").InnerText);
                             }
-                            if (thatrelist.Item(i2).SelectSingleNode("massedarmoredattackallowed") != null)
+                            if (theatrelist.Item(i2).SelectSingleNode("massedarmoredattackallowed") != null)
                             {
-                                _theatre.MassedArmoredAttackAllowed = Convert.ToBoolean(thatrelist.Item(i2).SelectSingleNode("massedarmoredattackallowed").InnerText);
+                                theatre.MassedArmoredAttackAllowed = Convert.ToBoolean(theatrelist.Item(i2).SelectSingleNode("massedarmoredattackallowed").InnerText);
                             }
-                            if (thatrelist.Item(i2).SelectSingleNode("massedaerialattackallowed") != null)
+                            if (theatrelist.Item(i2).SelectSingleNode("massedaerialattackallowed") != null)
                             {
-                                _theatre.MassedAerialAttackAllowed = Convert.ToBoolean(thatrelist.Item(i2).SelectSingleNode("massedaerialattackallowed").InnerText);
+                                theatre.MassedAerialAttackAllowed = Convert.ToBoolean(theatrelist.Item(i2).SelectSingleNode("massedaerialattackallowed").InnerText);
                             }
-                            if (thatrelist.Item(i2).SelectSingleNode("startingpointbonus") != null)
+                            if (theatrelist.Item(i2).SelectSingleNode("startingpointbonus") != null)
                             {
-                                _theatre.StartingPointBonus = Convert.ToBoolean(thatrelist.Item(i2).SelectSingleNode("startingpointbonus").InnerText);
+                                theatre.StartingPointBonus = Convert.ToBoolean(theatrelist.Item(i2).SelectSingleNode("startingpointbonus").InnerText);
                             }
-                            if (thatrelist.Item(i2).SelectSingleNode("airattackprobability") != null)
+                            if (theatrelist.Item(i2).SelectSingleNode("airattackprobability") != null)
                             {
-                                _theatre.AirAttackProbability = Convert.ToInt32(thatrelist.Item(i2).SelectSingleNode("airattackprobability").InnerText);
-                            }
-
-                            if (thatrelist.Item(i2).SelectSingleNode("closeairsupportcost") != null)
-                            {
-                                _theatre.CloseAirSupportCost = Convert.ToInt32(thatrelist.Item(i2).SelectSingleNode("closeairsupportcost").InnerText);
-                            }
-                            if (thatrelist.Item(i2).SelectSingleNode("closeairsupportdispersionradius") != null)
-                            {
-                                _theatre.CloseAirSupportDispersionRadius = Convert.ToInt32(thatrelist.Item(i2).SelectSingleNode("closeairsupportdispersionradius").InnerText);
-                            }
-                            if (thatrelist.Item(i2).SelectSingleNode("artilleryprobability") != null)
-                            {
-                                _theatre.ArtilleryProbability = Convert.ToInt32(thatrelist.Item(i2).SelectSingleNode("artilleryprobability").InnerText);
-                            }
-                            if (thatrelist.Item(i2).SelectSingleNode("offmapartillerydispersionradius") != null)
-                            {
-                                _theatre.OffMapArtilleryDispersionRadius = Convert.ToInt32(thatrelist.Item(i2).SelectSingleNode("offmapartillerydispersionradius").InnerText);
+                                theatre.AirAttackProbability = Convert.ToInt32(theatrelist.Item(i2).SelectSingleNode("airattackprobability").InnerText);
                             }
 
-                            if (thatrelist.Item(i2).SelectSingleNode("offmapartillerycost") != null)
+                            if (theatrelist.Item(i2).SelectSingleNode("closeairsupportcost") != null)
                             {
-                                _theatre.OffMapArtilleryCost = Convert.ToInt32(thatrelist.Item(i2).SelectSingleNode("offmapartillerycost").InnerText);
+                                theatre.CloseAirSupportCost = Convert.ToInt32(theatrelist.Item(i2).SelectSingleNode("closeairsupportcost").InnerText);
                             }
-                            if (thatrelist.Item(i2).SelectSingleNode("offmapartilleryicon") != null)
+                            if (theatrelist.Item(i2).SelectSingleNode("closeairsupportdispersionradius") != null)
                             {
-                                _theatre.OffMapArtilleryIcon = thatrelist.Item(i2).SelectSingleNode("offmapartilleryicon").InnerText;
+                                theatre.CloseAirSupportDispersionRadius = Convert.ToInt32(theatrelist.Item(i2).SelectSingleNode("closeairsupportdispersionradius").InnerText);
                             }
-                            if (thatrelist.Item(i2).SelectSingleNode("offmapartillerydelay") != null)
+                            if (theatrelist.Item(i2).SelectSingleNode("artilleryprobability") != null)
                             {
-                                _theatre.OffMapArtilleryDelay = Convert.ToInt32(thatrelist.Item(i2).SelectSingleNode("offmapartillerydelay").InnerText);
+                                theatre.ArtilleryProbability = Convert.ToInt32(theatrelist.Item(i2).SelectSingleNode("artilleryprobability").InnerText);
                             }
-                            if (thatrelist.Item(i2).SelectSingleNode("offmapartillerytubes") != null)
+                            if (theatrelist.Item(i2).SelectSingleNode("offmapartillerydispersionradius") != null)
                             {
-                                _theatre.OffMapArtilleryTubes = Convert.ToInt32(thatrelist.Item(i2).SelectSingleNode("offmapartillerytubes").InnerText);
+                                theatre.OffMapArtilleryDispersionRadius = Convert.ToInt32(theatrelist.Item(i2).SelectSingleNode("offmapartillerydispersionradius").InnerText);
                             }
-                            if (thatrelist.Item(i2).SelectSingleNode("offmapartillerycorrection") != null)
+
+                            if (theatrelist.Item(i2).SelectSingleNode("offmapartillerycost") != null)
                             {
-                                _theatre.OffMapArtilleryCorrection = Convert.ToBoolean(thatrelist.Item(i2).SelectSingleNode("offmapartillerycorrection").InnerText);
+                                theatre.OffMapArtilleryCost = Convert.ToInt32(theatrelist.Item(i2).SelectSingleNode("offmapartillerycost").InnerText);
                             }
-                            if (thatrelist.Item(i2).SelectSingleNode("maxcivilians") != null)
+                            if (theatrelist.Item(i2).SelectSingleNode("offmapartilleryicon") != null)
                             {
-                                _theatre.MaxCivilians = Convert.ToInt32(thatrelist.Item(i2).SelectSingleNode("maxcivilians").InnerText);
+                                theatre.OffMapArtilleryIcon = theatrelist.Item(i2).SelectSingleNode("offmapartilleryicon").InnerText;
                             }
-                            if (thatrelist.Item(i2).SelectSingleNode("startdate") != null)
+                            if (theatrelist.Item(i2).SelectSingleNode("offmapartillerydelay") != null)
+                            {
+                                theatre.OffMapArtilleryDelay = Convert.ToInt32(theatrelist.Item(i2).SelectSingleNode("offmapartillerydelay").InnerText);
+                            }
+                            if (theatrelist.Item(i2).SelectSingleNode("offmapartillerytubes") != null)
+                            {
+                                theatre.OffMapArtilleryTubes = Convert.ToInt32(theatrelist.Item(i2).SelectSingleNode("offmapartillerytubes").InnerText);
+                            }
+                            if (theatrelist.Item(i2).SelectSingleNode("offmapartillerycorrection") != null)
+                            {
+                                theatre.OffMapArtilleryCorrection = Convert.ToBoolean(theatrelist.Item(i2).SelectSingleNode("offmapartillerycorrection").InnerText);
+                            }
+                            if (theatrelist.Item(i2).SelectSingleNode("maxcivilians") != null)
+                            {
+                                theatre.MaxCivilians = Convert.ToInt32(theatrelist.Item(i2).SelectSingleNode("maxcivilians").InnerText);
+                            }
+                            if (theatrelist.Item(i2).SelectSingleNode("startdate") != null)
                             {
                                 // Unlike other end dates, the theatre end date uses GetDateTime. A
                                 // missing day is therefore 1, not the end of the month.
-                                _theatre.Startdate = GetDateTime(thatrelist.Item(i2).SelectSingleNode("startdate"));
+                                theatre.Startdate = GetDateTime(theatrelist.Item(i2).SelectSingleNode("startdate"));
                             }
-                            if (thatrelist.Item(i2).SelectSingleNode("enddate") != null)
+                            if (theatrelist.Item(i2).SelectSingleNode("enddate") != null)
                             {
-                                _theatre.Enddate = GetDateTime(thatrelist.Item(i2).SelectSingleNode("enddate"));
+                                theatre.Enddate = GetDateTime(theatrelist.Item(i2).SelectSingleNode("enddate"));
                             }
-                            if (thatrelist.Item(i2).SelectSingleNode("allies") != null)
+                            if (theatrelist.Item(i2).SelectSingleNode("allies") != null)
                             {
                                 // A bad allies list is logged, and Allies keeps its earlier value.
                                 // One bad entry such as "1,x" makes the whole list fail, and an
                                 // empty element fails on "".
-                                string[] allies = thatrelist.Item(i2).SelectSingleNode("allies").InnerText.Split(',');
+                                string[] allies = theatrelist.Item(i2).SelectSingleNode("allies").InnerText.Split(',');
                                 try
                                 {
-                                    _theatre.Allies = Array.ConvertAll<String, Int32>(allies, str => int.Parse(str));
+                                    theatre.Allies = Array.ConvertAll<String, Int32>(allies, str => int.Parse(str));
                                 }
                                 catch (Exception e)
                                 {
-                                                        Logger.WriteToLog("Data in the node <allies>" + thatrelist.Item(i2).SelectSingleNode("allies").InnerText + "</allies> is not a valid list of numbers:"+e.Message);
+                                                        Logger.WriteToLog("Data in the node <allies>" + theatrelist.Item(i2).SelectSingleNode("allies").InnerText + "</allies> is not a valid list of numbers:"+e.Message);
                                 }
                             }
-                            if (thatrelist.Item(i2).SelectSingleNode("localallies") != null)
+                            if (theatrelist.Item(i2).SelectSingleNode("localallies") != null)
                             {
-                                string[] allies = thatrelist.Item(i2).SelectSingleNode("localallies").InnerText.Split(',');
+                                string[] allies = theatrelist.Item(i2).SelectSingleNode("localallies").InnerText.Split(',');
                                 try
                                 {
-                                    _theatre.LocalAllies = Array.ConvertAll<String, Int32>(allies, str => int.Parse(str));
+                                    theatre.LocalAllies = Array.ConvertAll<String, Int32>(allies, str => int.Parse(str));
                                 }
                                 catch (Exception e)
                                 {
-                                                        Logger.WriteToLog("Data in the node <localallies>" + thatrelist.Item(i2).SelectSingleNode("localallies").InnerText + "</localallies> is not a valid list of numbers:"+e.Message);
+                                                        Logger.WriteToLog("Data in the node <localallies>" + theatrelist.Item(i2).SelectSingleNode("localallies").InnerText + "</localallies> is not a valid list of numbers:"+e.Message);
                                 }
                             }
 
-                            templatestheatres.Add(_theatre);
+                            templatestheatres.Add(theatre);
                         }
                     }
 
@@ -1209,7 +1209,7 @@ namespace CampaignGenerator
             OperationTemplate op = new OperationTemplate();
             op.XmlFilename = _filename;
 
-            #region genereal
+            #region general
             XmlNode opnode = _xmldoc.SelectSingleNode("/operation");
 
             if (opnode.SelectSingleNode("name") != null)
@@ -1274,8 +1274,8 @@ namespace CampaignGenerator
             List<string> unitnames = new List<string>();
             List<string> unitoverlay = new List<string>();
             List<string> unitstartmapid = new List<string>();
-            List<string> unitunitcategory = new List<string>();
-            List<string> unitunitnations = new List<string>();
+            List<string> unitcategory = new List<string>();
+            List<string> unitnations = new List<string>();
             List<int> playernations = new List<int>();
             List<int> playerprobabilities = new List<int>();
 
@@ -1343,21 +1343,21 @@ namespace CampaignGenerator
                 if (playernodes.Item(i).SelectSingleNode("unitcategory") != null && !playernodes.Item(i).SelectSingleNode("unitcategory").InnerText.Equals(string.Empty))
                 {
                     string playerunitcategory = playernodes.Item(i).SelectSingleNode("unitcategory").InnerText;
-                   unitunitcategory.Add(playerunitcategory);
+                   unitcategory.Add(playerunitcategory);
                 }
                 else
                 {
-                    unitunitcategory.Add(null);
+                    unitcategory.Add(null);
                 }
 
                 if (playernodes.Item(i).SelectSingleNode("unitnation") != null && !playernodes.Item(i).SelectSingleNode("unitnation").InnerText.Equals(string.Empty))
                 {
                     string playerunitnation = playernodes.Item(i).SelectSingleNode("unitnation").InnerText;
-                    unitunitnations.Add(playerunitnation);
+                    unitnations.Add(playerunitnation);
                 }
                 else
                 {
-                    unitunitnations.Add(null);
+                    unitnations.Add(null);
                 }
             }
             op.PlayerNations = playernations;
@@ -1366,8 +1366,8 @@ namespace CampaignGenerator
             op.PlayerUnitNames = unitnames;
             op.PlayerUnitOverlay = unitoverlay;
             op.PlayerUnitStartMapId = unitstartmapid;
-            op.PlayerUnitCategory = unitunitcategory;
-            op.PlayerUnitNations = unitunitnations;
+            op.PlayerUnitCategory = unitcategory;
+            op.PlayerUnitNations = unitnations;
             #endregion
 
             #region map
@@ -1678,9 +1678,9 @@ namespace CampaignGenerator
                 }
                 if (mapthumbnail.Label != null)
                 {
-                    XmlNode seanode = _xmldoc.CreateElement("label");
-                    seanode.InnerText = mapthumbnail.Label;
-                    mapNode.AppendChild(seanode);
+                    XmlNode labelnode = _xmldoc.CreateElement("label");
+                    labelnode.InnerText = mapthumbnail.Label;
+                    mapNode.AppendChild(labelnode);
                 }
                 mapsnode.AppendChild(mapNode);
             }
