@@ -1288,8 +1288,7 @@ namespace CampaignGenerator
             {
                 if (playernodes.Item(i).SelectSingleNode("nation") != null && !playernodes.Item(i).SelectSingleNode("nation").InnerText.Equals(string.Empty))
                 {
-                    Int32 playernation2 = Convert.ToInt32(playernodes.Item(i).SelectSingleNode("nation").InnerText);
-                    playernations.Add(playernation2);
+                    playernations.Add(Convert.ToInt32(playernodes.Item(i).SelectSingleNode("nation").InnerText));
                 }
 
                 if (playernodes.Item(i).SelectSingleNode("attackprobability") != null && !playernodes.Item(i).SelectSingleNode("attackprobability").InnerText.Equals(string.Empty))
@@ -1301,8 +1300,7 @@ namespace CampaignGenerator
                 {
                     // A player with no attack probability gets 50, so every player has an entry in
                     // this list.
-                    Int32 playerprobability2 = 50;
-                    playerprobabilities.Add(playerprobability2);
+                    playerprobabilities.Add(50);
                 }
 
                 if (playernodes.Item(i).SelectSingleNode("units") != null && !playernodes.Item(i).SelectSingleNode("units").InnerText.Equals(string.Empty))
@@ -1377,8 +1375,7 @@ namespace CampaignGenerator
             for (int i = 0; i < mapnodes.Count; i++)
             {
                 string filename = "";
-                Point position;
-                position = new Point();
+                Point position = new Point();
                 int rotate = -1;
                 int owner = 0;
 
