@@ -1875,13 +1875,13 @@ namespace CampaignGenerator
         public Boolean CheckVictory(int owner)
         {
             Boolean allowned = true;
-            Boolean onlyindustryleft = true;
+            Boolean nosupplysector = true;
 
             foreach (MapThumbnail thumb in _mapthumbnails)
             {
                 if (thumb.Supply)
                 {
-                    onlyindustryleft = false;
+                    nosupplysector = false;
 
                     if (thumb.Owner != owner)
                     {
@@ -1895,7 +1895,7 @@ namespace CampaignGenerator
                 }
             }
 
-            if (onlyindustryleft && !allowned)
+            if (nosupplysector && !allowned)
             {
                 return false;
             }
