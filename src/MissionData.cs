@@ -423,7 +423,7 @@ namespace CampaignGenerator
             int i = -1;
             // Nation Id 0 and every unit in an infiltration mission get a purely random pair of
             // waypoints, not one near an objective.
-            if (p.Nation.Id == 0 || _missionType == MissionTypeEnum.Infiltration) // civilians, or any side in an infiltration mission
+            if (p.Nation.Id == Constants.Civilian || _missionType == MissionTypeEnum.Infiltration) // civilians, or any side in an infiltration mission
             {
                 i = generateWaypoint(p);
             }
@@ -1215,7 +1215,7 @@ namespace CampaignGenerator
                     int index = Campaign.random.Next(p.HumanTypes.Count);
                     EntityType et = p.HumanTypes[index];
                     // Only nation 0 types count as civilians.
-                    if (et.nation == 0)
+                    if (et.nation == Constants.Civilian)
                     {
                         return et;
                     }

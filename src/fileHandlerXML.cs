@@ -1831,11 +1831,11 @@ namespace CampaignGenerator
         /// </summary>
         public static Boolean getMapHasAirBaseMission(int playerNationRestriction, int computerNationRestriction, String mapRestriction, DateTime date)
         {
-            if (Directory.Exists(frmMain.startupPath + @"\missions\"))
+            if (Directory.Exists(frmMain.startupPath + Constants.MissionFolder))
             {
                 // Region, edge and tactics are given as -1 so that they do not filter. Every file
                 // in the folder is read again on each call.
-                List<MissionTemplate> availableTemplates = FileHandlerXML.getAvailableMissionTemplates(FileHandlerXML.getMissionTemplates(frmMain.startupPath + @"\missions\"), playerNationRestriction, computerNationRestriction, mapRestriction, -1, -1, -1, date);
+                List<MissionTemplate> availableTemplates = FileHandlerXML.getAvailableMissionTemplates(FileHandlerXML.getMissionTemplates(frmMain.startupPath + Constants.MissionFolder), playerNationRestriction, computerNationRestriction, mapRestriction, -1, -1, -1, date);
                 List<MissionTemplate> mapMissionTemplates = new List<MissionTemplate>();
 
                 for (int i = 0; i < availableTemplates.Count; i++)
