@@ -1002,15 +1002,15 @@ namespace CampaignGenerator
                     {
                         // This starts below every category, so the first candidate always sets a
                         // name and nation, even one of category 0.
-                        int defenderforcemultiplier = -1;
+                        int defendercategory = -1;
                         String defendername = string.Empty;
                         Nation defendernation = null;
 
                         foreach (Unit unit in reactionMoveCandidates)
                         {
-                            if (unit.Category > defenderforcemultiplier)
+                            if (unit.Category > defendercategory)
                             {
-                                defenderforcemultiplier = unit.Category;
+                                defendercategory = unit.Category;
                                 defendername = unit.Name;
                                 defendernation = getNationById(campaign.Nations, unit.Nation);
                             }
@@ -1025,7 +1025,7 @@ namespace CampaignGenerator
                             // Player has moved into empty supply zone map priorly occupied by computer player;
                             // therefore, reset "defender"
                             computerPlayer.ForceMultiplier = 1.0f;
-                            computerPlayer.Category = defenderforcemultiplier;
+                            computerPlayer.Category = defendercategory;
 
                             computerPlayer.Nation = defendernation;
 
@@ -1043,10 +1043,10 @@ namespace CampaignGenerator
                             // An occupied sector is reinforced only by a stronger unit; the force
                             // doubles and the new types are added to the existing ones instead of
                             // replacing them.
-                            if (defenderforcemultiplier > occupier.Category)
+                            if (defendercategory > occupier.Category)
                             {
                                 computerPlayer.ForceMultiplier = 2.0f;
-                                computerPlayer.Category = defenderforcemultiplier;
+                                computerPlayer.Category = defendercategory;
 
                                 computerPlayer.Nation = defendernation;
 
