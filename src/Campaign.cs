@@ -691,15 +691,15 @@ namespace CampaignGenerator
 			Dictionary<MapThumbnail,List<Unit>> battlefields = _currentoperation.getBattlefields();
 			if(battlefields.ContainsKey(playerThumb))
 			{
-				List<Unit> defenders = battlefields[playerThumb];
+				List<Unit> attackers = battlefields[playerThumb];
 				Unit occupyingUnit = _currentoperation.CurrentOccupant(playerThumb);
 				if(occupyingUnit!=null && occupyingUnit.Equals(_currentoperation.getPlayerUnit()))
 				{
-					this.CurrentOperation.DefenderWins(playerThumb,defenders);
+					this.CurrentOperation.DefenderWins(playerThumb,attackers);
 				}
 				else
 				{
-					this.CurrentOperation.DefenderLoses(playerThumb,defenders);
+					this.CurrentOperation.DefenderLoses(playerThumb,attackers);
 				}
 			}
 		}
@@ -709,15 +709,15 @@ namespace CampaignGenerator
 			Dictionary<MapThumbnail,List<Unit>> battlefields = _currentoperation.getBattlefields();
 			if(battlefields.ContainsKey(playerThumb))
 			{
-				List<Unit> defenders = battlefields[playerThumb];
+				List<Unit> attackers = battlefields[playerThumb];
 				Unit occupyingUnit = _currentoperation.CurrentOccupant(playerThumb);
 				if(occupyingUnit!=null && occupyingUnit.Equals(_currentoperation.getPlayerUnit()))
 				{
-					this.CurrentOperation.DefenderLoses(playerThumb,defenders);
+					this.CurrentOperation.DefenderLoses(playerThumb,attackers);
 				}
 				else
 				{
-					this.CurrentOperation.DefenderWins(playerThumb,defenders);
+					this.CurrentOperation.DefenderWins(playerThumb,attackers);
 				}
 			}
 		}
@@ -808,11 +808,11 @@ namespace CampaignGenerator
 					string friendlyForces = string.Empty;
 					if(battlefields.ContainsKey(playerThumb))
 					{
-						List<Unit> defenders = battlefields[playerThumb];
-						if(defenders.Count>0)
+						List<Unit> attackers = battlefields[playerThumb];
+						if(attackers.Count>0)
 						{
 							string separator = " and ";
-							foreach(Unit unit in defenders)
+							foreach(Unit unit in attackers)
 							{
 								if(!unit.Equals(_currentoperation.getPlayerUnit()))
 								{
