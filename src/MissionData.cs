@@ -1062,8 +1062,8 @@ namespace CampaignGenerator
             // radius of 500, so units swing in from a flank.
             int ilocrad = radius * 5; // extra distance for the ingress location to create a flanking maneuver for some attacks
             PointF ilocation;
-            int isRandLoc = Campaign.random.Next(10); // 10% chance to use a random location for ingress
-            if (isRandLoc > 0)
+            int ingressRoll = Campaign.random.Next(10); // 10% chance to use a random location for ingress
+            if (ingressRoll > 0)
             {
                 ilocation = _map.getRandomLocationNear(Location.ConvertToPointF(), ilocrad);
             }
