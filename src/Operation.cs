@@ -309,9 +309,7 @@ namespace CampaignGenerator
                                         {
                                             int index = Campaign.random.Next(allies.Length);
 
-                                            int nationId = allies[index];
-
-                                            unit.Nation = nationId;
+                                            unit.Nation = allies[index];
                                         }
                                     }
                                 }
