@@ -1805,8 +1805,7 @@ namespace CampaignGenerator
             }
             if (mapMissionTemplates.Count > 0)
             {
-                int r = Campaign.random.Next(mapMissionTemplates.Count);
-                return mapMissionTemplates[r];
+                return mapMissionTemplates[Campaign.random.Next(mapMissionTemplates.Count)];
             }
             else
             {
