@@ -687,7 +687,7 @@ namespace CampaignGenerator
         /// gets 1..density marker tablets and 1..density*10 mines, all of one kind. Each marker and
         /// each mine uses up one hex id.
         /// </summary>
-        public string getMinefields(int maplocation, int number, int density, int size)
+        public string getMinefields(int edge, int number, int density, int size)
         {
             string output = null;
 
@@ -706,9 +706,9 @@ namespace CampaignGenerator
                     isAT = true;
                 }
 
-                PointF Pivot = this._map.getRandomLineLocation(maplocation, 0.1, 0.1, mindistance);
+                PointF Pivot = this._map.getRandomLineLocation(edge, 0.1, 0.1, mindistance);
                 Logger.WriteToLog("Mine placement 'center': " + Pivot.X + ", " + Pivot.Y);
-                float heading = this._map.getFarEdgeDirection(maplocation);
+                float heading = this._map.getFarEdgeDirection(edge);
 
                 // When density is 0, Next(0) returns 0, so every field still gets one tablet and
                 // one mine.
@@ -717,7 +717,7 @@ namespace CampaignGenerator
                 for (int j = 0; j < count; j++)
                 {
                     PointF position = this._map.getRandomLocationNear(Pivot, size);
-                    heading = this._map.getFarEdgeDirection(maplocation);
+                    heading = this._map.getFarEdgeDirection(edge);
                     // Every mine in the field reuses the heading of the last tablet drawn here.
                     heading += (Campaign.random.Next() % _headingvariation) - (Campaign.random.Next() % _headingvariation);
 
