@@ -39,7 +39,7 @@ namespace CampaignGenerator
             List<string> nodes = new List<string>();
             for (int i = 0; i < this._filearray.Count; i++)
             {
-                string aline = this._filearray[i].ToString();
+                string aline = this._filearray[i];
 
                 const string HumanTag = "{\"human\"";
                 int pos = aline.IndexOf(HumanTag);

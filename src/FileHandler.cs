@@ -101,7 +101,7 @@ namespace CampaignGenerator
         {
             for (int i = start.line; i < _filearray.Count; i++)
             {
-                string line = _filearray[i].ToString();
+                string line = _filearray[i];
                 string searchstring = "{" + key + " ";
                 int start_section_pos = line.IndexOf(searchstring, start.pos);
                 if (start_section_pos == -1)
@@ -135,7 +135,7 @@ namespace CampaignGenerator
         {
             for (int i = 0; i < _filearray.Count; i++)
             {
-                string line = _filearray[i].ToString();
+                string line = _filearray[i];
                 string searchstring = "{" + key + " ";
                 int start_section_pos = line.IndexOf(searchstring);
                 if (start_section_pos == -1)
@@ -160,7 +160,7 @@ namespace CampaignGenerator
             string result = null;
             for (int i = 0; i < _filearray.Count; i++)
             {
-                string line = _filearray[i].ToString();
+                string line = _filearray[i];
                 string searchstring = "{" + key + " ";
                 int start_section_pos = line.IndexOf(searchstring, 0);
                 if (start_section_pos == -1)
@@ -202,7 +202,7 @@ namespace CampaignGenerator
             Brace end = findEndBrace(start);
             if (end.line != -1)
             {
-                string line = _filearray[start.line].ToString();
+                string line = _filearray[start.line];
                 if (start.line == end.line)
                 {
                     return line.Substring(start.pos, (end.pos + 1) - start.pos);
@@ -215,7 +215,7 @@ namespace CampaignGenerator
                     {
                         result += _filearray[i].ToString() + Environment.NewLine;
                     }
-                    line = _filearray[i].ToString();
+                    line = _filearray[i];
                     result += line.Substring(0, end.pos + 1);
                 }
             }
@@ -257,7 +257,7 @@ namespace CampaignGenerator
             Brace brace = start;
             while (brace.line < _filearray.Count)
             {
-                string line = _filearray[brace.line].ToString();
+                string line = _filearray[brace.line];
                 if (!line.Equals(String.Empty))
                 {
                     // The search begins one past pos, so the brace already found at pos is not
