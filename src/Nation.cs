@@ -55,9 +55,9 @@ namespace CampaignGenerator
                     {
                         // Strict comparisons on both sides mean spans that merely touch at an end
                         // date do not count as overlapping.
-                        bool lefthand = tempTheatre.Startdate.CompareTo(theatre.Enddate) < 0;
-                        bool righthand = tempTheatre.Enddate.CompareTo(theatre.Startdate) > 0;
-                        if (lefthand && righthand)
+                        bool startsBeforeEnd = tempTheatre.Startdate.CompareTo(theatre.Enddate) < 0;
+                        bool endsAfterStart = tempTheatre.Enddate.CompareTo(theatre.Startdate) > 0;
+                        if (startsBeforeEnd && endsAfterStart)
                         {
                             theatres.Add(tempTheatre);
                         }
